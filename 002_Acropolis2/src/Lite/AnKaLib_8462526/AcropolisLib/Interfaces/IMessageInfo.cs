@@ -1,0 +1,8 @@
+namespace JaltaVan.VALTETIA.Interfaces
+{
+    public interface IMessageInfo
+    {
+        int ID { get; }
+        string Description { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace JaltaVan.VALTETIA.Interfaces
+{
+    public enum WeighingFormula
+    {
+        Linear,
+        Squared,
+        MonotizedSquared,
+        Logarithmic,
+        MonitizedLogarithmic
+    }
+}

@@ -1,0 +1,3 @@
+namespace JaltaVan.VALTETIA.Acropolis.Engine.MCO {
+	internal enum ColorantSelectionStates { Optional, Included, Excluded }
+}

@@ -1,0 +1,14 @@
+namespace JaltaVan.VALTETIA.Acropolis.Enumerations {
+	#region recipe database
+	public enum RoundingState {NotRounded, Database, BranchAndBound}
+	#endregion
+
+	#region product values
+	public enum IngredientType { Basepaint, Colorant }
+	#endregion
+
+	#region weight table
+	public enum ColorCorrectionTypes { Unknown, RecipeIsMinimum, RecipeIsVirtual, RecipeIsVirtualAllowsColorantAddition, RecipeIsMaximum, GetQuality}
+	public enum KSType { K, S }
+	#endregion
+}

@@ -1,0 +1,31 @@
+namespace JaltaVan.VALTETIA.Interfaces {
+	public enum CriterionFunction {HidingThickness
+								  ,dEcmcD6510_1_1_5
+								  ,dEcmcD6510
+								  ,dEcmcA10
+								  ,dEcmcTL8410
+								  ,MI
+								  ,NumberOfPastes
+								  ,Price
+								  ,BasePref
+								  ,Robustnuss
+								  ,ColorInconsistancy
+								  ,Opacity
+								  ,ContrastRatio
+								  ,SumAbsDeltaReflection
+		                          ,DosignErrorDe100
+		                          ,dHue_D65
+                                  ,IngredientPenalty
+	}
+
+	public interface ICriteria {
+		#region properties
+		CriterionFunction Function {get;set;}
+		double Weight {get;set;}
+		WeighingFormula WeighingFormula {get;set;}
+		bool Enabled {get;set;}
+		double Relevance {get;set;}
+		string Name {get;set;}
+		#endregion
+	}
+}

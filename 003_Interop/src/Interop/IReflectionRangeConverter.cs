@@ -1,0 +1,8 @@
+namespace JaltaVan.Valviza.ColorCalculations.Interop
+{
+    public interface IReflectionRangeConverter
+    {
+        double[] Execute(double[] reflections);
+        double[] Execute(double[] reflections, int targetCount);
+    }
+}

@@ -1,0 +1,7 @@
+namespace JaltaVan.Valviza.ColorSpaces.Converters.Interfaces
+{
+    public interface IADCSConverter
+    {
+        LCh GetLChFromADCS(ADCS adcs);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JaltaVan.Valviza.ColorSpaces.Interfaces
+{
+    public interface IARGB : IRGB, IColorSpace
+    {
+        Byte Opacity { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace JaltaVan.Valviza.ColorSpaces.Basics.Interfaces
+{
+    public interface IMPBasics
+    {
+        bool ValidateMP(string mp);
+    }
+}

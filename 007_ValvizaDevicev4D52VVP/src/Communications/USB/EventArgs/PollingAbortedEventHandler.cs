@@ -1,0 +1,6 @@
+using System;
+
+namespace JaltaVan.Valviza.Devices.Communications.USB
+{
+    internal delegate void PollingAbortedEventHandler(object sender, EventArgs e);
+}

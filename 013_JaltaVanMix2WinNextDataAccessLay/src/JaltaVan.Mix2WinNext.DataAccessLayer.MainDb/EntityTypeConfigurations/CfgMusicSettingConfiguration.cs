@@ -1,0 +1,11 @@
+using JaltaVan.Mix2WinNext.Entities.Main;
+
+namespace JaltaVan.Mix2WinNext.DataAccessLayer.MainDb.EntityTypeConfigurations
+{
+    public class CfgMusicSettingConfiguration : SettingConfiguration<CfgMusicSetting>
+    {
+        public CfgMusicSettingConfiguration()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace JaltaVan.Mix2WinNext.Database.Brand.Entities
+{
+	public enum ProductAvailabilityType
+	{
+		Unknown = 0,
+		RecipeExists,
+		NonFeasible,
+		RecipeConstraint,
+		NoRecipe
+	}
+}

@@ -1,0 +1,13 @@
+namespace JaltaVan.Mix2WinNext.Database.Brand.Entities
+{
+    public partial class ProductSpecificationName
+    {
+        public int ProductSpecificationId { get; set; }
+        public int LanguageId { get; set; }
+        public string Name { get; set; }
+        public string ShortName { get; set; }
+        public string Description { get; set; }
+
+        public virtual ProductSpecification ProductSpecification { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaltaVan.Mix2WinNext.Entities.Main
+{
+    public enum BrandOutputOperationType
+    {
+        Full,
+        Partial
+    }
+}

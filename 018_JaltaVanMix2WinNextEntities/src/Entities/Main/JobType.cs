@@ -1,0 +1,8 @@
+namespace JaltaVan.Mix2WinNext.Entities.Main
+{
+    public enum JobType
+    {
+        Manual,
+        BasedOnRecipe
+    }
+}

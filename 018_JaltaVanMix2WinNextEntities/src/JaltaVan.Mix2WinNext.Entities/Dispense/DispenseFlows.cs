@@ -1,0 +1,17 @@
+namespace JaltaVan.Mix2WinNext.Entities.Dispense
+{
+	public enum DispenseFlows
+	{
+		Unknown,
+		Brand,
+		CreateColor,
+		CustomizedColor,
+		History,
+		OwnColors,
+		Spectro,
+		Undercoat,
+		ManualTinting,
+		DispenseRequestsCarma,
+		DispenseRequestsThirdParty
+	}
+}

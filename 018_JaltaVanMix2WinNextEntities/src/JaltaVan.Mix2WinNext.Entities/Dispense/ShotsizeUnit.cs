@@ -1,0 +1,8 @@
+namespace JaltaVan.Mix2WinNext.Entities.Dispense
+{
+	public enum ShotsizeUnit
+	{
+		milliliter,
+		grams
+	}
+}

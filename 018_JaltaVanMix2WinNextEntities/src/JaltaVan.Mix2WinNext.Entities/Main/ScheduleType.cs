@@ -1,0 +1,10 @@
+namespace JaltaVan.Mix2WinNext.Entities.Main
+{
+	public enum ScheduleType
+	{
+		Daily,
+		Weekly,
+		DayOfMonth,
+		DayOccurenceOfMonth
+	}
+}

@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.MixManExportProcessor
+{
+    public interface IRetriever
+    {
+        bool Retrieve();
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaltaVan.Mix2WinNext.Queries.Contracts
+{
+    public class GetSqlVersionQuery : IQuery<string>
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using JaltaVan.Mix2WinNext.Common;
+using JaltaVan.Mix2WinNext.DataAccessLayer.UserDb;
+using JaltaVan.Mix2WinNext.Entities.User;
+using JaltaVan.Mix2WinNext.Queries.Contracts;
+using JaltaVan.Mix2WinNext.Factories.Contracts;
+using System.Data.Entity;
+using System.Collections.Generic;
+
+namespace JaltaVan.Mix2WinNext.QueryHandlers
+{
+    public class FindCustomersByIdlePeriodQueryHandler : QueryHandler<UserDbContext, FindCustomersByIdlePeriodQuery, IList<Customer>>
+    {
+        public FindCustomersByIdlePeriodQueryHandler(IContextFactory<UserDbContext> dbContextFactory) : base(dbContextFactory)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaltaVan.Mix2WinNext.Services.Implementations
+{
+    public class OnUserLevelChangedMessage
+    {
+    }
+}

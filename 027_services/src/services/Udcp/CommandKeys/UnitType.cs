@@ -1,0 +1,8 @@
+namespace JaltaVan.Mix2WinNext.Services.Udcp.CommandKeys
+{
+    public enum UnitType
+    {
+        Milliliter = 0,
+        Grams
+    }
+}

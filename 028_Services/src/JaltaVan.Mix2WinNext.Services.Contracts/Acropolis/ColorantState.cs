@@ -1,0 +1,10 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Acropolis
+{
+    public enum ColorantState
+    {
+        Mandatory,
+        Optional,
+        Prohibited,
+        Unavailable,
+    }
+}

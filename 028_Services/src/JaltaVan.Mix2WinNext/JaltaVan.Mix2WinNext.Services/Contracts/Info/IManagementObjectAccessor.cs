@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Info
+{
+    public interface IManagementObjectAccessor
+    {
+        object GetPropertyValue(string propertyName);
+    }
+}

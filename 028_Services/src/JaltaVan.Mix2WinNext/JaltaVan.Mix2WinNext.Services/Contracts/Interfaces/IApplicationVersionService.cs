@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Interfaces
+{
+    public interface IApplicationVersionService
+    {
+        void SetCurrentApplicationVersion();
+    }
+}

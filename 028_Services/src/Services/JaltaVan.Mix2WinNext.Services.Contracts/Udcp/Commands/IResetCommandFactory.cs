@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp.Commands
+{
+    public interface IResetCommandFactory
+    {
+        IResetCommand Create(bool hardReset = false);
+    }
+}

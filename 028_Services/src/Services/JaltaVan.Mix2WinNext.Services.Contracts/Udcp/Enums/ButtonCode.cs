@@ -1,0 +1,17 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp.Enums
+{
+    public enum ButtonCode
+    {
+        Yes = 1,
+        No = 2,
+        OK = 4,
+        Cancel = 8,
+        Abort = 16,
+        Retry = 32,
+        Ignore = 64,
+        All = 128,
+        NoToAll = 256,
+        YesToAll = 512,
+        Help = 1024,
+    } 
+}

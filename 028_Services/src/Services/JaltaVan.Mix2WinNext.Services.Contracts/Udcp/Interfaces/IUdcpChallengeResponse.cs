@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp
+{
+    public interface IUdcpChallengeResponse
+    {
+        string ChallengeResponse { get; }
+    }
+}

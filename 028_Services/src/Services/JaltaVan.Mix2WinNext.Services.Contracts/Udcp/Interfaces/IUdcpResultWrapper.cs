@@ -1,0 +1,8 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp
+{
+    public interface IUdcpResultWrapper<out T>
+    {
+        IUdcpResult UdcpResult { get; }
+        T Input { get; }
+    }
+}

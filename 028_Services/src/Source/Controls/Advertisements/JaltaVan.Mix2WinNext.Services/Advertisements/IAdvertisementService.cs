@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Advertisements
+{
+    public interface IAdvertisementService
+    {
+        IAdvertisement GetCurrentAdvertisement();
+    }
+}

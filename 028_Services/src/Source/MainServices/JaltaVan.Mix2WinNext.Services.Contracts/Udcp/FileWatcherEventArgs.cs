@@ -1,0 +1,14 @@
+using System;
+
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp
+{
+    public class FileWatcherEventArgs : EventArgs
+    {
+        public FileWatcherEventArgs(string file)
+        {
+            File = file;
+        }
+
+        public string File { get; }
+    }
+}

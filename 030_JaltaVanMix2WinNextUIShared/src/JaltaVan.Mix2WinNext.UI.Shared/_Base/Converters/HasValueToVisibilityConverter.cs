@@ -1,0 +1,36 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace JaltaVan.Mix2WinNext.UI.Shared.Converters
+{
+    /// <summary>
+    /// Converts a value to Visibility, based on whether the object has a value.
+    /// </summary>
+    /// <remarks>
+    /// Visibility.Visible if the value has a value, Visibility.Collapsed in not visible.
+    /// </remarks>
+    /// <seealso cref="JaltaVan.Mix2WinNext.UI.Shared.Converters.HasValueBaseConverter" />
+    [ValueConversion(typeof(object), typeof(Visibility))]
+    [Localizability(LocalizationCategory.NeverLocalize)]
+    public sealed class HasValueToVisibilityConverter : HasValueBaseConverter
+    {
+        /// <inheritdoc/>
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == DependencyProperty.UnsetValue)
+            {
+                return value;
+            }
+
+            return HasValue(value) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <inheritdoc/>
+        public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException(@"Unable to convert a visibility back to it's original source.");
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace JaltaVan.Mix2WinNext.ViewModels.Shared.Enums
+{
+    public enum SpectroSearchMethod
+    {
+        NotSet = 0,
+        Colors,
+        Recipes,
+        Both,
+        All
+    }
+    public enum NextCanMessageOption
+    {
+        Yes,
+        FirstCan,
+        No,
+        Unknown
+    }
+
+    public enum JobCompletionMessageOptions
+    {
+        Yes,
+        No,
+        ErrorsOnly
+    }}

@@ -1,0 +1,7 @@
+namespace Valviza.Interop
+{
+    public interface IQueueable
+    {
+        bool CanDequeue { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaltaVan.Mix2WinNext.ExternalUpdates.Contracts
+{
+    public interface IDirectoryWatcherService
+    {
+        void Initialize(bool delayedStart = false);
+        void Dispose();
+    }
+}
