@@ -1,7 +1,7 @@
 #region
 
 using System;
-using JaltaVan.VALTETIA.Optimizers.Mathematics;
+using JaltaVan.VALTETIA.Acropolis.Engine.Mathematics;
 
 
 #endregion
