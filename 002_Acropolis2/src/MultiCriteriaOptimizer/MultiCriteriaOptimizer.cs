@@ -5,7 +5,6 @@ using JaltaVan.VALTETIA.Acropolis.Databases;
 using JaltaVan.VALTETIA.Acropolis.Engine.Criteria;
 using JaltaVan.VALTETIA.Acropolis.Logging;
 using JaltaVan.VALTETIA.Acropolis.Results;
-using JaltaVan.VALTETIA.Acropolis.Tracing;
 using JaltaVan.VALTETIA.Interfaces;
 using JaltaVan.VALTETIA.Optimizers.Core;
 using JaltaVan.VALTETIA.Results;

@@ -178,39 +178,39 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
             double[] lab = new double[3];
             byte[] rgb = new byte[3];
 
-            JaltaVan.Valviza.ColorCalculations.Calculator calculator = new JaltaVan.Valviza.ColorCalculations.Calculator(_internalWeightTable ? WeightTableTypes.WT_INTERNAL : WeightTableTypes.WT_RX);
+            JaltaVan.Valviza.ColorCalculations.Calculator calculator = new JaltaVan.Valviza.ColorCalculations.Calculator(_internalWeightTable ? WeightTableTypes.Internal : WeightTableTypes.External);
 
             calculator.SetReflectionGeometry(this._reflections.StartWavelength, this._reflections.WavelengthInterval, this._reflections.StartWavelength + (this._reflections.WavelengthInterval * (this._reflections.WavelengthCount - 1)));
 
             calculator.GetXYZFromLab(this._reflections.LabD6510, ref xyz); //We need to complicated calc with for the conversion (back) to satisfy the recalculation...
-            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.RGB_MATRICE_F10, ref rgb);
+            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.EASYRGB_2, ref rgb);
             calculator.GetLChFromLab(this._reflections.LabD6510, ref l_ch);
             this._RGB_Spectro = new RGBInfo(rgb[0], rgb[1], rgb[2]);
             this._LCh_Spectro = new LChInfo(l_ch);
 
             calculator.GetXYZFromReflections(this._reflections.Reflection, ref xyz);
             calculator.GetLabFromXYZ(xyz, ref lab);
-            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.RGB_MATRICE_F10, ref rgb);
+            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.EASYRGB_2, ref rgb);
             calculator.GetLChFromLab(lab, ref l_ch);
             this._Lab_D65_10 = new LabInfo(lab);
             this._RGB_D65_10 = new RGBInfo(rgb[0], rgb[1], rgb[2]);
             this._LCh_D65_10 = new LChInfo(l_ch);
 
-            calculator.SetObservationConfig(Illuminants.CIE_ILLUMINANT_A, Observers.CIE_10DEGREE_OBSERVER);
+            calculator.SetObservationConfig(Illuminants.A, Observers.CIE10degree);
 
             calculator.GetXYZFromReflections(this._reflections.Reflection, ref xyz);
             calculator.GetLabFromXYZ(xyz, ref lab);
-            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.RGB_MATRICE_F10, ref rgb);
+            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.EASYRGB_2, ref rgb);
             calculator.GetLChFromLab(lab, ref l_ch);
             this._Lab_A_10 = new LabInfo(lab);
             this._RGB_A_10 = new RGBInfo(rgb[0], rgb[1], rgb[2]);
             this._LCh_A_10 = new LChInfo(l_ch);
 
-            calculator.SetObservationConfig(Illuminants.CIE_ILLUMINANT_F2, Observers.CIE_10DEGREE_OBSERVER);
+            calculator.SetObservationConfig(Illuminants.TL84, Observers.CIE10degree);
 
             calculator.GetXYZFromReflections(this._reflections.Reflection, ref xyz);
             calculator.GetLabFromXYZ(xyz, ref lab);
-            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.RGB_MATRICE_F10, ref rgb);
+            calculator.GetRGBFromXYZ(xyz, RGBCalculationMatrices.EASYRGB_2, ref rgb);
             calculator.GetLChFromLab(lab, ref l_ch);
             this._Lab_TL84_10 = new LabInfo(lab);
             this._RGB_TL84_10 = new RGBInfo(rgb[0], rgb[1], rgb[2]);

@@ -299,7 +299,7 @@ namespace JaltaVan.VALTETIA.Results
             if (_recipe.Qualities.Reflections == null || _recipe.Qualities.Reflections.Reflection == null)
                 return new LabInfo((double)0, (double)0, (double)0);
 
-            _recipe.Qualities.LabD65_10 = Calculate_Lab(Illuminants.ill65, Observers.observer10);
+            _recipe.Qualities.LabD65_10 = Calculate_Lab(Illuminants.D65, Observers.CIE10degree);
             return _recipe.Qualities.LabD65_10;
         }
 
@@ -311,7 +311,7 @@ namespace JaltaVan.VALTETIA.Results
             if (_recipe.Qualities.Reflections == null || _recipe.Qualities.Reflections.Reflection == null)
                 return new LabInfo((double)0, (double)0, (double)0);
 
-            _recipe.Qualities.LabA_10 = Calculate_Lab(Illuminants.illA, Observers.observer10);
+            _recipe.Qualities.LabA_10 = Calculate_Lab(Illuminants.A, Observers.CIE10degree);
             return _recipe.Qualities.LabA_10;
         }
 
@@ -323,7 +323,7 @@ namespace JaltaVan.VALTETIA.Results
             if (_recipe.Qualities.Reflections == null || _recipe.Qualities.Reflections.Reflection == null)
                 return new LabInfo((double)0, (double)0, (double)0);
 
-            _recipe.Qualities.LabTL84_10 = Calculate_Lab(Illuminants.illTL84, Observers.observer10);
+            _recipe.Qualities.LabTL84_10 = Calculate_Lab(Illuminants.TL84, Observers.CIE10degree);
             return _recipe.Qualities.LabTL84_10;
         }
 
@@ -335,7 +335,7 @@ namespace JaltaVan.VALTETIA.Results
             if (_recipe.Qualities.Reflections == null || _recipe.Qualities.Reflections.Reflection == null)
                 return new RGBInfo((byte)0, (byte)0, (byte)0);
 
-            _recipe.Qualities.RGBD65_10 = Calculate_RGB(Illuminants.ill65, Observers.observer10);
+            _recipe.Qualities.RGBD65_10 = Calculate_RGB(Illuminants.D65, Observers.CIE10degree);
             return _recipe.Qualities.RGBD65_10;
         }
 
@@ -347,7 +347,7 @@ namespace JaltaVan.VALTETIA.Results
             if (_recipe.Qualities.Reflections == null || _recipe.Qualities.Reflections.Reflection == null)
                 return new RGBInfo((byte)0, (byte)0, (byte)0);
 
-            _recipe.Qualities.RGBA_10 = Calculate_RGB(Illuminants.illA, Observers.observer10);
+            _recipe.Qualities.RGBA_10 = Calculate_RGB(Illuminants.A, Observers.CIE10degree);
             return _recipe.Qualities.RGBA_10;
         }
 
@@ -550,7 +550,7 @@ namespace JaltaVan.VALTETIA.Results
             calculator.InitHidingCalculator(lightBackground, darkBackground, filmThickness, kBase, sBase);
 
             double opacity = 0;
-            calculator.GetOpacity(amounts, Illuminants.ill65, Observers.observer10, ref opacity);
+            calculator.GetOpacity(amounts, Illuminants.D65, Observers.CIE10degree, ref opacity);
             return opacity;
         }
 
@@ -582,7 +582,7 @@ namespace JaltaVan.VALTETIA.Results
             calculator.InitHidingCalculator(lightBackground, darkBackground, filmThickness, kBase, sBase);
 
             double cr = 0.0;
-            calculator.GetContrastRatio(amounts, Illuminants.ill65, Observers.observer10, ref cr);
+            calculator.GetContrastRatio(amounts, Illuminants.D65, Observers.CIE10degree, ref cr);
             _recipe.Qualities.ContrastRatio = cr;
             return _recipe.Qualities.ContrastRatio;
         }
@@ -631,7 +631,7 @@ namespace JaltaVan.VALTETIA.Results
         internal double Calculate_ColorInconstancy()
         {
             Calculator calc = new Calculator(_weightTableType);
-            calc.InitColorInconstancyCalculator(Illuminants.illTL84, Observers.observer10);
+            calc.InitColorInconstancyCalculator(Illuminants.TL84, Observers.CIE10degree);
 
             double result = 0d;
             calc.GetColorInconstancy(_recipe.Qualities.Reflections.Reflection, ref result);
@@ -655,7 +655,7 @@ namespace JaltaVan.VALTETIA.Results
             var s = tuple.s;
 
             calc.InitHidingCalculator(lightBackground, darkBackground, thickness, k, s);
-            calc.GetHidingThickness(GetVolumes(), Illuminants.ill65, Observers.observer10, maxDarkLightColorDifference, maxLayerCount, ref thickness);
+            calc.GetHidingThickness(GetVolumes(), Illuminants.D65, Observers.CIE10degree, maxDarkLightColorDifference, maxLayerCount, ref thickness);
             return thickness;
         }
 
@@ -704,7 +704,7 @@ namespace JaltaVan.VALTETIA.Results
             double[] XYZ = new double[3];
             calc.GetXYZFromReflections(_recipe.Qualities.Reflections.Reflection, ref XYZ);
             byte[] RGB = new byte[3];
-            calc.GetRGBFromXYZ(XYZ, RGBCalculationMatrices.sRGB, ref RGB);
+            calc.GetRGBFromXYZ(XYZ, RGBCalculationMatrices.EASYRGB_2, ref RGB);
             return new RGBInfo(RGB[0], RGB[1], RGB[2]);
         }
 

@@ -448,7 +448,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
             double[] XYZ_D65_10 = new double[3];
             calc.GetXYZFromLab(info.LabD6510.ToDoubleArray(), ref XYZ_D65_10);
             byte[] temp = new byte[3];
-            calc.GetRGBFromXYZ(XYZ_D65_10, RGBCalculationMatrices.Default, ref temp);
+            calc.GetRGBFromXYZ(XYZ_D65_10, RGBCalculationMatrices.EASYRGB_2, ref temp);
             info.RGBD65_10 = new RGBInfo(temp[0], temp[1], temp[2]);
 
             if (info.Reflection != null)
@@ -457,7 +457,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
                 double[] XYZ = new double[3];
                 double[] LabA10 = new double[3];
                 double[] LChA10 = new double[3];
-                calc.SetObservationConfig(Illuminants.AIlluminant, Observers.TenDegree);
+                calc.SetObservationConfig(Illuminants.A, Observers.CIE10degree);
                 calc.GetXYZFromReflections(reflectionFraction, ref XYZ);
                 calc.GetLabFromXYZ(XYZ, ref LabA10);
                 calc.GetLChFromLab(LabA10, ref LChA10);
@@ -465,12 +465,12 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
                 dEcmc = info.dEcmcA10;
                 calc.GetdEcmc(sample.LChA_10.ToDoubleArray(), LChA10, ref dEcmc, 1);
                 info.dEcmcA10 = dEcmc;
-                calc.GetRGBFromXYZ(XYZ, RGBCalculationMatrices.Default, ref temp);
+                calc.GetRGBFromXYZ(XYZ, RGBCalculationMatrices.EASYRGB_2, ref temp);
                 info.RGBA_10 = new RGBInfo(temp[0], temp[1], temp[2]);
 
                 double[] LabTL10 = new double[3];
                 double[] LChTL10 = new double[3];
-                calc.SetObservationConfig(JaltaVan.Valviza.ColorCalculations.Interop.Illuminants.TL84Illuminant, JaltaVan.Valviza.ColorCalculations.Interop.Observers.TenDegree);
+                calc.SetObservationConfig(JaltaVan.Valviza.ColorCalculations.Interop.Illuminants.TL84, JaltaVan.Valviza.ColorCalculations.Interop.Observers.CIE10degree);
                 calc.GetXYZFromReflections(reflectionFraction, ref XYZ);
                 calc.GetLabFromXYZ(XYZ, ref LabTL10);
                 calc.GetLChFromLab(LabTL10, ref LChTL10);
@@ -478,7 +478,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
                 dEcmc = info.dEcmcTL8410;
                 calc.GetdEcmc(sample.LChTL84_10.ToDoubleArray(), LChTL10, ref dEcmc, 1);
                 info.dEcmcTL8410 = dEcmc;
-                calc.GetRGBFromXYZ(XYZ, RGBCalculationMatrices.Default, ref temp);
+                calc.GetRGBFromXYZ(XYZ, RGBCalculationMatrices.EASYRGB_2, ref temp);
                 info.RGBTL84_10 = new RGBInfo(temp[0], temp[1], temp[2]);
             }
         }

@@ -1,13 +1,6 @@
-using JaltaVan.VALTETIA.Acropolis.Config.Results;
-using JaltaVan.VALTETIA.Acropolis.Engine.ConstraintEvolutionEngine;
 using JaltaVan.VALTETIA.Acropolis.Engine.Criteria;
-using JaltaVan.VALTETIA.Acropolis.Engine.DatabaseWrapper;
-using JaltaVan.VALTETIA.Acropolis.Engine.MasterColorantEvolutionEngine;
-using JaltaVan.VALTETIA.Acropolis.Engine.RecipeCalculatorEngine;
 using JaltaVan.VALTETIA.Acropolis.Logging;
 using JaltaVan.VALTETIA.Acropolis.Results;
-using JaltaVan.VALTETIA.Engines.ConstraintEvolutionEngine;
-using JaltaVan.VALTETIA.Exceptions;
 using JaltaVan.VALTETIA.Interfaces;
 using JaltaVan.VALTETIA.Results;
 

@@ -4,8 +4,6 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine
     using System.Collections.Generic;
     using System.Linq;
 
-    using JaltaVan.VALTETIA.Acropolis.Config.General;
-    using JaltaVan.VALTETIA.Acropolis.Config.Results;
     using JaltaVan.VALTETIA.Acropolis.Databases;
     using JaltaVan.VALTETIA.Acropolis.Databases.Productbank;
     using JaltaVan.VALTETIA.Acropolis.Engine.Criteria;
@@ -15,10 +13,10 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine
     using JaltaVan.VALTETIA.Acropolis.Logging;
     using JaltaVan.VALTETIA.Acropolis.Parameters;
     using JaltaVan.VALTETIA.Acropolis.Results;
-    using JaltaVan.VALTETIA.Exceptions;
     using JaltaVan.VALTETIA.Interfaces;
     using JaltaVan.VALTETIA.Results;
     using JaltaVan.Valviza.ColorCalculations.Interop;
+    using Acropolis = JaltaVan.VALTETIA.Acropolis;
 
     internal class PickAndTypeProcessor
     {
@@ -320,7 +318,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine
                 throw new ArgumentNullException("_parameters");
             }
 
-            return _parameters.Calculations.WeightTableType == WeightTableType.FivePointWeightTable ? WeightTableTypes.FivePointWeightTable : WeightTableTypes.TenPointWeightTable;
+            return _parameters.Calculations.WeightTableType == AcropolisParameterEnumerations.WeightTableTypes.External ? WeightTableTypes.External : WeightTableTypes.Internal;
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine
     using JaltaVan.VALTETIA.Acropolis.Enumerations;
     using JaltaVan.VALTETIA.Acropolis.Exceptions;
     using JaltaVan.VALTETIA.Acropolis.Logging;
-    using JaltaVan.VALTETIA.Exceptions;
     using JaltaVan.VALTETIA.Interfaces;
     using JaltaVan.VALTETIA.Results;
 

@@ -3,17 +3,12 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine
     using System;
     using System.Collections.Generic;
 
-    using JaltaVan.VALTETIA.Acropolis.Engine.ConstraintEvolutionEngine;
     using JaltaVan.VALTETIA.Acropolis.Engine.Criteria;
-    using JaltaVan.VALTETIA.Acropolis.Engine.DatabaseWrapper;
-    using JaltaVan.VALTETIA.Acropolis.Engine.MasterColorantEvolutionEngine;
     using JaltaVan.VALTETIA.Acropolis.Enumerations;
     using JaltaVan.VALTETIA.Acropolis.Exceptions;
     using JaltaVan.VALTETIA.Acropolis.Logging;
     using JaltaVan.VALTETIA.Acropolis.Parameters;
     using JaltaVan.VALTETIA.Acropolis.Results;
-    using JaltaVan.VALTETIA.Engines.ConstraintEvolutionEngine;
-    using JaltaVan.VALTETIA.Exceptions;
     using JaltaVan.VALTETIA.Interfaces;
     using JaltaVan.VALTETIA.Results;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using JaltaVan.VALTETIA.Acropolis.Collections;
 using JaltaVan.VALTETIA.Interfaces;
-using JaltaVan.Valviza.CoreOptimizer;
 
 namespace JaltaVan.VALTETIA.Acropolis.Engine
 {

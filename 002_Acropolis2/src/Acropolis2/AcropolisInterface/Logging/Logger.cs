@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using JaltaVan.VALTETIA.Acropolis.General;
 using JaltaVan.VALTETIA.Acropolis.Results;
 using JaltaVan.VALTETIA.Interfaces;
-using JaltaVan.Valviza.Logging;
 
 namespace JaltaVan.VALTETIA.Acropolis.Logging
 {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using JaltaVan.Valviza.CoreOptimizer;
 
 namespace JaltaVan.VALTETIA.Acropolis.Logging
 {

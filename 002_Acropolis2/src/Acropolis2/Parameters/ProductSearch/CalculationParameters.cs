@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JaltaVan.Valviza.CoreOptimizer;
 using JaltaVan.Valviza.ColorCalculations;
-using JaltaVan.VALTETIA.Acropolis.SearchConfiguration;
 
 namespace JaltaVan.VALTETIA.Acropolis.Parameters
 {

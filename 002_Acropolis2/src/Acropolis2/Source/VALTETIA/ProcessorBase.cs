@@ -73,8 +73,8 @@ namespace JaltaVan.VALTETIA
 
         protected MaxInterop.WeightTableTypes GetWeightTableType()
         {
-            return (_parameters.Calculations.WeightTableType != WeightTableTypes.Linear) ?
-                Max.Interop.WeightTableTypes.HighSearch : Max.Interop.WeightTableTypes.LinearSearch;
+            return (_parameters.Calculations.WeightTableType != Acropolis.AcropolisParameterEnumerations.WeightTableTypes.External) ?
+                Max.Interop.WeightTableTypes.Internal : Max.Interop.WeightTableTypes.External;
         }
 
         protected void RetrieveCollectionColorsFromDatabase(MeasuredSample sample, double searchdEcmc)

@@ -815,8 +815,8 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine
             {
                 throw new ArgumentNullException("_parameters");
             }
-            return (_parameters.Calculations.WeightTableType != Parameters.WeightTableTypes.CMCLensW) ?
-                Valviza.ColorCalculations.Interop.WeightTableTypes.CIELab : Valviza.ColorCalculations.Interop.WeightTableTypes.CIELab_W;
+            return (_parameters.Calculations.WeightTableType != AcropolisParameterEnumerations.WeightTableTypes.External) ?
+                Valviza.ColorCalculations.Interop.WeightTableTypes.Internal : Valviza.ColorCalculations.Interop.WeightTableTypes.External;
         }
 
         private string GetPasteOrderString(JaltaVan.VALTETIA.Interfaces.IRecipe recipe)

@@ -4,11 +4,11 @@ namespace JaltaVan.VALTETIA.Acropolis.Enumerations {
 	#endregion
 
 	#region product values
-	public enum IngredientType { Basepaint, Colorant }
+	public enum IngredientType { Basepaint, Colorant, Paint = Basepaint, Paste = Colorant, Volumic = Basepaint, Surfacic = Colorant }
 	#endregion
 
 	#region weight table
 	public enum ColorCorrectionTypes { Unknown, RecipeIsMinimum, RecipeIsVirtual, RecipeIsVirtualAllowsColorantAddition, RecipeIsMaximum, GetQuality}
-	public enum KSType { K, S }
+	public enum KSType { K, S, KS_K = K, KS_S = S }
 	#endregion
 }

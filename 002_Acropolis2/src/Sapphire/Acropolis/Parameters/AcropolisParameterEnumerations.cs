@@ -4,7 +4,7 @@ namespace JaltaVan.VALTETIA.Acropolis {
 
 		#region optimization
 
-		public enum CoreOptNumericalDerivativeMethods { Fast, Normal, Precise, Invalid }
+		public enum CoreOptNumericalDerivativeMethods { Fast, Normal, Precise, Invalid, MathNetNumerics }
 
 		#endregion optimization
 
@@ -13,7 +13,7 @@ namespace JaltaVan.VALTETIA.Acropolis {
 		#endregion results
 
 		#region measurements
-		public enum Geometries { D8Sci, D450, Vis, Invalid}
+		public enum Geometries { D8Sci, D450, Vis, Invalid, Code_0_45_or_45_0 = D450 }
 		public enum IlluminantObservers { D6510, A10, Invalid }
 
 		internal enum SampleGlossIndicatorInternal { Low = -1, Medium = -2, High = -3, ByValue = -4, Invalid = -5 }
@@ -25,7 +25,7 @@ namespace JaltaVan.VALTETIA.Acropolis {
 		#endregion measurements
 
 		#region weights
-		public enum WeightTableTypes { Internal, External, Invalid }
+		public enum WeightTableTypes { Internal, External, Invalid, FirstTable = Internal }
 
 		#endregion weights
 

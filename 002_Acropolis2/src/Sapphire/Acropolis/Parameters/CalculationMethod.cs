@@ -1,3 +1,3 @@
 namespace JaltaVan.VALTETIA.Acropolis.Parameters {
-	public enum CalculationMethod { Undefined, PickRecipe, PickAndCalculate, PickAndTryColo, FullCombinatorial }
+	public enum CalculationMethod { Undefined, PickRecipe, PickAndCalculate, PickAndTryColo, FullCombinatorial, Spectro = FullCombinatorial }
 }

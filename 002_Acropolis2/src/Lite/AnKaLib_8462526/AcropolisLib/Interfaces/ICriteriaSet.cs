@@ -1,4 +1,3 @@
-using JaltaVan.Valviza.CoreOptimizer;
 
 namespace JaltaVan.VALTETIA.Interfaces
 {

@@ -6,6 +6,8 @@ namespace JaltaVan.VALTETIA.Interfaces
         Squared,
         MonotizedSquared,
         Logarithmic,
-        MonitizedLogarithmic
+        MonitizedLogarithmic,
+        MonotisedSquared = MonotizedSquared,
+        LogarithmicPlus = MonitizedLogarithmic
     }
 }
