@@ -127,15 +127,15 @@ namespace JaltaVan.Valviza.ColorCalculations
                                                                                  { -0.969256, 1.875992, 0.041556 },
                                                                                  { 0.055648, -0.204043, 1.057311 } };
 
-        private static readonly double[][,] _RGBMatrix = new double[][,] { _RGBMatrixTCC,
+        internal static readonly double[][,] _RGBMatrix = new double[][,] { _RGBMatrixTCC,
                                                                            _RGBMatrixEasyRGB_1,
                                                                            _RGBMatrixEasyRGB_2,
                                                                            _RGBMatrixTU_Delft,
                                                                            _RGBMatrixP_Bourke,
                                                                            _RGBMatrixVishnevsky };
 
-        private static readonly double[] _RGBEasyLow = new double[] { 0.0031308, 0.0031308, 0.00304 };
-        private static readonly double[] _RGBDivider = new double[] { 80, 100.0, 100.0, 100.0, 100.0, 100.0 };
+        internal static readonly double[] _RGBEasyLow = new double[] { 0.0031308, 0.0031308, 0.00304 };
+        internal static readonly double[] _RGBDivider = new double[] { 80, 100.0, 100.0, 100.0, 100.0, 100.0 };
 
         private double[,] _invRGBMatrixUser = new double[,] {  { 0.412380884, 0.357572836, 0.180452298 },
                                                                    { 0.212619863, 0.715138788, 0.072149943 },
@@ -165,7 +165,7 @@ namespace JaltaVan.Valviza.ColorCalculations
                                                                                      { 0.212671121, 0.715159205, 0.072168777 },
                                                                                      { 0.019333816, 0.11919354, 0.950226922 } };
 
-        private static readonly double[][,] _invRGBMatrix = new double[][,] { _invRGBMatrixTCC,
+        internal static readonly double[][,] _invRGBMatrix = new double[][,] { _invRGBMatrixTCC,
                                                                               _invRGBMatrixEasyRGB_1,
                                                                               _invRGBMatrixEasyRGB_2,
                                                                               _invRGBMatrixTU_Delft,
@@ -738,7 +738,7 @@ namespace JaltaVan.Valviza.ColorCalculations
 
             int calcMatrixIndex = (int)calcMatrix;
 
-            if (calcMatrixIndex == (int)RGBCalculationMatrices.TCC_User)
+            if (calcMatrixIndex == (int)RGBCalculationMatrices.User)
             {
                 useRGBMatrix = _RGBMatrixUser;
                 useRGBDivider = _RGBDividerUser;
@@ -836,7 +836,7 @@ namespace JaltaVan.Valviza.ColorCalculations
             double[,] useRGBMatrix;
             double useRGBDivider;
 
-            if (_RGBIndex == (int)RGBCalculationMatrices.TCC_User)
+            if (_RGBIndex == (int)RGBCalculationMatrices.User)
             {
                 useRGBMatrix = _invRGBMatrixUser;
                 useRGBDivider = _RGBDividerUser;

@@ -57,19 +57,6 @@ namespace JaltaVan.Valviza.ColorCalculations.Interop
 		ColorDiffdE2000 = 1
 	}
 
-	public enum ContrastRatioMethods
-	{
-		ISO = 0,
-		ASTM = 1,
-		SIK = 2,
-		CIELAB = 3
-	}
-
-	public enum ColorStrengthMethods
-	{
-		LightnessTint = 1
-	}
-
 	public interface ICalculator
 	{
 		void CalculateDiffsFromLCh(double[] LChSample, double[] LChImitation, ref double delta_a, ref double delta_b, ref double delta_C, ref double delta_h, ref double delta_Hab);

@@ -88,7 +88,7 @@ namespace JaltaVan.Valviza.ColorCalculations
     {
       bool result = false;
 
-      if (_calc.Illumination != Illuminant.D65 || _calc.Observer != Observers.CIE10degree)
+      if (_calc.Illumination != Illuminants.D65 || _calc.Observer != Observers.CIE10degree)
         return result;
 
       for (int i = 0; i < _correctionFactors.Count; i++)
@@ -107,7 +107,7 @@ namespace JaltaVan.Valviza.ColorCalculations
     {
       bool result = false;
 
-      if (_calc.Illumination != Illuminant.D65 || _calc.Observer != Observers.CIE10degree)
+      if (_calc.Illumination != Illuminants.D65 || _calc.Observer != Observers.CIE10degree)
         return result;
 
       double batchBFactor = 1.0;

@@ -1,7 +1,6 @@
 using JaltaVan.Valviza.ColorClasses.Models;
 using JaltaVan.Valviza.ColorSpaces.Interfaces;
 using System;
-using JaltaVan.Valviza.ColorClasses.Factories;
 
 namespace JaltaVan.Valviza.ColorClasses
 {
@@ -58,12 +57,12 @@ namespace JaltaVan.Valviza.ColorClasses
             return ColorFamily.Unknown;
         }
 
-        private readonly double[] _highArt48Chroma = {
+        internal static readonly double[] _highArt48Chroma = {
             53.61, 53.97, 54.32, 56.95, 61.38, 68.44, 70.34, 79.68,   81.1, 82.13,  82.6, 83.95, 85.09,  90.1,  93.4, 92.43, 92.34, 92.23, 92.12, 96.68, 92.14, 87.59, 82.61, 82.2, 79.85,  77.5, 75.15, 66.52, 62.47, 58.41, 52.41, 50.35, 47.04, 43.03,
             42.79, 42.54,  42.3, 44.39, 44.84, 45.29, 47.23, 49.17, 42.06, 42.92, 43.78, 45.26, 49.62, 54.19,
         };
 
-        private readonly double[] _fullChromaAngles = {
+        internal static readonly double[] _fullChromaAngles = {
             47.52, 46.98,  46.02, 46.73,  45.6, 46.98,  47.25, 48.42,  49.79, 50.56,  52.76, 53.77,  54.3, 57.28,  59.37, 60.89, 
              64.3,  64.3,   63.4, 68.23,  65.23,  67.2,   66.2, 65.23,   64.3,  61.7,  55.43, 53.77, 52.29, 48.74,  48.42, 49.43,
             49.79, 48.74,  48.42,  49.08,  48.74, 47.52,   46.98, 45.81,  45.81, 45.81,  45.03, 46.48,  46.73, 47.52,  47.52,  47.25,
@@ -87,7 +86,7 @@ namespace JaltaVan.Valviza.ColorClasses
             return Y;
         }
 
-        private static double? CalculateartHueFromCieH(double cieH)
+        internal static double? CalculateartHueFromCieH(double cieH)
         {
             int[] fullHueLines = { 0, 43, 76, 92, 117, 162, 208, 274, 360 };
             double[] SegmentMs = { 1.39535, 1.81818, 2.8125, 1.2, 0.66667, 0.65217, 0.68182, 0.69767 };
@@ -105,20 +104,20 @@ namespace JaltaVan.Valviza.ColorClasses
             return null;
         }
         
-        private double ArtDepth(double cieH, double cieC, double cieY)
+        internal static double ArtDepth(double cieH, double cieC, double cieY)
         {
             var artChroma48 = ArtChroma48(cieH, cieC);
 
             return Math.Sqrt(Math.Pow(100 - cieY, 2) + Math.Pow(artChroma48, 2));
         }
 
-        private double ArtChroma48(double cieH, double cieC)
+        internal static double ArtChroma48(double cieH, double cieC)
         {
             var artHue48 = ArtHue48(cieH);
             return 90 / _highArt48Chroma[artHue48] * cieC;
         }
 
-        private static int ArtHue48(double cieH)
+        internal static int ArtHue48(double cieH)
         {
             var fullHueLines48 = new []
             {

@@ -4,7 +4,7 @@ namespace JaltaVan.Valviza.ColorSpaces
     {
         public enum Illuminants
         {
-            D65, A, TL84, CWF
+            D65, A, TL84, CWF, D50
         };
 
         public enum Observers

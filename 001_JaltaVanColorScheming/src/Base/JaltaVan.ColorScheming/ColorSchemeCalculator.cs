@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using JaltaVan.Valviza.ColorSpaces;
-using JaltaVan.Valviza.ColorSpaces.EnumTypes;
+using static JaltaVan.Valviza.ColorSpaces.EnumTypes;
 using JaltaVan.Valviza.ColorSpaces.Interfaces;
 
 namespace JaltaVan.ColorScheming
@@ -289,8 +289,8 @@ namespace JaltaVan.ColorScheming
             var chromaOut1 = MapRange(color.ADCS.Chroma, chromaIn, specification.ChromaOut1);
             var chromaOut2 = MapRange(color.ADCS.Chroma, chromaIn, specification.ChromaOut2);
 
-            var color1 = new Color(new ADCS(depthOut1, chromaOut1, hue), Illuminants.D65, Observers.CIE_1964);
-            var color2 = new Color(new ADCS(depthOut2, chromaOut2, hue), Illuminants.D65, Observers.CIE_1964);
+            var color1 = new Color(new ADCS(depthOut1, chromaOut1, hue), Illuminants.D65, Observers.CIE10degree);
+            var color2 = new Color(new ADCS(depthOut2, chromaOut2, hue), Illuminants.D65, Observers.CIE10degree);
 
             return (color1, color2);
         }

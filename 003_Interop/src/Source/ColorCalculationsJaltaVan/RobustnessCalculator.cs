@@ -1,8 +1,7 @@
 using System;
-using JaltaVan.Valviza.ColorCalculations.Framework;
 using JaltaVan.Valviza.ColorCalculations.Interop;
 using JaltaVan.Valviza.ColorCalculations.WeightTables;
-using Matrix = JaltaVan.Valviza.ColorCalculations.Framework.Matrix;
+using Matrix = JaltaVan.Valviza.ColorCalculations.Matrix;
 
 namespace JaltaVan.Valviza.ColorCalculations
 {

@@ -97,7 +97,7 @@ namespace JaltaVan.Valviza.ColorSpaces.Converters
       if (targetGeometry != SupportedTargedGeometry)
         throw new ArgumentException("Target geometry not supported.");
 
-      return new ReflectionCurve(ConvertTo16(reflectionCurve), 400, 16);
+      return new ReflectionCurve(ConvertTo16(reflectionCurve), 400, 20);
     }
 
     /// <summary>
