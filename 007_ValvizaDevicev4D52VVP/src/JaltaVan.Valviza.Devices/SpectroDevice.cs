@@ -83,7 +83,7 @@ namespace JaltaVan.Valviza.Devices
 
         internal void OnStateChanged(MessageInfo currentState)
         {
-            IStateChangedEventArgs eventArgs = new StateChangedEventArgs();
+            var eventArgs = new StateChangedEventArgs();
             eventArgs.SetCurrentState(currentState.ID, currentState.Description);
 
             //register own event;
@@ -1245,7 +1245,7 @@ namespace JaltaVan.Valviza.Devices
         {
             get
             {
-                return _currentSpectro?.GetType() == typeof (Df100Driver);
+                return _currentSpectro?.GetType().Name == "Df100Driver";
             }
         }
 

@@ -11,6 +11,10 @@ namespace Valviza.Interop
         Warning,        
         Info,
         Trace,
+        ERROR = Error,
+        INFO = Info,
+        VERBOSE = Trace,
+        ALWAYS = None,
     }
 
     public interface ISourceFileInfo

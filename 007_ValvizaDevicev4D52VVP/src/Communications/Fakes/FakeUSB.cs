@@ -3,7 +3,7 @@ using System.Collections;
 using System.Threading;
 using JaltaVan.Valviza.Devices.Interop.Communications;
 using JaltaVan.Valviza.Devices.Interop.Logging;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 
 namespace JaltaVan.Valviza.Devices.Communications.Fakes
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Threading;
 using JaltaVan.Valviza.Devices.Interop.Communications;
 using JaltaVan.Valviza.Devices.Interop.Logging;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Logging;
 
 namespace JaltaVan.Valviza.Devices.Communications.Lan

@@ -197,14 +197,14 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRITE_VS_USB_Driver
             get
             {
                 ISpectroFeatures features = new SpectroFeatures(
-                    canBatteryCheck: true,
-                    canCalibrationStatusCheck: true, 
-                    hasClipping: true, 
-                    canSetMaxComponentValue: false, 
-                    canMeasurePowerReadings: false, 
-                    canMultipleMeasurements: true, 
-                    canUseMaskWithSpecular: true, 
-                    canEdgeMasking: false);
+                    /* canBatteryCheck */ true,
+                    /* canCalibrationStatusCheck */ true, 
+                    /* hasClipping */ true, 
+                    /* canSetMaxComponentValue */ false, 
+                    /* canMeasurePowerReadings */ false, 
+                    /* canMultipleMeasurements */ true, 
+                    /* canUseMaskWithSpecular */ true, 
+                    /* canEdgeMasking */ false);
 
                 return features;
             }

@@ -10,7 +10,7 @@ using JaltaVan.Valviza.Devices.Spectros.Interfacing.SerialInterface;
 using JaltaVan.Valviza.Devices.Communications;
 using JaltaVan.Valviza.Devices.Logging;
 using JaltaVan.Valviza.Devices.Spectros.Interfacing;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 
 namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRiteRM61_Driver
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using JaltaVan.Valviza.Devices.Interop.Spectros;
 using JaltaVan.Valviza.Devices.Interop.Spectros.Interfacing;
 
 namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMCEXTH_Driver

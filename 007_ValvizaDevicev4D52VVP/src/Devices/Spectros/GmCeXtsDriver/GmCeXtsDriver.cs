@@ -6,7 +6,7 @@ using JaltaVan.Valviza.Devices.Interop.Spectros;
 using JaltaVan.Valviza.Devices.Interop.Spectros.Interfacing;
 using JaltaVan.Valviza.Devices.Interop.Logging;
 using JaltaVan.Valviza.Devices.Logging;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Interop.Communications;
 using System.Threading;
 

@@ -6,7 +6,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using JaltaVan.Valviza.Devices.Common;
 using JaltaVan.Valviza.Devices.Interop.Logging;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Interop.Spectros.SPM_DF100_Driver;
 using JaltaVan.Valviza.Devices.Logging;
 
@@ -31,7 +31,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_DF100_Driver
             _spectroSerialNumber = spectroSerialNumber;
             _logger = logger;
         }
-        private string FileSearchPattern => $"{CalibrationStateFilePrefix}{_spectroSerialNumber}*.dat";
+        private string FileSearchPattern => $"{CalibrationStateFilePrefix}{_spectroSerialNumber}*.DAT";
         public void AddDiskCalibration(ICalibration calibration)
         {
             var key = calibration.AssociatedKey;

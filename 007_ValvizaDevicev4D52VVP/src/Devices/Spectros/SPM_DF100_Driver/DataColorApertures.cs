@@ -1,4 +1,4 @@
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 
 namespace JaltaVan.Valviza.Devices.Spectros.SPM_DF100_Driver
 {

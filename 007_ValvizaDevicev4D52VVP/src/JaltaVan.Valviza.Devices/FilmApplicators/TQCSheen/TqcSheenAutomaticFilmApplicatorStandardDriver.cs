@@ -5,10 +5,10 @@ using System.Text;
 using JaltaVan.Valviza.Devices.Communications;
 using JaltaVan.Valviza.Devices.FilmApplicators.Helpers;
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers;
-using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers.Enumerations;
+using static JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers.Enumerations;
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers.Results;
 using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
-using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
+using static JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
 using JaltaVan.Valviza.Devices.Logging;
 using IFilmApplicatorCommandResult=JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.IFilmApplicatorCommandResult;
 
@@ -779,7 +779,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
                 retryCounter++;
                 CommandRequestPacket request = new CommandRequestPacket(conversationId, RequestPacketTypes.GetAFAValueRequest)
                 {
-                    CommandId = (ushort)StatusCommands.HardwareGetStatus
+                    CommandId = (ushort)MainBoardCommands.GetHardwareStatus
                 };
 
                 CommandResponsePacket response = SendRequest(request);
@@ -799,7 +799,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
                 retryCounter++;
                 CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.GetAFAValueRequest)
                 {
-                    CommandId = (ushort)StatusCommands.MainBoardGetPostion
+                    CommandId = (ushort)MainBoardCommands.GetPosition
                 };
 
                 CommandResponsePacket response = SendRequest(request);
@@ -883,7 +883,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
             bool? result = null;
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.GetAFAValueRequest)
             {
-                CommandId = (ushort)StatusCommands.MainBoardIsMoving
+                CommandId = (ushort)MainBoardCommands.GetIsMoving
             };
 
             CommandResponsePacket response = SendRequest(request);
@@ -921,7 +921,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
             uint? result = null;
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.GetAFAValueRequest)
             {
-                CommandId = (ushort)StatusCommands.MainBoardGetPostion
+                CommandId = (ushort)MainBoardCommands.GetPosition
             };
 
             CommandResponsePacket response = SendRequest(request);
@@ -960,7 +960,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
             ClampStates? result = null;
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.GetAFAValueRequest)
             {
-                CommandId = (ushort)StatusCommands.MainBoardClamp
+                CommandId = (ushort)MainBoardCommands.SetClamp
             };
 
             CommandResponsePacket response = SendRequest(request);
@@ -998,7 +998,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
             OperationalStates? result = null;
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.GetAFAValueRequest)
             {
-                CommandId = (ushort)StatusCommands.MainBoardVacuumpump
+                CommandId = (ushort)MainBoardCommands.SetVacuumPump
             };
 
             CommandResponsePacket response = SendRequest(request);
@@ -1036,7 +1036,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
             OperationalStates? result = null;
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.GetAFAValueRequest)
             {
-                CommandId = (ushort)StatusCommands.MainBoardVacuumvalve
+                CommandId = (ushort)MainBoardCommands.SetVacuumValve
             };
 
             CommandResponsePacket response = SendRequest(request);
@@ -1074,7 +1074,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
             LifterPostion? result = null;
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.GetAFAValueRequest)
             {
-                CommandId = (ushort)StatusCommands.MainBoardLifter
+                CommandId = (ushort)MainBoardCommands.GetLifterPosition
             };
 
             CommandResponsePacket response = SendRequest(request);
@@ -1115,7 +1115,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
                 retryCounter++;
                 CommandRequestPacket request = new CommandRequestPacket(ConversationIds.HeatedBedOption, RequestPacketTypes.GetAFAValueRequest)
                 {
-                    CommandId = (ushort)StatusCommands.HardwareGetStatus
+                    CommandId = (ushort)MainBoardCommands.GetHardwareStatus
                 };
 
                 CommandResponsePacket response = SendRequest(request);
@@ -1176,7 +1176,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
             double? result = null;
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.HeatedBedOption, RequestPacketTypes.GetAFAValueRequest)
             {
-                CommandId = (ushort)StatusCommands.HeatedBedOptionGetTemperature
+                CommandId = (ushort)HeatedBedOptionCommands.GetProbeTemperature
             };
 
             CommandResponsePacket response = SendRequest(request);
@@ -1350,7 +1350,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
 
             CommandRequestPacket request = new CommandRequestPacket(ConversationIds.MainBoard, RequestPacketTypes.SetAFAValueRequest)
             {
-                CommandId = manually ? (ushort)ActionCommands.MainBoardMoveManual : (ushort)ActionCommands.MainBoardMoveAbsolute,
+                CommandId = manually ? (ushort)MainBoardCommands.MoveManual : (ushort)MainBoardCommands.MoveToBySpeed,
                 PayloadData = payload.ToArray()
             };
             CommandResponsePacket response = SendRequest(request);

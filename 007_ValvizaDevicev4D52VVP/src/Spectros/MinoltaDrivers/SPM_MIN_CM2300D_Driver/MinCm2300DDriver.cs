@@ -10,7 +10,7 @@ using JaltaVan.Valviza.Devices.Communications;
 using JaltaVan.Valviza.Devices.Logging;
 using JaltaVan.Valviza.Devices.Interop;
 using JaltaVan.Valviza.Devices.Interop.Logging;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Interop.Spectros;
 using JaltaVan.Valviza.Devices.Interop.Spectros.Interfacing;
 using JaltaVan.Valviza.Devices.Spectros.Interfacing;

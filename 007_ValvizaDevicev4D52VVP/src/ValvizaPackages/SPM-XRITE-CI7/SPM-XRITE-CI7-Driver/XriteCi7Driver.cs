@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Threading;
 using JaltaVan.Valviza.Devices.Communications;
 using JaltaVan.Valviza.Devices.Interop;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Interop.Spectros;
 using JaltaVan.Valviza.Devices.Interop.Spectros.Interfacing;
 using JaltaVan.Valviza.Devices.Interop.Logging;

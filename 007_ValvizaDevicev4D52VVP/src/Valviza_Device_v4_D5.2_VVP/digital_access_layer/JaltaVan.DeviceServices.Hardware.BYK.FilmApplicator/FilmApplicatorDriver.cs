@@ -14,12 +14,12 @@ using JaltaVan.Valviza.Devices.Interop.Communications;
 using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
 using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Settings;
 using JaltaVan.Valviza.Devices.Interop.Logging;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Logging;
 
 namespace JaltaVan.Valviza.Devices.FilmApplicators
 {
-    using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
+    using static JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
 
     /// <summary>
     /// This class is just an abstract class to implement code which should be common

@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using JaltaVan.Valviza.Devices.Common;
 using JaltaVan.Valviza.Devices.Interop.Interfacing;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using Valviza.Interop;
 
 namespace JaltaVan.Valviza.Devices.Interfacing

@@ -1,6 +1,6 @@
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen;
 using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
-using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
+using static JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
 using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Settings;
 
 namespace JaltaVan.Valviza.Devices.FilmApplicators

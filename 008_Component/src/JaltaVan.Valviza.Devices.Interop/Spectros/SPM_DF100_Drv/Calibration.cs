@@ -61,6 +61,8 @@ namespace JaltaVan.Valviza.Devices.Interop.Spectros.SPM_DF100_Driver
     public enum CalibrationScope
     {
         SciOnly,
-        SciAndSce
+        SciAndSce,
+        DeviceCalibration = SciAndSce,
+        IncludedOnly = SciOnly,
     }
 }

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Reflection;
 
 using JaltaVan.Valviza.Devices.Communications;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Interop.Spectros;
 using JaltaVan.Valviza.Devices.Interop.Spectros.Interfacing;
 using JaltaVan.Valviza.Devices.Spectros.Interfacing;

@@ -5,10 +5,10 @@ using System.Reflection;
 using System.Resources;
 using JaltaVan.Valviza.Devices.FilmApplicators.Helpers;
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers;
-using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers.Enumerations;
+using static JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers.Enumerations;
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers.Results;
 using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
-using JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
+using static JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing.Enumerations;
 using JaltaVan.Valviza.Devices.Logging;
 
 namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
@@ -49,7 +49,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
         {
             get
             {
-                return FilmApplicatorDeviceTypes.Standard;
+                return FilmApplicatorDeviceTypes.TqcSheenAutomaticFilmApplicatorStandardVirtualDriver;
             }
         }
 

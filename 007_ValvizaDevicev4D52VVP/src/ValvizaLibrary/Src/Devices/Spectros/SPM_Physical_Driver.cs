@@ -66,7 +66,7 @@ namespace JaltaVan.Valviza.Devices.Spectros
 
         #region Constants
         protected readonly char LF = Convert.ToChar(10);
-        protected readonly char CR = Convert.ToChar(13);
+        protected const char CR = (char)13;
 
         protected readonly int PORTS_TO_SCAN = 20; // maximum to start looking for the spectro
         #endregion

@@ -34,6 +34,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers
         {
             MainBoard = 0x00,
             HeatedBedOption = 0x01,
+            HeatedBed = HeatedBedOption,
         }
 
         /// <summary>
@@ -51,7 +52,8 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers
             Undefined = 0x00,
             A4 = 0x01,
             A3 = 0x02,
-            Custom = 0x04
+            Custom = 0x04,
+            UNDEFINED = Undefined,
         }
 
         /// <summary>

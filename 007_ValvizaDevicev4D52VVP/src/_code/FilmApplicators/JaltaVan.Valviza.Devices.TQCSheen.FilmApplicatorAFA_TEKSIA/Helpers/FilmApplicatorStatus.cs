@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 
-using Interfacing = JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
 
 namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers
 {
+    using Interfacing = JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
     /// <summary>
     /// Status entries for all devices
     /// </summary>

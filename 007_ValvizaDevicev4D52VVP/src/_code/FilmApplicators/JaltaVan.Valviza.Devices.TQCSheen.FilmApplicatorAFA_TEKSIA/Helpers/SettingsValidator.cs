@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Interfacing = JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
 
 
 namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers
 {
+    using Interfacing = JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
     /// <summary>
     /// Responsible for validation
     /// </summary>

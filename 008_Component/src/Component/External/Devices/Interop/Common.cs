@@ -40,7 +40,29 @@ namespace JaltaVan.Valviza.Devices.Interop
             /// <summary>The device is connecting using the manufacturer supplied driver</summary>
             Manufacturer,
             /// <summary>Result used when no valid value to set the parameter is found</summary>
-            Invalid
+            Invalid,
+            COMPort = ComPort,
+            SerialPort = ComPort,
+            IDeviceSerialCom = ComPort,
+            ConnectionComport = ComPort,
+            Usb = USB,
+            UsbPort = USB,
+            IDeviceUsb = USB,
+            COMPort2 = ComPort2,
+            SerialPortUlc = UlcSerialPort,
+            TcpIp = Lan,
+            TcpIpPort = Lan,
+            IDeviceTcp = Lan,
+            IDeviceVirtualCom = 100,
+            SerialPortResume = 101,
+            ComPortXonXoff = 102,
+            ConnectionFree = 103,
+            FTClass = 104,
+            FtdiUsb = 105,
+            HID = 106,
+            USBCom = 107,
+            UsbSerialBridge = 108,
+            Manual = 109,
         }
 
         /// <summary>List of allowed aperture types</summary>
@@ -59,7 +81,16 @@ namespace JaltaVan.Valviza.Devices.Interop
             /// <summary>Extra Ultra Small Aperture View</summary>
             XUSAV, // Extra Ultra Small X-USAV is installed
             /// <summary>Result used when no valid value to set the parameter is found</summary>
-            Invalid
+            Invalid,
+            DataColour_XLAV = XLAV,
+            DataColour_LAV = LAV,
+            DataColour_MAV = MAV,
+            DataColour_SAV = SAV,
+            DataColour_USAV = USAV,
+            DataColour_XUSAV = XUSAV,
+            Aperture = 100,
+            NotSpecified = 101,
+            MeasurementAperture = Aperture,
         }				
     }
 
@@ -77,7 +108,48 @@ namespace JaltaVan.Valviza.Devices.Interop
 	    /// <summary>Initialization failed because connection could not be established</summary>
         spm_initFail_UnableToConnect,
 	    /// <summary>Initialization failed because a device error was detected</summary>
-        spm_initFail_SpectroInError
+        spm_initFail_SpectroInError,
+        Ok = spm_initSuccess,
+        Success = spm_initSuccess,
+        Succeeded = spm_initSuccess,
+        Connected = spm_initSuccess,
+        Initialized = spm_initSuccess,
+        InitSuccess = spm_initSuccess,
+        InitSuccessAndCalibrated = spm_initSuccess,
+        OkToMeasure = spm_initSuccess,
+        InitWarning = spm_initSuccess,
+        RequiresCalibration = spm_initSuccess_RequiresCalibration,
+        CalibrationNeeded = spm_initSuccess_RequiresCalibration,
+        CalibrationRequired = spm_initSuccess_RequiresCalibration,
+        NeedCalibration = spm_initSuccess_RequiresCalibration,
+        NeedsCalibration = spm_initSuccess_RequiresCalibration,
+        NoCalibration = spm_initSuccess_RequiresCalibration,
+        OkToCalibrate = spm_initSuccess_RequiresCalibration,
+        SpectroCalibrationNeeded = spm_initSuccess_RequiresCalibration,
+        SuccessCalibrationRequired = spm_initSuccess_RequiresCalibration,
+        SpectroNotFound = spm_initFail_SpectroNotFound,
+        NotConnected = spm_initFail_SpectroNotFound,
+        InitDeviceNotConnected = spm_initFail_SpectroNotFound,
+        InvalidIdentity = spm_initFail_SpectroNotFound,
+        InvalidSpectro = spm_initFail_SpectroNotFound,
+        NotSupported = spm_initFail_SpectroNotFound,
+        FailedIdentification = spm_initFail_SpectroNotFound,
+        CommunicationError = spm_initFail_UnableToConnect,
+        CommunicationFailure = spm_initFail_UnableToConnect,
+        FailedCommunicating = spm_initFail_UnableToConnect,
+        InitCommunicationFailed = spm_initFail_UnableToConnect,
+        InitPortError = spm_initFail_UnableToConnect,
+        CommandFailed = spm_initFail_UnableToConnect,
+        ExceptionError = spm_initFail_SpectroInError,
+        Failed = spm_initFail_SpectroInError,
+        Failure = spm_initFail_SpectroInError,
+        InitFail = spm_initFail_SpectroInError,
+        InitSpectroError = spm_initFail_SpectroInError,
+        InitializationFailed = spm_initFail_SpectroInError,
+        RuntimeError = spm_initFail_SpectroInError,
+        SetupFailed = spm_initFail_SpectroInError,
+        SpectroError = spm_initFail_SpectroInError,
+        UnknownError = spm_initFail_SpectroInError,
     };
     /// <summary>List of allowed clearing result states after a clear was performed</summary>
     public enum DBClearResult
@@ -95,7 +167,28 @@ namespace JaltaVan.Valviza.Devices.Interop
 	    /// <summary>The requested data clear operation is not supported</summary>
         spm_DBClear_NotImplemented,
         /// <summary>Data clear ended</summary>
-        spm_DBClear_Ended
+        spm_DBClear_Ended,
+        Success = spm_DBClearSuccess_Completed,
+        Ok = spm_DBClearSuccess_Completed,
+        Succes = spm_DBClearSuccess_Completed,
+        Completed = spm_DBClearSuccess_Completed,
+        DBClearSuccess = spm_DBClearSuccess_Completed,
+        SendingInstruction = spm_DBClearSuccess_StartNextStage,
+        NextStageMeasure = spm_DBClearSuccess_StartNextStage,
+        SecondStageNeeded = spm_DBClearSuccess_StartNextStage,
+        Error = spm_DBClearFail_SpecroInError,
+        Failed = spm_DBClearFail_SpecroInError,
+        DBClearFailed = spm_DBClearFail_SpecroInError,
+        DBClearCommunicationsError = spm_DBClearFail_SpecroInError,
+        InternalError = spm_DBClearFail_SpecroInError,
+        Unknown = spm_DBClearFail_SpecroInError,
+        UserAborted = spm_DBClearFail_SpecroInError,
+        NotConnected = spm_DBClearFail_SpectroNotInitialized,
+        NoDeviceConnected = spm_DBClearFail_SpectroNotInitialized,
+        DBClearInitializeFailed = spm_DBClearFail_SpectroNotInitialized,
+        NotImplemented = spm_DBClear_NotImplemented,
+        NotSupported = spm_DBClear_NotImplemented,
+        NothingToClear = spm_DBClear_Ended,
     };
     /// <summary>List of allowed results after release was performed</summary>
     public enum ReleaseResult
@@ -103,7 +196,9 @@ namespace JaltaVan.Valviza.Devices.Interop
         /// <summary>The release succeeded</summary>
         spm_releaseSuccess,
 	    /// <summary>The release failed</summary>
-        spm_releaseFail
+        spm_releaseFail,
+        Success = spm_releaseSuccess,
+        Succeeded = spm_releaseSuccess,
     };
     /// <summary>List of allowed results states when reset has completed</summary>
     public enum ResetResult
@@ -124,7 +219,42 @@ namespace JaltaVan.Valviza.Devices.Interop
 	/// <summary>The device is reporting an error state</summary>
 	spm_resetFail_SpectroInError,			
 	/// <summary>The reset stage used is not supported by the device</summary>
-	spm_resetFail_InvalidStage			
+	spm_resetFail_InvalidStage,
+        Ok = spm_resetSuccess_Completed,
+        Success = spm_resetSuccess_Completed,
+        Succes = spm_resetSuccess_Completed,
+        Completed = spm_resetSuccess_Completed,
+        ResetSuccess = spm_resetSuccess_Completed,
+        ResetWarning = spm_resetSuccess_Completed,
+        RequiresCalibration = spm_resetSuccess_Completed_RequiresCalibration,
+        NeedsCalibration = spm_resetSuccess_Completed_RequiresCalibration,
+        CompletedNotCalibrated = spm_resetSuccess_Completed_RequiresCalibration,
+        ResetSuccessNotCalibrated = spm_resetSuccess_Completed_RequiresCalibration,
+        SuccessCalibrationRequired = spm_resetSuccess_Completed_RequiresCalibration,
+        WarningNoCalibraton = spm_resetSuccess_Completed_RequiresCalibration,
+        SendingInstruction = spm_resetSuccess_StartNextStage,
+        InstructionRequred = spm_resetSuccess_StartNextStage,
+        PerformingStep = spm_resetSuccess_StartNextStage,
+        Repeat = spm_resetSuccess_StartNextStage,
+        ResetInProgress = spm_resetSuccess_StartNextStage,
+        Execute = spm_resetSuccess_StartNextStage,
+        End = spm_reset_Ended,
+        NotConnected = spm_resetFail_SpectroNotInitialized,
+        FailNoSpectro = spm_resetFail_SpectroNotInitialized,
+        Failure_Initialization = spm_resetFail_SpectroNotInitialized,
+        ResetNotInitialized = spm_resetFail_SpectroNotInitialized,
+        Error = spm_resetFail_SpectroInError,
+        ResetError = spm_resetFail_SpectroInError,
+        ResetFailed = spm_resetFail_SpectroInError,
+        ResetCommunicationsError = spm_resetFail_SpectroInError,
+        Failure_General = spm_resetFail_SpectroInError,
+        InternalError = spm_resetFail_SpectroInError,
+        Unknown = spm_resetFail_SpectroInError,
+        UsingResettingOrCalbrating = spm_resetFail_SpectroInError,
+        NotSupported = spm_resetFail_InvalidStage,
+        FailNotImplemented = spm_resetFail_InvalidStage,
+        UnknownStageRequested = spm_resetFail_InvalidStage,
+        UnknownStep = spm_resetFail_InvalidStage,			
     };
     /// <summary>List of allowed results for measure</summary>
     public enum MeasureResult
@@ -163,7 +293,72 @@ namespace JaltaVan.Valviza.Devices.Interop
 	    spm_measureFail_Aborted,			
 	
 	    /// <summary>The measurement has succeeded, but a retry is necessary</summary>
-	    spm_measureSuccess_ContinueCurrentStage
+	    spm_measureSuccess_ContinueCurrentStage,
+        Ok = spm_measureSuccess_Completed,
+        Success = spm_measureSuccess_Completed,
+        Succes = spm_measureSuccess_Completed,
+        MeasureOk = spm_measureSuccess_Completed,
+        MeasurePass = spm_measureSuccess_Completed,
+        MeasureSuccess = spm_measureSuccess_Completed,
+        MeasurementSucceeded = spm_measureSuccess_Completed,
+        OkReflectance = spm_measureSuccess_Completed,
+        Warning = spm_measureSuccess_Completed,
+        OkNeedsCalibration = spm_measureSuccess_CompletedCalibrationRequired,
+        MeasurePassCalibrate = spm_measureSuccess_CompletedCalibrationRequired,
+        MeasurementOkButCalibrationRequired = spm_measureSuccess_CompletedCalibrationRequired,
+        OkCalibrateLater = spm_measureSuccess_CompletedCalibrationRequired,
+        SuccesCalibrateWarning = spm_measureSuccess_CompletedCalibrationRequired,
+        SendingInstruction = spm_measureSuccess_StartNextStage,
+        InstructionRequred = spm_measureSuccess_StartNextStage,
+        ShowInstruction = spm_measureSuccess_StartNextStage,
+        PerformingStep = spm_measureSuccess_StartNextStage,
+        SecondStage = spm_measureSuccess_StartNextStage,
+        Execute = spm_measureSuccess_StartNextStage,
+        MeasurePartial = spm_measureSuccess_StartNextStage,
+        NotYetFinished = spm_measureSuccess_StartNextStage,
+        End = spm_measure_Ended,
+        Finished = spm_measure_Ended,
+        MeasurementEnded = spm_measure_Ended,
+        MeasureNoCallComplete = spm_measure_Ended,
+        NeedsCalibration = spm_measureFail_SpectroRequiresCalibration,
+        CalibrationError = spm_measureFail_SpectroRequiresCalibration,
+        MeasureInstrumentHasNeedOfCalibration = spm_measureFail_SpectroRequiresCalibration,
+        NoCalibration = spm_measureFail_SpectroRequiresCalibration,
+        NotCalibrated = spm_measureFail_SpectroRequiresCalibration,
+        Failure_InvalidCalibration = spm_measureFail_SpectroRequiresCalibration,
+        NotConnected = spm_measureFail_SpectroNotInitialized,
+        EmptyMeasurement = spm_measureFail_InvalidMeasurement,
+        FailNoReflectance = spm_measureFail_InvalidMeasurement,
+        Failure_Measurement = spm_measureFail_InvalidMeasurement,
+        MeasurementFailed = spm_measureFail_InvalidMeasurement,
+        MeasureFail = spm_measureFail_InvalidMeasurement,
+        MeasureRetry = spm_measureFail_InvalidMeasurement,
+        RepetitionRequired = spm_measureFail_InvalidMeasurement,
+        Error = spm_measureFail_SpectroInError,
+        ErrorOccurred = spm_measureFail_SpectroInError,
+        Failure = spm_measureFail_SpectroInError,
+        Failure_General = spm_measureFail_SpectroInError,
+        FailProcess = spm_measureFail_SpectroInError,
+        InternalError = spm_measureFail_SpectroInError,
+        MeasureError = spm_measureFail_SpectroInError,
+        MeasureCommunicationsError = spm_measureFail_SpectroInError,
+        CommunicationsFailed = spm_measureFail_SpectroInError,
+        SpectroDeviceCommunicationFailed = spm_measureFail_SpectroInError,
+        SpectroProblem = spm_measureFail_SpectroInError,
+        SystemError = spm_measureFail_SpectroInError,
+        Unknown = spm_measureFail_SpectroInError,
+        NoProceed = spm_measureFail_SpectroInError,
+        FailUnknownStage = spm_measureFail_InvalidStage,
+        InvalidPhase = spm_measureFail_InvalidStage,
+        InvalidOrder = spm_measureFail_InvalidStage,
+        UnknownStageRequested = spm_measureFail_InvalidStage,
+        UnknownStep = spm_measureFail_InvalidStage,
+        Abort = spm_measureFail_Aborted,
+        Aborted = spm_measureFail_Aborted,
+        MeasureAbort = spm_measureFail_Aborted,
+        NotReady = spm_measureSuccess_ContinueCurrentStage,
+        MeasureInProgress = spm_measureSuccess_ContinueCurrentStage,
+        MeasurementInProgress = spm_measureSuccess_ContinueCurrentStage,
     }; 
     /// <summary>List of allowed results for calibrate</summary>
     public enum CalibrateResult
@@ -190,7 +385,59 @@ namespace JaltaVan.Valviza.Devices.Interop
 	    spm_calibrateFail_SpectroInError,			
 	    
 	    /// <summary>The selected calibration stage is not supported by the device</summary>
-	    spm_calibrateFail_InvalidStage			
+	    spm_calibrateFail_InvalidStage,
+        Ok = spm_calibrateSuccess_Completed,
+        Success = spm_calibrateSuccess_Completed,
+        Succes = spm_calibrateSuccess_Completed,
+        CalibrateComplete = spm_calibrateSuccess_Completed,
+        CalibrateSuccess = spm_calibrateSuccess_Completed,
+        Completed = spm_calibrateSuccess_Completed,
+        CompletedWithSave = spm_calibrateSuccess_Completed,
+        SpectroDeviceCalibrated = spm_calibrateSuccess_Completed,
+        SendingInstruction = spm_calibrateSuccess_StartNextStage,
+        InstructionRequred = spm_calibrateSuccess_StartNextStage,
+        PerformingStep = spm_calibrateSuccess_StartNextStage,
+        Execute = spm_calibrateSuccess_StartNextStage,
+        SecondStage = spm_calibrateSuccess_StartNextStage,
+        CalibrateInProgress = spm_calibrateSuccess_StartNextStage,
+        CalibrationInProgress = spm_calibrateSuccess_StartNextStage,
+        CalibratePartial = spm_calibrateSuccess_StartNextStage,
+        NotYetFinished = spm_calibrateSuccess_StartNextStage,
+        RepetitionRequired = spm_calibrateSuccess_StartNextStage,
+        End = spm_calibrate_Ended,
+        CalibrationEnded = spm_calibrate_Ended,
+        CalibrateUIend = spm_calibrate_Ended,
+        Finished = spm_calibrate_Ended,
+        NotConnected = spm_calibrateFail_SpectroNotInitialized,
+        Failure_NotConnected = spm_calibrateFail_SpectroNotInitialized,
+        SpectroNotConnected = spm_calibrateFail_SpectroNotInitialized,
+        SpectroDeviceNotInitialized = spm_calibrateFail_SpectroNotInitialized,
+        NoDeviceForCalibration = spm_calibrateFail_SpectroNotInitialized,
+        CalibrateInvalidWhiteRef = spm_calibrateFail_InvalidMeasurement,
+        Failure_MeasurementFailed = spm_calibrateFail_InvalidMeasurement,
+        SpectroDeviceNotCalibrated = spm_calibrateFail_InvalidMeasurement,
+        Error = spm_calibrateFail_SpectroInError,
+        Failed = spm_calibrateFail_SpectroInError,
+        Failure = spm_calibrateFail_SpectroInError,
+        Aborted = spm_calibrateFail_SpectroInError,
+        CalibrateCommunicationsError = spm_calibrateFail_SpectroInError,
+        CalibrateError = spm_calibrateFail_SpectroInError,
+        CalibrateFail = spm_calibrateFail_SpectroInError,
+        CalibrateFailed = spm_calibrateFail_SpectroInError,
+        CalibrationFailed = spm_calibrateFail_SpectroInError,
+        CalibrationFailure = spm_calibrateFail_SpectroInError,
+        CommunicationsFailed = spm_calibrateFail_SpectroInError,
+        FailedProcess = spm_calibrateFail_SpectroInError,
+        Failure_General = spm_calibrateFail_SpectroInError,
+        InternalError = spm_calibrateFail_SpectroInError,
+        SpectroProblem = spm_calibrateFail_SpectroInError,
+        Unknown = spm_calibrateFail_SpectroInError,
+        UserAborted = spm_calibrateFail_SpectroInError,
+        NotApplicable = spm_calibrateFail_InvalidStage,
+        NotImplemented = spm_calibrateFail_InvalidStage,
+        UnknownStage = spm_calibrateFail_InvalidStage,
+        UnknownStageRequested = spm_calibrateFail_InvalidStage,
+        UsageError = spm_calibrateFail_InvalidStage,			
     };
     /// <summary>List of allowed stages for clearing a device</summary>
     public enum DBClearStage
@@ -200,7 +447,14 @@ namespace JaltaVan.Valviza.Devices.Interop
         /// <summary>Next step</summary>
         spm_dbClearNext,
         /// <summary>End sequence</summary>
-        spm_dbClearEnded
+        spm_dbClearEnded,
+        FirstStage = spm_dbClearFirst,
+        Start = spm_dbClearFirst,
+        Initialize = spm_dbClearFirst,
+        NextStage = spm_dbClearNext,
+        FirstWait = spm_dbClearNext,
+        SecondWait = spm_dbClearNext,
+        Cancel = spm_dbClearEnded,
     };
     /// <summary>List of allowed stages for reset</summary>
     public enum ResetStage
@@ -210,7 +464,18 @@ namespace JaltaVan.Valviza.Devices.Interop
         /// <summary>Next step</summary>
         spm_resetNext,
         /// <summary>Last step</summary>
-        spm_resetEnded
+        spm_resetEnded,
+        FirstStage = spm_resetFirst,
+        First = spm_resetFirst,
+        Start = spm_resetFirst,
+        Initialize = spm_resetFirst,
+        Reset = spm_resetFirst,
+        ResetInstrument = spm_resetFirst,
+        NextStage = spm_resetNext,
+        Next = spm_resetNext,
+        Continue = spm_resetNext,
+        DoNext = spm_resetNext,
+        End = spm_resetEnded,
     }; 
     /// <summary>List of allowed stages for measure</summary>
     public enum MeasureStage
@@ -222,7 +487,14 @@ namespace JaltaVan.Valviza.Devices.Interop
         /// <summary>Next step</summary>
         spm_MeasureNext,
         /// <summary>End measurement</summary>
-        spm_MeasureEnded
+        spm_MeasureEnded,
+        FirstStage = spm_MeasureStart,
+        Start = spm_MeasureStart,
+        NextStage = spm_MeasureStartDirect,
+        Direct = spm_MeasureStartDirect,
+        SecondStage = spm_MeasureNext,
+        Next = spm_MeasureNext,
+        End = spm_MeasureEnded,
     }; 
     /// <summary>List of allowed stages for calibrate</summary>
     public enum CalibrationStage
@@ -232,7 +504,36 @@ namespace JaltaVan.Valviza.Devices.Interop
         /// <summary>Next step</summary>
         spm_calibrateNext,
         /// <summary>End the calibration process</summary>
-        spm_calibrateEnded
+        spm_calibrateEnded,
+        FirstStage = spm_calibrateFirst,
+        First = spm_calibrateFirst,
+        Begin = spm_calibrateFirst,
+        CalibrationFirst = spm_calibrateFirst,
+        Start = spm_calibrateFirst,
+        StartInstrument = spm_calibrateFirst,
+        Initialize = spm_calibrateFirst,
+        Stage0 = spm_calibrateFirst,
+        NextStage = spm_calibrateNext,
+        Next = spm_calibrateNext,
+        CalibrationNext = spm_calibrateNext,
+        Continue = spm_calibrateNext,
+        DoNext = spm_calibrateNext,
+        Execute = spm_calibrateNext,
+        Calibrate = spm_calibrateNext,
+        Black = spm_calibrateNext,
+        FirstWait = spm_calibrateNext,
+        SecondWait = spm_calibrateNext,
+        MeasureFirst = spm_calibrateNext,
+        MeasureNext = spm_calibrateNext,
+        SaveResults = spm_calibrateNext,
+        Stage1 = spm_calibrateNext,
+        Stage2 = spm_calibrateNext,
+        End = spm_calibrateEnded,
+        CalibrationEnd = spm_calibrateEnded,
+        Cancel = spm_calibrateEnded,
+        CancelCurrentPhase = spm_calibrateEnded,
+        Complete = spm_calibrateEnded,
+        Finish = spm_calibrateEnded,
     };
     }
 
@@ -240,7 +541,21 @@ namespace JaltaVan.Valviza.Devices.Interop
     {
         G450,
         GD8,
-        Unknown
+        Unknown,
+        D0_45 = G450,
+        d0_45 = G450,
+        d45_0 = G450,
+        Geometry_45_0 = G450,
+        Xz0_45xc = G450,
+        D8 = GD8,
+        Di8 = GD8,
+        Di8degrees = GD8,
+        SPHERE_8degrees_DIF = GD8,
+        Sphere8Diffuse = GD8,
+        Spheric = GD8,
+        Xdiffuse_8observer = GD8,
+        Default = Unknown,
+        undefined = Unknown,
     }
   
     #endregion
@@ -347,7 +662,8 @@ namespace JaltaVan.Valviza.Devices.Interop
     #region Scale Specific
     public enum ScaleTypes
     {
-        MettlerToledoSICS
+        MettlerToledoSICS,
+        MettlerToledo = MettlerToledoSICS,
     }
 
     /// <summary>List of states a scale can report</summary>
@@ -360,7 +676,10 @@ namespace JaltaVan.Valviza.Devices.Interop
         /// <summary>The scale is overloaded</summary>
         OverLoaded,
         /// <summary>The scale is underloaded</summary>
-        UnderLoaded
+        UnderLoaded,
+        Stable = Okay,
+        Overload = OverLoaded,
+        Underload = UnderLoaded,
     }
 
     /// <summary>List of weight units a scale can report</summary>
@@ -378,7 +697,15 @@ namespace JaltaVan.Valviza.Devices.Interop
         dwt,
         ct,
         mo,
-        msg
+        msg,
+        Unknown = 100,
+        Invalid = 101,
+        carat = 102,
+        ozTroy = 103,
+        grain = 104,
+        pound = 105,
+        pennyweight = 106,
+        ounce = 107,
     }
 
     public interface IScaleDevice

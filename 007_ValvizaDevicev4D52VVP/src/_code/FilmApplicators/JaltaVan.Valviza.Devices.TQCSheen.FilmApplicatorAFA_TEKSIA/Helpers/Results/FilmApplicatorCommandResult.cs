@@ -1,7 +1,7 @@
-using Interfacing = JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
 
 namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers.Results
 {
+    using Interfacing = JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing;
     /// <summary>
     /// Responsible for containing command result information
     /// </summary>

@@ -21,7 +21,11 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// Virtual TqcSheen Automatic Film Applicator standard.
             /// </summary>
             [Description("Virtual TQC Sheen Automatic Film Applicator standard")]
-            VirtualTqcSheenAutomaticFilmApplicatorStandard
+            VirtualTqcSheenAutomaticFilmApplicatorStandard,
+            Standard = TqcSheenAutomaticFilmApplicatorStandard,
+            TqcSheenAutomaticFilmApplicatorStandardDriver = TqcSheenAutomaticFilmApplicatorStandard,
+            TqcSheenAutomaticFilmApplicatorStandardVirtualDriver = VirtualTqcSheenAutomaticFilmApplicatorStandard,
+            UnSet = 100,
         }
 
         /// <summary>
@@ -90,7 +94,9 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// On.
             /// </summary>
-            On = 1, // 03
+            On = 1, // 03,
+            OFF = Off,
+            ON = On,
         }
         /// <summary>
         /// Allowed list of vacuum states. the values in parentheses are the numeric values that can be sent to the device 
@@ -105,7 +111,9 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// Off.
             /// </summary>
-            Off = 1, // 01
+            Off = 1, // 01,
+            On = Automatic,
+            Included = Automatic,
         }
         /// <summary>
         /// Allowed list of clamp states. the values in parentheses are the numeric values that can be sent to the device 
@@ -146,7 +154,13 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// Lifter in wrong position.
             /// </summary>
-            LifterInWrongPosition
+            LifterInWrongPosition,
+            FullyOperational = Operational,
+            NotPysicallyConnected = NotConnected,
+            NotInRemoteMode = NotInRemoteControlMode,
+            RequiresInitialization = NotHardwareInitialized,
+            RequiringInitialization = NotHardwareInitialized,
+            NotOperational = LifterInWrongPosition,
         }
         /// <summary>
         /// List of allowed result states when initializing a film applicator.
@@ -172,7 +186,17 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// Initialization failed because a device error was detected.
             /// </summary>
-            FaInitFailedDeviceError
+            FaInitFailedDeviceError,
+            Success = FaInitSuccess,
+            OK = FaInitSuccess,
+            BoardsAlreadyInitialized = FaInitSuccess,
+            HardwareInitializationRequired = FaInitSuccessRequiresHardwareInitialization,
+            HardwareInitRequired = FaInitSuccessRequiresHardwareInitialization,
+            BoardsInitialized = FaInitSuccessRequiresHardwareInitialization,
+            WrongMode = FaInitFailedNotInExternalControlMode,
+            HardwareNotInExternalMode = FaInitFailedNotInExternalControlMode,
+            DeviceNotFound = FaInitFailedUnableToConnect,
+            Error = FaInitFailedDeviceError,
         }
         /// <summary>
         /// List of allowed stages for initialization.
@@ -190,7 +214,15 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// End of initialization.
             /// </summary>
-            FaInitEnded
+            FaInitEnded,
+            StartHwInit = FaInitFirst,
+            One = FaInitFirst,
+            SettingsAreRequired = FaInitFirst,
+            HwiStage = FaInitNext,
+            Two = FaInitNext,
+            HardwareIsBusy = FaInitNext,
+            Abort = FaInitEnded,
+            InitIsComplete = FaInitEnded,
         }
         /// <summary>
         /// List of allowed result when trying to perform hardware initialization.
@@ -216,7 +248,19 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// Hardware initialization is not necessary.
             /// </summary>
-            FaHardwareInitializeIgnored
+            FaHardwareInitializeIgnored,
+            Success = FaHardwareInitializeSucceededCompleted,
+            Done = FaHardwareInitializeSucceededCompleted,
+            InitDone = FaHardwareInitializeSucceededCompleted,
+            NextStepRequired = FaHardwareInitializeSucceededStartNextStage,
+            Succeeded = FaHardwareInitializeSucceededStartNextStage,
+            SettingsAreRequired = FaHardwareInitializeSucceededStartNextStage,
+            Failed = FaHardwareInitializeFailed,
+            Error = FaHardwareInitializeFailed,
+            ErrorTryAgain = FaHardwareInitializeFailed,
+            NotIntialized = FaHardwareInitializeIgnored,
+            AlreadyDone = FaHardwareInitializeIgnored,
+            HardwareIsBusy = FaHardwareInitializeIgnored,
         }
         /// <summary>
         /// List of allowed stages for hardware initialization.
@@ -305,7 +349,24 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// Run failed because of a general runtime error.
             /// </summary>
-            FaRunFailedRunError
+            FaRunFailedRunError,
+            Success = FaRunSucceededCompleted,
+            Succeeded = FaRunSucceededCompleted,
+            NextStepRequired = FaRunSucceededStartNextStage,
+            OperationCompleted = FaRunSucceededStartNextStage,
+            ReadyForNextAction = FaRunSucceededStartNextStage,
+            MeasureStepRequired = FaRunSucceededStartMeasurement,
+            Done = FaRunSucceededStartMeasurement,
+            FilmApplied = FaRunSucceededStartMeasurement,
+            NotOperational = FaRunFailedNotOperational,
+            Failed = FaRunFailedNotOperational,
+            ErrorNotOperational = FaRunFailedNotOperational,
+            Aborting = FaRunFailedInvalidStage,
+            MiscError = FaRunFailedVacuumError,
+            ParameterError = FaRunFailedJogError,
+            ErrorMoveFailed = FaRunFailedJogError,
+            ErrorStopRun = FaRunFailedRunError,
+            ErrorValueNotSet = FaRunFailedRunError,
         }
         /// <summary>
         /// List of stages for the run process.
@@ -323,7 +384,15 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
             /// <summary>
             /// Last step of the run.
             /// </summary>
-            FaRunEnded
+            FaRunEnded,
+            Init = FaRunFirst,
+            One = FaRunFirst,
+            FirstAction = FaRunFirst,
+            Next = FaRunNext,
+            Two = FaRunNext,
+            NextAction = FaRunNext,
+            Abort = FaRunEnded,
+            RunIsComplete = FaRunEnded,
         }
         /// <summary>
         /// List of supported driver languages.

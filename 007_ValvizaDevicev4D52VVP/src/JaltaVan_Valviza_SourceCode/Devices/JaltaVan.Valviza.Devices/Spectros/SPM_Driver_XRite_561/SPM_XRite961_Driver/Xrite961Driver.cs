@@ -6,7 +6,7 @@ using System.Resources;
 using System.Threading;
 
 using JaltaVan.Valviza.Devices.Interop;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Interop.Spectros;
 using JaltaVan.Valviza.Devices.Interop.Spectros.Interfacing;
 using JaltaVan.Valviza.Devices.Interop.Logging;
@@ -338,7 +338,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRite961_Driver
 
             if (_spectroParameters.AutoDetectPort)
             {
-                SerialPortDescriptionCollection scomms = SerialPorts.Ports;
+                var scomms = SerialPorts.Ports;
                 foreach (SerialPortDescription scomm in scomms)
                 {
                     for (int retry = 0; retry < _spectroParameters.ConnectionTrials; retry++)

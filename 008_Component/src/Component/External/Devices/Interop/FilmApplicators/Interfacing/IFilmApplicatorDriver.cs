@@ -70,6 +70,9 @@ namespace JaltaVan.Valviza.Devices.Interop.FilmApplicators.Interfacing
         /// <returns>True if the device requires initialization otherwise false.</returns>
         bool RequiresInitialization();									
 
+        /// <summary>Checks if the device is in remote (external) control mode.</summary>
+        bool IsDeviceInRemoteControlMode();
+
         /// <summary>Run the device.</summary>
         /// <param name="stage">The stage to run the device to.</param>
         /// <returns>Integer that indicates the result of the run procedure.</returns>
