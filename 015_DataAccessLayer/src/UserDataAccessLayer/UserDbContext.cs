@@ -56,6 +56,7 @@ namespace JaltaVan.Mix2WinNext.DataAccessLayer.UserDb
         /// The delivered colorants.
         /// </value>
         public virtual DbSet<DeliveredColorant> DeliveredColorants { get; set; }
+        public virtual DbSet<DispensedColorant> DispensedColorants { get; set; }
 
         /// <summary>
         /// Gets or sets the deliveries.

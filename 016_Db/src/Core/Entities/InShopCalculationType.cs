@@ -5,6 +5,12 @@ namespace JaltaVan.Mix2WinNext.Database.Brand.Entities
 		No = 1,
 		Yes,
 		YesExceptNotFeasible,
-		YesUnlessRecipeExists
+		YesUnlessRecipeExists,
+		StockedRgb,
+		NotStockedRgb,
+		Legacy = No,
+		AutoMix = Yes,
+		FastMix = YesExceptNotFeasible,
+		Off = YesUnlessRecipeExists
 	}
 }

@@ -6,6 +6,12 @@ namespace JaltaVan.Mix2WinNext.Database.Brand.Entities
 		RecipeExists,
 		NonFeasible,
 		RecipeConstraint,
-		NoRecipe
+		NoRecipe,
+		Stocked,
+		NotStocked,
+		Special,
+		Set,
+		NONE = Unknown,
+		Available = RecipeExists
 	}
 }

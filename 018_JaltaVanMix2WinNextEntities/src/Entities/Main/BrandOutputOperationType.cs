@@ -3,6 +3,8 @@ namespace JaltaVan.Mix2WinNext.Entities.Main
     public enum BrandOutputOperationType
     {
         Full,
-        Partial
+        Partial,
+        FullUpdate = Full,
+        PartialUpdate = Partial
     }
 }

@@ -3,6 +3,8 @@ namespace JaltaVan.Mix2WinNext.Entities.Main
     public enum JobType
     {
         Manual,
-        BasedOnRecipe
+        BasedOnRecipe,
+        Regular = Manual,
+        History = BasedOnRecipe
     }
 }

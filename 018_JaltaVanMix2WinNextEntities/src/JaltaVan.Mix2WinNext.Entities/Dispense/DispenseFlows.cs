@@ -12,6 +12,9 @@ namespace JaltaVan.Mix2WinNext.Entities.Dispense
 		Undercoat,
 		ManualTinting,
 		DispenseRequestsCarma,
-		DispenseRequestsThirdParty
+		DispenseRequestsThirdParty,
+		ExternalDispense,
+		Manual,
+		UdcpSeparated
 	}
 }

@@ -3,6 +3,10 @@ namespace JaltaVan.Mix2WinNext.Entities.Dispense
 	public enum ShotsizeUnit
 	{
 		milliliter,
-		grams
+		grams,
+		Pump,
+		Volume = milliliter,
+		Weight = grams,
+		Gram = grams
 	}
 }

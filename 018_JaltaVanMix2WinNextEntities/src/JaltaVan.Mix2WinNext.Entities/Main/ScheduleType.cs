@@ -5,6 +5,10 @@ namespace JaltaVan.Mix2WinNext.Entities.Main
 		Daily,
 		Weekly,
 		DayOfMonth,
-		DayOccurenceOfMonth
+		DayOccurenceOfMonth,
+		WeekByWeek = Weekly,
+		MonthlyDay = DayOfMonth,
+		MonthlyWeekday = DayOccurenceOfMonth,
+		MonthByMonth = DayOccurenceOfMonth
 	}
 }

@@ -4,5 +4,9 @@ namespace JaltaVan.Mix2WinNext.Entities.User
 	{
 		ColorName = 1,
 		ColorNumber = 2,
+		Name = ColorName,
+		Numerical = ColorNumber,
+		UserName = ColorName,
+		Simple = ColorNumber,
 	}
 }

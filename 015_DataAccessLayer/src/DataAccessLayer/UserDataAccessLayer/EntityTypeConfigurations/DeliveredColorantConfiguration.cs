@@ -18,7 +18,7 @@ namespace JaltaVan.Mix2WinNext.DataAccessLayer.UserDb.EntityTypeConfigurations
             this.Property(dc => dc.DeliveryId)
                 .HasColumnOrder(0)
                 .HasDatabaseGeneratedOption(DatabaseGeneratedOption.None);
-            this.Property(dc => dc.DeliveryId)
+            this.Property(dc => dc.ColorantId)
                 .HasColumnOrder(1)
                 .HasDatabaseGeneratedOption(DatabaseGeneratedOption.None);
             this.Property(dc => dc.ColorantName).HasMaxLength(50);

@@ -40,7 +40,7 @@ namespace JaltaVan.Mix2WinNext.DataAccessLayer.UserDb.EntityTypeConfigurations
                 .WillCascadeOnDelete(false);
 
             this.HasOptional(d => d.Recoverable)
-                .WithRequired();
+                .WithRequired(r => r.Delivery);
 
             this.HasOptional(d => d.LeftOver)
                 .WithRequired();

@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity.ModelConfiguration;
 using JaltaVan.Mix2WinNext.Database.Brand.Entities;
-using JaltaVan.Mix2WinNext.Database.Brand.Entities.Interfaces;
 
 namespace JaltaVan.Mix2WinNext.Database.Brand.EntityTypeConfigurations
 {

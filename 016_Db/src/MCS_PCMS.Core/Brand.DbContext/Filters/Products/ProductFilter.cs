@@ -5,7 +5,6 @@ namespace JaltaVan.Mix2WinNext.Database.Brand.Filters.Products
     using System.Data.Entity;
     using System.Linq;
     using JaltaVan.Mix2WinNext.Database.Brand.Entities;
-    using JaltaVan.Mix2WinNext.Database.Brand.Filters.Products.Criteria;
 
     public static class ProductFilter
     {

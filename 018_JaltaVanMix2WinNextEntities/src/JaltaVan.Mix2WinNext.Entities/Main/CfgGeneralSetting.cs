@@ -1,0 +1,6 @@
+namespace JaltaVan.Mix2WinNext.Entities.Main
+{
+	public class CfgGeneralSetting : EFSettingBaseEx
+	{
+	}
+}

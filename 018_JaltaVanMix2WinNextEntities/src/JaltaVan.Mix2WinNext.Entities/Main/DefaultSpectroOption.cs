@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.Entities.Main
+{
+	public class DefaultSpectroOption : EFSettingBaseEx
+	{
+		public int SpectroId { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace JaltaVan.Mix2WinNext.Entities.Main
+{
+	public class PriceGroupsPrice
+	{
+		public int PriceGroup { get; set; }
+		public double? Price { get; set; }
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace JaltaVan.Mix2WinNext.Entities.Main
+{
+	public class VersionInfo
+	{
+		public int Id { get; set; }
+		public string Version { get; set; }
+		public DateTime? Date { get; set; }
+		public string Change { get; set; }
+		public string Signature { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace JaltaVan.Mix2WinNext.Entities.User
+{
+	public class Info
+	{
+		public string MarketName { get; set; }
+	}
+}
