@@ -1,0 +1,33 @@
+// Stands in for SQL Server: maps a SQL Server connection string's database (Initial Catalog / Database /
+// AttachDbFilename) to a SQLite file <database>.sqlite in the folder the setting "SqliteDatabaseFolder" names.
+namespace Stubs.SqlServer
+{
+    using System;
+    using System.Configuration;
+    using System.Data.Common;
+    using System.Data.Entity.Infrastructure;
+    using System.Data.SqlClient;
+    using System.Data.SQLite;
+    using System.IO;
+
+    /// <summary>
+    /// Creates the SQLite connection of a SQL Server connection string.
+    /// </summary>
+    public class SqliteConnectionFactory : IDbConnectionFactory
+    {
+        /// <inheritdoc />
+        public DbConnection CreateConnection(string nameOrConnectionString)
+        {
+            var database = nameOrConnectionString;
+            if (nameOrConnectionString.Contains("="))
+            {
+                var builder = new SqlConnectionStringBuilder(nameOrConnectionString);
+                database = string.IsNullOrEmpty(builder.InitialCatalog) ? Path.GetFileNameWithoutExtension(builder.AttachDBFilename) : builder.InitialCatalog;
+            }
+
+            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["SqliteDatabaseFolder"] ?? "Databases");
+            Directory.CreateDirectory(folder);
+            return new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = Path.Combine(folder, database + ".sqlite"), BinaryGUID = false }.ConnectionString);
+        }
+    }
+}
