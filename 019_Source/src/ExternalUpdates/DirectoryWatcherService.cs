@@ -40,7 +40,7 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates
 
         public void Initialize(bool delayedStart = false)
         {
-            var startupType = delayedStart ? StartupType.Delayed : StartupType.Immediate;
+            var startupType = delayedStart ? StartupType.Delayed : StartupType.Direct;
             var watchersToStart = _watchers.Where(w => this.GetStartupType(w.GetType()) == startupType);
             foreach (var watcher in watchersToStart)
             {

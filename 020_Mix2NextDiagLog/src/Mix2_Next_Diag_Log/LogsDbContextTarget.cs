@@ -4,7 +4,6 @@ using System.Linq;
 using JaltaVan.Mix2WinNext.Common;
 using JaltaVan.Mix2WinNext.Common.Diagnostics;
 using JaltaVan.Mix2WinNext.DataAccessLayer.LogsDb;
-using JaltaVan.Mix2WinNext.DataAccessLayer.LogsDb.Migrations;
 using JaltaVan.Mix2WinNext.Entities.Logs;
 using JaltaVan.Mix2WinNext.Factories.Contracts;
 using NLog;

@@ -3,7 +3,6 @@ namespace JaltaVan.Mix2WinNext.Log
     using JaltaVan.Mix2WinNext.Common;
     using JaltaVan.Mix2WinNext.Common.Diagnostics;
     using JaltaVan.Mix2WinNext.DataAccessLayer.LogsDb;
-    using JaltaVan.Mix2WinNext.DataAccessLayer.LogsDb.Migrations;
     using JaltaVan.Mix2WinNext.Factories.Contracts;
     using NLog;
     using NLog.Config;

@@ -2,7 +2,6 @@ namespace JaltaVan.Mix2WinNext.MixManExportProcessor
 {
     using JaltaVan.Mix2WinNext.Common;
     using JaltaVan.Mix2WinNext.Common.Diagnostics;
-    using JaltaVan.Mix2WinNext.Common.Enums;
     using JaltaVan.Mix2WinNext.Common.Interfaces;
     using JaltaVan.Mix2WinNext.Common.Messages;
     using JaltaVan.Mix2WinNext.Database.Brand;
@@ -13,6 +12,7 @@ namespace JaltaVan.Mix2WinNext.MixManExportProcessor
     using CsvHelper;
     using CsvHelper.Configuration;
     using CsvHelper.TypeConversion;
+    using MissingFieldException = CsvHelper.MissingFieldException;
     using System;
     using System.Collections.Generic;
     using System.Data.Entity;
@@ -91,7 +91,7 @@ namespace JaltaVan.Mix2WinNext.MixManExportProcessor
             _strategies.Add("Shotsizes", new GenericStrategy<Shotsize, ShotsizeMap>(brandDbFactory, logger));
             _strategies.Add("Remarks", new GenericStrategy<Remark, RemarkMap>(brandDbFactory, logger));
             _strategies.Add("InShopCalcTypes", new GenericStrategy<InShopCalctype, InShopCalctypeMap>(brandDbFactory, logger));
-            _strategies.Add("Brands", new GenericStrategy<Database.Brand.Entities.Brand, BrandMap>(brandDbFactory, logger));
+            _strategies.Add("Brands", new GenericStrategy<Mix2WinNext.Database.Brand.Entities.Brand, BrandMap>(brandDbFactory, logger));
             _strategies.Add("Cansizes", new GenericStrategy<Cansize, CansizeMap>(brandDbFactory, logger));
             _strategies.Add("BrandCansizes", new GenericStrategy<BrandCansize, BrandCansizeMap>(brandDbFactory, logger));
             _strategies.Add("Colorants", new GenericStrategy<Colorant, ColorantMap>(brandDbFactory, logger));

@@ -181,7 +181,7 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.PartialUpdates
 
                         if (parsedData.FieldsToUpdate.UpdateProductBasepaintTax)
                         {
-                            dbBaseSaved.BasepaintMinPrice = xmlBase.BasePaintTax;
+                            dbBaseSaved.BasepaintTax = xmlBase.BasePaintTax;
                         }
                     }
 

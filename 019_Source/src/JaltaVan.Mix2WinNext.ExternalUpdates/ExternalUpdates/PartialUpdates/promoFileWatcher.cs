@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading.Tasks;
 using JaltaVan.Mix2WinNext.Common;
 using JaltaVan.Mix2WinNext.Common.Diagnostics;
-using JaltaVan.Mix2WinNext.ExternalUpdates.Contracts.Interfaces;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
 
 namespace JaltaVan.Mix2WinNext.ExternalUpdates.PartialUpdates

@@ -9,6 +9,7 @@ using JaltaVan.Mix2WinNext.Entities.User;
 using JaltaVan.Mix2WinNext.ExternalUpdates.Contracts.DispenseRequests;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
 using Settings = JaltaVan.Mix2WinNext.Common.Settings;
+using Unit = JaltaVan.Mix2WinNext.Database.Brand.Entities.Unit;
 
 namespace JaltaVan.Mix2WinNext.ExternalUpdates.DispenseRequests.Formats.CaRMA {
   public class CarmaDispenseProcessor : IExternalDispenseProcessor {

@@ -267,7 +267,7 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.DispenseRequests.Formats.ThirdPar
                 dispenseEntity.Cansize = basepaintCanSize.Cansize;
 
                 var query = new GetRecipeWithBrandColorantsQuery(dispenseEntity.Brand, dispenseEntity.Product,
-                    selectedColorCollection, selectedColor, dispenseEntity.ProductBasePaint.Name);
+                    selectedColorCollection, selectedColor, dispenseEntity.ProductBasePaint.Name, null);
                 var recipe = await _inShopCalculator.GetRecipeAsync(query);
                 if (recipe == null)
                 {

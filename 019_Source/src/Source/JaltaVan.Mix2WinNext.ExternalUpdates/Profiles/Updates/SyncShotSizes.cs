@@ -28,7 +28,7 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.Profiles.Updates
 
                 if (dbShotSizes == null)
                 {
-                    dbShotSizes = new Shotsize { ShotsizeId = shotSize.ShotsizeId };
+                    dbShotSizes = new Entities.Main.Shotsize { ShotsizeId = shotSize.ShotsizeId };
                     mainDb.Shotsizes.Add(dbShotSizes);
                 }
 
