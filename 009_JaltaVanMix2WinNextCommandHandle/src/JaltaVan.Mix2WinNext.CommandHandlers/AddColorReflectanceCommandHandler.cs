@@ -26,7 +26,7 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
 
 			await context.SaveChangesAsync().ConfigureAwait(false);
 
-			return CSharpFunctionalExtensions.Result.Ok(colorReflectance);
+			return CSharpFunctionalExtensions.Result.Success(colorReflectance);
 		}
 	}
 }

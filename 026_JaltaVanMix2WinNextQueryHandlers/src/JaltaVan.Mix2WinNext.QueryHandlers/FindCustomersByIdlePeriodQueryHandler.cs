@@ -5,6 +5,7 @@ using JaltaVan.Mix2WinNext.Queries.Contracts;
 using JaltaVan.Mix2WinNext.Factories.Contracts;
 using System.Data.Entity;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace JaltaVan.Mix2WinNext.QueryHandlers
 {
@@ -12,6 +13,14 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
     {
         public FindCustomersByIdlePeriodQueryHandler(IContextFactory<UserDbContext> dbContextFactory) : base(dbContextFactory)
         {
+        }
+
+        protected override IList<Customer> HandleInternal(UserDbContext context, FindCustomersByIdlePeriodQuery query)
+        {
+            return context.Customers.AsNoTracking()
+                .Where(c => c.Active && c.Name != "NoCust"
+                    && !c.OrderDeliveryCustomers.Any(odc => odc.Delivery.DeliveryDate >= query.IdlePeriodStartDate))
+                .ToList();
         }
     }
 }

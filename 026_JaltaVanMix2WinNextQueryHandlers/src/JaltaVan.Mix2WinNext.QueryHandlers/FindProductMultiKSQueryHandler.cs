@@ -1,5 +1,7 @@
 namespace JaltaVan.Mix2WinNext.QueryHandlers
 {
+    using System.Data.Entity;
+    using System.Threading.Tasks;
     using JaltaVan.Mix2WinNext.Database.Brand;
     using JaltaVan.Mix2WinNext.Database.Brand.Entities;
     using JaltaVan.Mix2WinNext.Factories.Contracts;
@@ -9,5 +11,11 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
     {
         public FindProductMultiKSQueryHandler(IContextFactory<BrandDbContext> brandDbFactory)
             : base(brandDbFactory) { }
+
+        protected override Task<ProductBasepaintMultiKS> HandleInternalAsync(BrandDbContext context, FindProductMultiKSQuery query)
+        {
+            return context.ProductBasepaintMultiKS.FirstOrDefaultAsync(
+                pbmks => pbmks.ProductBasepaint.ProductId == query.Product.ProductId && pbmks.SpectroType.Substrate.Name == query.Substrate.Name);
+        }
     }
 }

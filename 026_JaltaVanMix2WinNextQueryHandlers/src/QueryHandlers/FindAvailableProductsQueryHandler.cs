@@ -73,7 +73,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
 
                 if (query.Color != null)
                 {
-                    products = FilterByRecipeAvailabiltyAndInShopCalculation(
+                    products = ProductFilter.FilterByRecipeAvailabiltyAndInShopCalculation(
                         products,
                         query.Brand.Brand,
                         query.ColorCollection,

@@ -9,7 +9,10 @@ namespace JaltaVan.Mix2WinNext.Models.Shared.Colors
     public enum ColorOrigin
     {
         Local,
-        Online
+        Online,
+        BrandBasedColor,
+        Measured,
+        Remote
     }
 
     public abstract class FoundColor

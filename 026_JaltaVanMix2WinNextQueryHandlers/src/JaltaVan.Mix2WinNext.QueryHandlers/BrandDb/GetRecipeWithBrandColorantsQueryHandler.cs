@@ -38,7 +38,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
                     .Where(r => r.ColorId == query.Color.ColorId
                              && r.ProductBasepaint.ProductId == query.Product.ProductId
                              && r.ProductBasepaint.Product.BrandId == query.Brand.Brand.BrandId
-                             && r.ProductBasepaint.Name.Equals(query.BasePaint, StringComparison.OrdinalIgnoreCase))
+                             && r.ProductBasepaint.Name == query.BasePaint)
                     .ToListAsync()
                     .ConfigureAwait(false);
 

@@ -9,7 +9,6 @@ using JaltaVan.Mix2WinNext.Database.Brand;
 using JaltaVan.Mix2WinNext.Database.Brand.Entities;
 using JaltaVan.Mix2WinNext.Factories.Contracts;
 using JaltaVan.Mix2WinNext.Queries.Contracts;
-using JaltaVan.Mix2WinNext.Services.Contracts;
 using Autofac;
 using BrandContext = JaltaVan.Mix2WinNext.Database.Brand.BrandDbContext;
 using JaltaVan.Mix2WinNext.Common.ColorSpaces;
@@ -28,7 +27,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors
             query.ThrowArgumentNullIfNull(nameof(query));
 
             // Create database context
-            using (var brandDbContext = DbContextFactory.Create(query.Brand.MainBrand.DatabaseName, readOnly: false, licenseKey: null))
+            using (var brandDbContext = DbContextFactory.Create(query.Brand.MainBrand.DatabaseName))
             {
                 // Search for all colors matching the L*a*b* value of the colorSample
                 IQueryable<FlattenedColorCollectionColor> colors = brandDbContext

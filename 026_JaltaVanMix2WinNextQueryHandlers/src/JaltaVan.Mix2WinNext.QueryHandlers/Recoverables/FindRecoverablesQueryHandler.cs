@@ -29,13 +29,13 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Recoverables
             if (query.Product.HasValue)
             {
                 queryable = queryable.Where(r => r.Delivery.ProductId == query.Product.Value.ProductId
-                                            || r.Delivery.ProductDisplayName.Equals(query.Product.Value.Name, System.StringComparison.OrdinalIgnoreCase));
+                                            || r.Delivery.ProductDisplayName == query.Product.Value.Name);
             }
 
             if (query.ProductBasePaint.HasValue)
             {
                 queryable = queryable.Where(r => r.Delivery.BasepaintId == query.ProductBasePaint.Value.ProductBasepaintId
-                                            || r.Delivery.BasepaintName.Equals(query.ProductBasePaint.Value.Name, System.StringComparison.OrdinalIgnoreCase));
+                                            || r.Delivery.BasepaintName == query.ProductBasePaint.Value.Name);
             }
 
             if (query.Cansize.HasValue)

@@ -40,7 +40,7 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
 
 			await context.SaveChangesAsync().ConfigureAwait(false);
 
-			return CSharpFunctionalExtensions.Result.Ok(colorCollectionColor);
+			return CSharpFunctionalExtensions.Result.Success(colorCollectionColor);
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
 
 			await context.SaveChangesAsync().ConfigureAwait(false);
 
-			return Result.Ok(newColor);
+			return Result.Success(newColor);
 		}
 	}
 }

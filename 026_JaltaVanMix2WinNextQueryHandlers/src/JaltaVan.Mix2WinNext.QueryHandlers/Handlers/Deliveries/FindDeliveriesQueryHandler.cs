@@ -51,25 +51,25 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
                 .Where(x => x.Delivery.DeliveryDate != null)
                 .OrderByDescending(odc => odc.Delivery.DeliveryDate);
 
-            if (parameters.From != null)
+            if (parameters.From.HasValue)
             {
                 var fromDate = parameters.From.Value;
                 databaseQuery = databaseQuery.Where(d => d.Delivery.DeliveryDate >= fromDate);
             }
 
-            if (parameters.To != null)
+            if (parameters.To.HasValue)
             {
                 var toDate = parameters.To.Value;
                 databaseQuery = databaseQuery.Where(d => d.Delivery.DeliveryDate <= toDate);
             }
 
-            if (parameters.FromDeliveryId != null)
+            if (parameters.FromDeliveryId.HasValue)
             {
                 var fromDeliveryId = parameters.FromDeliveryId.Value;
                 databaseQuery = databaseQuery.Where(d => d.Delivery.DeliveryId >= fromDeliveryId);
             }
 
-            if (parameters.DeliveryId != null)
+            if (parameters.DeliveryId.HasValue)
             {
                 var deliveryId = parameters.DeliveryId.Value;
                 databaseQuery = databaseQuery.Where(d => d.DeliveryId == deliveryId);
@@ -96,16 +96,16 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
 
             switch (parameters.DeliveryFilterType)
             {
-                case DeliveryFilterType.OnlyRecoverable:
+                case DeliveryFilterType.Recoverables:
                     databaseQuery = databaseQuery.Where(d => d.Delivery.Recoverable != null);
                     break;
-                case DeliveryFilterType.OnlyLeftovers:
+                case DeliveryFilterType.LeftOvers:
                     databaseQuery = databaseQuery.Where(d => d.Delivery.LeftOver != null);
                     break;
             }
 
             List<OrderDeliveryCustomer> resultList;
-            if (parameters.DeliveryFilterType == DeliveryFilterType.None && parameters.MaxNrOfRecordsLimit != null)
+            if (parameters.DeliveryFilterType == DeliveryFilterType.Deliveries && parameters.MaxNrOfRecordsLimit.HasValue)
             {
                 var numberOfRecords = parameters.MaxNrOfRecordsLimit.Value;
                 resultList = await databaseQuery.Take(numberOfRecords).ToListAsync().ConfigureAwait(false);

@@ -50,7 +50,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
             if (!string.IsNullOrEmpty(query.DatabaseName))
             {
                 mainBrandQuery =
-                    mainBrandQuery.Where(mb => mb.BrandName.Equals(query.DatabaseName, System.StringComparison.OrdinalIgnoreCase));
+                    mainBrandQuery.Where(mb => mb.BrandName == query.DatabaseName);
             }            
 
             var sqlBrandDbs =

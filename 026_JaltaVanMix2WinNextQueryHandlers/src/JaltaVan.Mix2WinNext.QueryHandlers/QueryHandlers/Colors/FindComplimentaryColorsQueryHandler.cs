@@ -9,6 +9,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors
     using JaltaVan.Mix2WinNext.Factories.Contracts;
     using JaltaVan.Mix2WinNext.Models.Shared.Colors;
     using JaltaVan.Mix2WinNext.Queries.Contracts;
+    using ColorScheme = JaltaVan.Mix2WinNext.Models.Shared.Colors.ColorScheme;
 
     public class FindComplimentaryColorsQueryHandler : AsyncContextQueryHandler<BrandDbContext, FindComplimentaryColorsQuery, ColorScheme>
     {
@@ -44,12 +45,12 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors
             FoundColor Find(int colorSchemeTypeId) => colorCollectionColors.FirstOrDefault(ccc => matchingColorSchemeWithTypes.Any(cs => cs.RelatedColorCollectionColorId == ccc.ColorCollectionColorId && cs.ColorSchemeTypeId == colorSchemeTypeId));
 
             var colorScheme = new ColorScheme(
-                primary: Find((int)ColorSchemeTypeDefinition.Primary),
-                split: Find((int)ColorSchemeTypeDefinition.Split),
-                analogous: Find((int)ColorSchemeTypeDefinition.Analogous),
-                triadic: Find((int)ColorSchemeTypeDefinition.Triadic),
-                tetradic: Find((int)ColorSchemeTypeDefinition.Tetradic),
-                complementary: Find((int)ColorSchemeTypeDefinition.Complementary));
+                neutral1: Find((int)ColorSchemeTypeDefinition.Primary),
+                neutral2: Find((int)ColorSchemeTypeDefinition.Split),
+                tonal1: Find((int)ColorSchemeTypeDefinition.Analogous),
+                tonal2: Find((int)ColorSchemeTypeDefinition.Triadic),
+                designer1: Find((int)ColorSchemeTypeDefinition.Tetradic),
+                designer2: Find((int)ColorSchemeTypeDefinition.Complementary));
 
             return colorScheme;
 

@@ -52,7 +52,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
                     fccc.ColorNumberTwoSearchName.ToUpper().Contains(strippedSearch));
             }
 
-            var products = input.Product == null ? Enumerable.Empty<Database.Brand.Entities.Product>() : new List<Database.Brand.Entities.Product>() { input.Product };
+            var products = input.Product == null ? Enumerable.Empty<Mix2WinNext.Database.Brand.Entities.Product>() : new List<Mix2WinNext.Database.Brand.Entities.Product>() { input.Product };
             flattenedColorCollectionColors = FlattenedColorCollectionColorFilter.FilterByProducts(flattenedColorCollectionColors, input.Brand.Brand.InShopCalctypeId, products.ToList());
             flattenedColorCollectionColors = FlattenedColorCollectionColorFilter.DistinctBy(flattenedColorCollectionColors, input.ColorCollectionColorIgnoreOptions.IgnoreColorCollection, input.ColorCollectionColorIgnoreOptions.IgnoreColorNumberTwo);
 

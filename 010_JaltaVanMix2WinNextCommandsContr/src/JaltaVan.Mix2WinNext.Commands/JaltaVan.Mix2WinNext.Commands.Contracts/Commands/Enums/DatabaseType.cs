@@ -13,6 +13,11 @@ namespace JaltaVan.Mix2WinNext.Commands.Contracts.Commands.Enums
         /// <summary>
         /// The user database.
         /// </summary>
-        User = 1
+        User = 1,
+
+        /// <summary>
+        /// The logs database.
+        /// </summary>
+        Logs = 2
     }
 }

@@ -21,8 +21,8 @@ namespace JaltaVan.Mix2WinNext.Models.Shared.Recipes
 
         public int BasePaintID => AcropolisRecipe.BasePaintID;
 
-        public DCE.Acropolis.Results.RecipeSampleDifferencesInfo Differences => AcropolisRecipe.Differences;
+        public JaltaVan.VALTETIA.Acropolis.Results.RecipeSampleDifferencesInfo Differences => AcropolisRecipe.Differences;
 
-        public DCE.Acropolis.Results.RecipeQualitiesInfo Qualities => AcropolisRecipe.Qualities;
+        public JaltaVan.VALTETIA.Acropolis.Results.RecipeQualitiesInfo Qualities => AcropolisRecipe.Qualities;
     }
 }

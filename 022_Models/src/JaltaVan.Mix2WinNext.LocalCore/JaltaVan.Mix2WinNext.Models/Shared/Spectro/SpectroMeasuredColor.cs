@@ -3,7 +3,7 @@ using System;
 using JaltaVan.VALTETIA.Acropolis.Results;
 using JaltaVan.Valviza.ColorCalculations;
 using JaltaVan.Valviza.ColorSpaces;
-using JaltaVan.Valviza.ColorSpaces.EnumTypes;
+using static JaltaVan.Valviza.ColorSpaces.EnumTypes;
 
 namespace JaltaVan.Mix2WinNext.Models.Shared.Spectro
 {
@@ -71,12 +71,12 @@ namespace JaltaVan.Mix2WinNext.Models.Shared.Spectro
                         LChD65_10.L,
                         LChD65_10.C,
                         LChD65_10.H),
-                        Illuminants.D65_10,
-                        Observers.CIE_10,
+                        Illuminants.D65,
+                        Observers.CIE10degree,
                         _startWaveLength,
                         _waveLengthInterval,
                         _waveLengthCount,
-                        RGBCalculationMatrices.sRGB);
+                        RGBCalculationMatrices.EASYRGB_2);
             }
         }
 
@@ -115,8 +115,8 @@ namespace JaltaVan.Mix2WinNext.Models.Shared.Spectro
 
             calculator.SetReflectionGeometry(_startWaveLength, _waveLengthInterval, 700);
             calculator.SetObservationConfig(
-                Valviza.ColorCalculations.Interop.Illuminants.D65_10,
-                Valviza.ColorCalculations.Interop.Observers.CIE_10);
+                Valviza.ColorCalculations.Interop.Illuminants.D65,
+                Valviza.ColorCalculations.Interop.Observers.CIE10degree);
 
             var dblXxyz = new double[3];
             calculator.GetXYZFromReflections(dblReflection, ref dblXxyz);

@@ -2,7 +2,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors.Caching
 {
     using System;
     using System.Collections.Generic;
-    using System.Data.SqlClient;
+    using SqlDataReader = System.Data.Common.DbDataReader;
     using System.Linq;
     using JaltaVan.Mix2WinNext.Database.Brand.Entities;
 

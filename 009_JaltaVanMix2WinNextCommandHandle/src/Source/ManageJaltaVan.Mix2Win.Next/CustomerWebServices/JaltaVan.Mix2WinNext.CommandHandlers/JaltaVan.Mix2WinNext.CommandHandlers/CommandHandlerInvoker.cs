@@ -43,7 +43,7 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
         {
             var handlerType = typeof(IAsyncCommandHandler<>).MakeGenericType(command.GetType());
             var methodInfo = handlerType.GetMethod(methodeName, _bindingFlags);
-            var instance = IoC.Get(handlerType);
+            var instance = Mix2WinNext.Common.IoC.Get(handlerType);
             return methodInfo.Invoke(instance, parameters) as Task;
         }
 
@@ -52,7 +52,7 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
             var handlerType = typeof(IAsyncCommandHandlerWithResult<,>).MakeGenericType(command.GetType(), typeof(TResult));
 
             var methodInfo = handlerType.GetMethod(methodeName, _bindingFlags);
-            var instance = IoC.Get(handlerType);
+            var instance = Mix2WinNext.Common.IoC.Get(handlerType);
             return methodInfo.Invoke(instance, parameters) as Task<TResult>;
         }
     }

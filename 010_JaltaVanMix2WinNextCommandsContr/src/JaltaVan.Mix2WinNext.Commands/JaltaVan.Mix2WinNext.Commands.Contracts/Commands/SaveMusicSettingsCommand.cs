@@ -1,0 +1,19 @@
+namespace JaltaVan.Mix2WinNext.Commands.Contracts.Commands
+{
+    using System.Collections.Generic;
+    using JaltaVan.Mix2WinNext.Entities;
+    using JaltaVan.Mix2WinNext.Entities.Main;
+
+    /// <summary>
+    /// Command to save the music settings.
+    /// </summary>
+    public class SaveMusicSettingsCommand : IM2WNCommand
+    {
+        public SaveMusicSettingsCommand(IEnumerable<EFSettingBaseEx> settings)
+        {
+            this.Settings = settings;
+        }
+
+        public IEnumerable<EFSettingBaseEx> Settings { get; }
+    }
+}

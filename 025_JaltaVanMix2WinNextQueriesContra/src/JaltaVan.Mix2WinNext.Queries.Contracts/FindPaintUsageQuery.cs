@@ -1,0 +1,32 @@
+namespace JaltaVan.Mix2WinNext.Queries.Contracts
+{
+    using System.Collections.Generic;
+    using JaltaVan.Mix2WinNext.Entities.General;
+    using JaltaVan.Mix2WinNext.Entities.Main;
+    using JaltaVan.Mix2WinNext.Models.Shared.Products;
+
+    /// <summary>
+    /// Query to find the paint uses of the products of a brand.
+    /// </summary>
+    public class FindPaintUsageQuery : IQuery<List<PaintUse>>
+    {
+        public FindPaintUsageQuery(ExtendedBrand brand, PaintMedium paintMedium, int? colorId, int? colorCollectionId, IEnumerable<CfgTintingSystem> tintingSystems)
+        {
+            this.Brand = brand;
+            this.PaintMedium = paintMedium;
+            this.ColorId = colorId;
+            this.ColorCollectionId = colorCollectionId;
+            this.TintingSystems = tintingSystems;
+        }
+
+        public ExtendedBrand Brand { get; }
+
+        public PaintMedium PaintMedium { get; }
+
+        public int? ColorId { get; }
+
+        public int? ColorCollectionId { get; }
+
+        public IEnumerable<CfgTintingSystem> TintingSystems { get; }
+    }
+}

@@ -1,0 +1,21 @@
+namespace JaltaVan.Mix2WinNext.Queries.Contracts
+{
+    using System;
+    using JaltaVan.Mix2WinNext.Queries.Contracts.Models;
+
+    /// <summary>
+    /// Query to find the product usage in a period.
+    /// </summary>
+    public class FindProductUsageQuery : IQuery<ProductUsageStatistics>
+    {
+        public FindProductUsageQuery(DateTime from, DateTime to)
+        {
+            this.From = from;
+            this.To = to;
+        }
+
+        public DateTime From { get; }
+
+        public DateTime To { get; }
+    }
+}
