@@ -22,11 +22,22 @@ namespace Stubs.SqlServer
             {
                 var keys = set.ElementType.KeyMembers.Cast<EdmProperty>().ToList();
                 var rowId = keys.Count == 1 && keys[0].IsStoreGeneratedIdentity;
-                var columns = set.ElementType.Properties.Select(p => $"[{p.Name}] " + (rowId && p == keys[0] ? "INTEGER PRIMARY KEY" : p.TypeName + (p.Nullable ? string.Empty : " NOT NULL")));
+                var table = set.Table ?? set.Name;
+                var identities = set.ElementType.Properties.Where(p => p.IsStoreGeneratedIdentity && !keys.Contains(p)).ToList();
+                var columns = set.ElementType.Properties.Select(p => $"[{p.Name}] " + (rowId && p == keys[0] ? "INTEGER PRIMARY KEY" : p.TypeName + (p.Nullable || identities.Contains(p) ? string.Empty : " NOT NULL")));
                 var key = rowId ? string.Empty : $", PRIMARY KEY ({string.Join(", ", keys.Select(k => $"[{k.Name}]"))})";
                 context.Database.ExecuteSqlCommand(
                     TransactionalBehavior.DoNotEnsureTransaction,
-                    $"CREATE TABLE IF NOT EXISTS [{set.Table ?? set.Name}] ({string.Join(", ", columns)}{key})");
+                    $"CREATE TABLE IF NOT EXISTS [{table}] ({string.Join(", ", columns)}{key})");
+
+                // An identity column that is not the key (SQLite numbers only the row id): the next number on insert.
+                foreach (var identity in identities)
+                {
+                    context.Database.ExecuteSqlCommand(
+                        TransactionalBehavior.DoNotEnsureTransaction,
+                        $"CREATE TRIGGER IF NOT EXISTS [{table}_{identity.Name}] AFTER INSERT ON [{table}] WHEN NEW.[{identity.Name}] IS NULL " +
+                        $"BEGIN UPDATE [{table}] SET [{identity.Name}] = (SELECT IFNULL(MAX([{identity.Name}]), 0) + 1 FROM [{table}]) WHERE rowid = NEW.rowid; END");
+                }
             }
         }
     }

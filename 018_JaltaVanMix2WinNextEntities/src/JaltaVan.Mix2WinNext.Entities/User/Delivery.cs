@@ -26,7 +26,7 @@ namespace JaltaVan.Mix2WinNext.Entities.User
 		public short NumberOfCans { get; set; }
 		public string Comment { get; set; }
 		public int TintingSystemId { get; set; }
-		public int CansizeId { get; set; }
+		public int? CansizeId { get; set; }
 		public bool RecoveredAndCorrected { get; set; }
 		public string Rgb { get; set; }
 		public double CieL { get; set; }

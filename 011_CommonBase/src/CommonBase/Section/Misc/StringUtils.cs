@@ -24,6 +24,16 @@ namespace JaltaVan.Mix2WinNext.Common
     }
 
     /// <summary>
+    /// Gives the characters of the string in reverse order.
+    /// </summary>
+    public static string Reverse(string value)
+    {
+      var characters = value.ToCharArray();
+      Array.Reverse(characters);
+      return new string(characters);
+    }
+
+    /// <summary>
     /// Indicates whether the string is <c>null</c> or empty.
     /// </summary>
     public static bool IsNullOrEmpty(this string value)
