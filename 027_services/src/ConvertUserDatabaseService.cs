@@ -18,7 +18,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
     public class ConvertUserDatabaseService : GeneratesTemporaryDatabaseService, IConvertUserDatabaseService
     {
         private readonly ILogger _logger;
-        private readonly Common.Interfaces.IZipFileHandler _zipFileHandler;
+        private readonly JaltaVan.Mix2WinNext.Common.Interfaces.IZipFileHandler _zipFileHandler;
         private readonly ICommandHandler<ImportV18UserDataCommand> _importV18UserDataCommandHandler;
         private readonly ICommandHandler<DropDatabaseCommand> _dropDatabaseCommandHandler;
         private readonly ICommandHandler<RestoreDatabaseCommand> _restoreDatabaseCommandHandler;
@@ -32,7 +32,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
         /// </summary>
         public ConvertUserDatabaseService(
             ILogger logger,
-            Common.Interfaces.IZipFileHandler zipFileHandler,
+            JaltaVan.Mix2WinNext.Common.Interfaces.IZipFileHandler zipFileHandler,
             ICommandHandler<ImportV18UserDataCommand> importV18UserDataCommandHandler,
             ICommandHandler<DropDatabaseCommand> dropDatabaseCommandHandler,
             ICommandHandler<RestoreDatabaseCommand> restoreDatabaseCommandHandler,
@@ -58,7 +58,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
         /// </summary>
         public void ImportV18UserData()
         {
-            _importV18UserDataCommandHandler.Handle(new ImportV18UserDataCommand("Mix2WinNextUser", Common.ConnectionStrings.Instance.Default));
+            _importV18UserDataCommandHandler.Handle(new ImportV18UserDataCommand("Mix2WinNextUser", JaltaVan.Mix2WinNext.Common.ConnectionStrings.Instance.Default));
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
 
             _logger.Info("Attempting importing and conversion of " + pathToBackupFile);
 
-            var password = Common.SecureConfigManager.GetDecryptedValue("EncryptedProfilePassword");
+            var password = JaltaVan.Mix2WinNext.Common.SecureConfigManager.GetDecryptedValue("EncryptedProfilePassword");
             var databaseName = GenerateTemporaryDatabaseName("Mix2WinNextUser");
 
             try
@@ -129,7 +129,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
                     try
                     {
                         // Import data from restored database
-                        _importV18UserDataCommandHandler.Handle(new ImportV18UserDataCommand(databaseName, Common.ConnectionStrings.Instance.Application));
+                        _importV18UserDataCommandHandler.Handle(new ImportV18UserDataCommand(databaseName, JaltaVan.Mix2WinNext.Common.ConnectionStrings.Instance.Application));
                     }
                     catch (SqlException)
                     {

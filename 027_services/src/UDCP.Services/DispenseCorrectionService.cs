@@ -7,6 +7,7 @@ using JaltaVan.Mix2WinNext.Common.Diagnostics;
 using JaltaVan.Mix2WinNext.Entities.Dispense;
 using JaltaVan.Mix2WinNext.Entities.Main;
 using JaltaVan.Mix2WinNext.Queries.Contracts;
+using JaltaVan.Mix2WinNext.Queries.Contracts.Constraints;
 using JaltaVan.Mix2WinNext.Services.Contracts.History;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
 using CSharpFunctionalExtensions;
@@ -42,7 +43,7 @@ namespace JaltaVan.Mix2WinNext.Online.Implementation.Jobs
             // If there is a colorant that was not in the original recipe, there is no way to correct. 
             if(colorants.Where(dec => job.Colorants.All(rddc => rddc.ColorantId != dec.ColorantId)).Any())
             {
-                return Result.Fail<List<DispenseColorant>>(NoCorrectionRecipeAvailable);
+                return Result.Failure<List<DispenseColorant>>(NoCorrectionRecipeAvailable);
             }
             
             var correctionColorants = new List<DispenseColorant>();
@@ -92,11 +93,11 @@ namespace JaltaVan.Mix2WinNext.Online.Implementation.Jobs
                 var isValidRecipe = constraintsHelper.IsValidRecipe(mergedColorants, job.Cansize, out _);
 
                 return isValidRecipe 
-                    ? Result.Ok(correctionColorants) 
-                    : Result.Fail<List<DispenseColorant>>(NoCorrectionRecipeAvailable);
+                    ? Result.Success(correctionColorants) 
+                    : Result.Failure<List<DispenseColorant>>(NoCorrectionRecipeAvailable);
             }
 
-            return Result.Ok(new List<DispenseColorant>());
+            return Result.Success(new List<DispenseColorant>());
         }
 
         private void LogRecipe(IHistoryUdcpDispenseJob correctedDispenseJob, IHistoryUdcpDispenseJob originalDispenseJob) 

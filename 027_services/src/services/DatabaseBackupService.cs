@@ -32,8 +32,8 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
         {
             if (Interlocked.Increment(ref _inUseCount) == 1)
             {
-                BackUpDatabase(DatabaseType.MainDb);
-                BackUpDatabase(DatabaseType.LogsDb);
+                BackUpDatabase(DatabaseType.Main);
+                BackUpDatabase(DatabaseType.Logs);
             }
 
             Interlocked.Decrement(ref _inUseCount);

@@ -73,9 +73,9 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
                 new Reflectance()
                 {
                     Acc = "",
-                    CieL = background.Reflections.D65CIE10Gloss.LCh[0],
-                    Ciea = background.Reflections.D65CIE10Gloss.LCh[1],
-                    Cieb = background.Reflections.D65CIE10Gloss.LCh[2],
+                    CieL = background.Reflections.D65CIE10Gloss.Lab[0],
+                    Ciea = background.Reflections.D65CIE10Gloss.Lab[1],
+                    Cieb = background.Reflections.D65CIE10Gloss.Lab[2],
                     Rgb = string.Format("{0:X2}{1:X2}{2:X2}",
                     background.Reflections.D65CIE10Gloss.RGB[0],
                     background.Reflections.D65CIE10Gloss.RGB[1],

@@ -67,7 +67,7 @@ namespace JaltaVan.Mix2WinNext.Services.Advertisements
                             if (File.Exists(video))
                             {
                                 _logger.Info("   " + _promoFolder + "  Video: " + video);
-                                _advertisements.Add(new Advertisement(video, true, false));
+                                _advertisements.Add(new Advertisement(video, false, true));
                             }
                         }
                     }

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using JaltaVan.Valviza.ColorClasses;
 using JaltaVan.Valviza.ColorClasses.Models;
 using JaltaVan.Valviza.ColorSpaces;
-using JaltaVan.Valviza.ColorSpaces.EnumTypes;
+using static JaltaVan.Valviza.ColorSpaces.EnumTypes;
 using JaltaVan.Valviza.ColorSpaces.Interfaces;
 using JaltaVan.Mix2WinNext.Database.Brand.Entities;
 using JaltaVan.Mix2WinNext.Entities.User;
@@ -15,6 +15,7 @@ using JaltaVan.Mix2WinNext.Queries.Contracts;
 using JaltaVan.Mix2WinNext.Queries.Contracts.Models.Deliveries;
 using JaltaVan.Mix2WinNext.Services.Contracts;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
+using Color = JaltaVan.Valviza.ColorSpaces.Color;
 
 namespace JaltaVan.Mix2WinNext.Services.Implementations
 {
@@ -145,7 +146,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
                     Color colorSpaceColor = new Color(
                         new Lab(color.CieL.Value, color.Ciea.Value, color.Cieb.Value),
                         Illuminants.D50,
-                        Observers.TenDegrees);
+                        Observers.CIE10degree);
 
                     IColorClassesInfo colorClassesInfo = this._colorMatchingCalculator.DetermineColorClasses(colorSpaceColor);
 

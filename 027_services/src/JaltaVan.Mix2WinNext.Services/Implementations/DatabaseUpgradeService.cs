@@ -19,6 +19,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
     using DbUp.Engine.Output;
     using DbUp.Engine.Transactions;
     using DbUp.ScriptProviders;
+    using DatabaseUpgradeResult = JaltaVan.Mix2WinNext.Services.DatabaseUpgrade.DatabaseUpgradeResult;
 
     public class DatabaseUpgradeService : IDatabaseUpgradeService
     {

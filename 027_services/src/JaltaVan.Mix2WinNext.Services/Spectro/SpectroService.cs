@@ -2,7 +2,7 @@ using JaltaVan.Valviza.ColorCalculations;
 using JaltaVan.Valviza.Devices;
 using JaltaVan.Valviza.Devices.Interfacing;
 using JaltaVan.Valviza.Devices.Interop;
-using JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
+using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using JaltaVan.Valviza.Devices.Interop.Processing;
 using JaltaVan.Valviza.Devices.Interop.Spectros;
 using JaltaVan.VALTETIA.Acropolis.Results;

@@ -116,7 +116,7 @@ namespace JaltaVan.Mix2WinNext.Services.AntiCounterfit
                 return false;
             }
             var digits = ToArray(ConvertToEan13(antiCounterfitCode));
-            var lastDigits = digits.TakeLast(2).ToList();
+            var lastDigits = digits.Skip(digits.Length - 2).ToList();
             var list = Convert.ToInt32(string.Format("{0}{1}", lastDigits.First(), lastDigits.Last())) % 2 == 0 ? _even : _odd;
             var numbers = new List<long>();
             for (var index = 0; index < digits.Take(digits.Length - 2).Count(); ++index)

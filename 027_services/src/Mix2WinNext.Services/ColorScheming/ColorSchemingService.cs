@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using JaltaVan.Valviza.ColorSpaces;
 using JaltaVan.Valviza.ColorSpaces.Comparers.Interfaces;
-using JaltaVan.Valviza.ColorSpaces.EnumTypes;
+using static JaltaVan.Valviza.ColorSpaces.EnumTypes;
 using JaltaVan.Valviza.ColorSpaces.Interfaces;
 using JaltaVan.Mix2WinNext.Common;
 using JaltaVan.Mix2WinNext.Entities.General;
@@ -59,7 +59,7 @@ namespace JaltaVan.Mix2WinNext.Services.ColorScheming
 
         public async Task<ColorScheme> GetSchemedColorsAsync(ExtendedBrand brand, double cieL, double ciea, double cieb)
         {
-            var color = new Color(new Lab(cieL, ciea, cieb), Illuminants.A, Observers.CIE1931Deg, 400, 20, 16, RGBCalculationMatrices.sRGB);
+            var color = new Color(new Lab(cieL, ciea, cieb), Illuminants.A, Observers.CIE2degree, 400, 20, 16, RGBCalculationMatrices.EASYRGB_2);
 
             var calculated = _colorSchemingCalculator.CalculateNeutralSchemeColors(color);
             var calculatedNeutral1 = calculated.Item1;

@@ -1,3 +1,5 @@
+using DCE = JaltaVan.VALTETIA;
+
 namespace JaltaVan.Mix2WinNext.Services.Acropolis
 {
     using System;
@@ -10,14 +12,14 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
     using Colorant = DCE.Acropolis.Colorant;
     using Reflections = Valviza.Standards.Reflections;
     using JaltaVan.VALTETIA.Acropolis;
-    using JaltaVan.VALTETIA.Acropolis.AcropolisParameterEnumerations;
+    using static JaltaVan.VALTETIA.Acropolis.AcropolisParameterEnumerations;
     using JaltaVan.VALTETIA.Acropolis.Databases;
     using JaltaVan.VALTETIA.Acropolis.Enumerations;
     using JaltaVan.VALTETIA.Acropolis.Results;
     using JaltaVan.VALTETIA.Acropolis.Parameters;
     using JaltaVan.VALTETIA.Interfaces;
     using JaltaVan.Valviza.ColorSpaces;
-    using JaltaVan.Valviza.ColorSpaces.EnumTypes;
+    using static JaltaVan.Valviza.ColorSpaces.EnumTypes;
     using JaltaVan.Mix2WinNext.Common;
     using JaltaVan.Mix2WinNext.Entities.Dispense;
     using JaltaVan.Mix2WinNext.Entities.General;
@@ -41,6 +43,10 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
     using JaltaVan.Mix2WinNext.Models.Shared.Spectro;
     using JaltaVan.Valviza.Standards;
     using JaltaVan.Valviza.Standards.Base;
+    using Shotsize = JaltaVan.Mix2WinNext.Database.Brand.Entities.Shotsize;
+    using Unit = JaltaVan.Mix2WinNext.Database.Brand.Entities.Unit;
+    using Substrate = JaltaVan.Mix2WinNext.Entities.Main.Substrate;
+    using Color = JaltaVan.Valviza.ColorSpaces.Color;
 
     public class AcropolisService : IAcropolisService
     {
@@ -452,7 +458,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
                 pdb.GetSaundersonK1(dispenseEntity.ProductBasePaint.ProductBasepaintId),
                 pdb.GetSaundersonK2(dispenseEntity.ProductBasePaint.ProductBasepaintId));
             calculator.SetReflectionGeometry(400, 20, 700);
-            calculator.GetTheoreticalReflectance(colorantsAmount.ToArray(), k, s, new double[reflectance.Length], out reflectance);
+            calculator.GetTheoreticalReflectance(colorantsAmount.ToArray(), k, s, new double[reflectance.Length], ref reflectance);
             return reflectance;
         }
 
@@ -479,7 +485,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
             double gloss = 0;
             if (dispenseEntity.Gloss2014.HasValue)
             {
-                calculator.GetGlossCorrectionUsingGloss2014(dispenseEntity.Gloss2014.Value, out gloss);
+                calculator.GetGlossCorrectionUsingGloss2014(dispenseEntity.Gloss2014.Value, ref gloss);
             }
 
             reflectionInfo.GlossCorrection = gloss / 100;
@@ -494,8 +500,8 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
             JaltaVan.Valviza.ColorCalculations.Calculator calculator = new JaltaVan.Valviza.ColorCalculations.Calculator();
             double[] xyz = new double[3];
             double[] lab = new double[3];
-            calculator.GetXYZFromReflections(originalColorReflectance.ReflectionsData.Reflections.Select(r => r / 100).ToArray(), out xyz);
-            calculator.GetLabFromXYZ(xyz, out lab);
+            calculator.GetXYZFromReflections(originalColorReflectance.ReflectionsData.Reflections.Select(r => r / 100).ToArray(), ref xyz);
+            calculator.GetLabFromXYZ(xyz, ref lab);
 
             if (Math.Abs(dispenseEntity.CieL - originalColorReflectance.ReflectionsData.D65CIE10NoGloss.Lab[0]) < 0.0001)
             {
@@ -677,7 +683,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
 
         private string GetRecipeAsString(DispenseEntity dispenseEntity)
         {
-            var sourceShotsize = this.ShotsizeToShotsizeModel(dispenseEntity.Product.TintingSystem.Shotsize);
+            var sourceShotsize = ShotsizeToShotsizeModel(dispenseEntity.Product.TintingSystem.Shotsize);
             string recipe = string.Empty;
             if (dispenseEntity.ProductBasePaint.BasepaintPercentage.HasValue)
             {
@@ -739,7 +745,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
             int version = 4;
             string logDirectory = System.IO.Path.Combine(new string[] { AppSettings.LogFolder });
             
-            Color labD65Color = new Color(new Lab(labD65.L, labD65.A, labD65.B), Illuminants.D65, Observers.TenDegreeCieObserver, 400, 20, 16, RGBCalculationMatrices.SRGB);
+            Color labD65Color = new Color(new Lab(labD65.L, labD65.A, labD65.B), Illuminants.D65, Observers.CIE10degree, 400, 20, 16, RGBCalculationMatrices.EASYRGB_2);
             var database = _factory.CreateProductDatabase(brand, product.ProductId, labD65Color);
             string guid = Guid.NewGuid().ToString();
             AcropolisEngine acropolis = new AcropolisEngine("M2W", logDirectory, version, guid, _factory, (IRecipeDatabase)database);

@@ -26,6 +26,7 @@ using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
 using CSharpFunctionalExtensions;
 using Product = JaltaVan.VALTETIA.Acropolis.Databases.Productbank.Product;
 using BrandProduct = JaltaVan.Mix2WinNext.Database.Brand.Entities.Product;
+using Color = JaltaVan.Valviza.ColorSpaces.Color;
 
 namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
 {
@@ -779,7 +780,8 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
                                 },
                                 400,
                                 16,
-                                700);
+                                700,
+                                null);
 
                             AddItem(basepaint, _basepaints);
                         }
@@ -796,7 +798,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
                     }
 
                     var pbpKSs = colorant.ProductColorantKS.Where(e => e.ProductId == ProductId && e.ColorantId == colorant.ColorantId);
-                    var paste = new CaRMAPdbPastes(string.Empty, colorant.ColorantId, colorantName, (_constraintsCollection != null && _constraintsCollection.ConstraintsOnColorant.ContainsKey(colorantName) ? _constraintsCollection.ConstraintsOnColorant[colorantName].ColorantPenalty : 0), 400, 20, 700);
+                    var paste = new CaRMAPdbPastes(string.Empty, colorant.ColorantId, colorantName, (_constraintsCollection != null && _constraintsCollection.ConstraintsOnColorant.ContainsKey(colorantName) ? _constraintsCollection.ConstraintsOnColorant[colorantName].ColorantPenalty : 0), 400, 20, 700, null);
 
                     foreach (ProductColorantKS pbpKS in pbpKSs)
                     {

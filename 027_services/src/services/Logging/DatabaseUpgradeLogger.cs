@@ -19,19 +19,29 @@ namespace JaltaVan.Mix2WinNext.Services.Logging
             _logger = logger;
         }
 
-        public void WriteInformation(string format, params object[] args)
+        public void LogInformation(string format, params object[] args)
         {
             this.LogUpgradeOutput(LogLevel.Info, format, args);
         }
 
-        public void WriteError(string format, params object[] args)
+        public void LogError(string format, params object[] args)
         {
             this.LogUpgradeOutput(LogLevel.Error, format, args);
         }
 
-        public void WriteWarning(string format, params object[] args)
+        public void LogWarning(string format, params object[] args)
         {
             this.LogUpgradeOutput(LogLevel.Warning, format, args);
+        }
+
+        public void LogTrace(string format, params object[] args) => this.LogUpgradeOutput(LogLevel.Debug, format, args);
+
+        public void LogDebug(string format, params object[] args) => this.LogUpgradeOutput(LogLevel.Debug, format, args);
+
+        public void LogError(Exception ex, string format, params object[] args)
+        {
+            this.LogUpgradeOutput(LogLevel.Error, format, args);
+            _logger.LogError(ex);
         }
 
         private void LogUpgradeOutput(LogLevel level, string format, params object[] args)

@@ -17,6 +17,7 @@ namespace JaltaVan.Mix2WinNext.Services.MorningClean
     using JaltaVan.Mix2WinNext.Services.Contracts.MorningClean;
     using JaltaVan.Mix2WinNext.Services.Contracts.Udcp;
     using JaltaVan.Mix2WinNext.Services.Scheduling;
+    using Shotsize = JaltaVan.Mix2WinNext.Database.Brand.Entities.Shotsize;
 
     public class MorningCleanService : IMorningCleanService
     {

@@ -19,12 +19,10 @@ using JaltaVan.Mix2WinNext.Services.Contracts.OwnColors;
 using System.Data.Entity;
 using JaltaVan.Mix2WinNext.Music;
 using Brand = JaltaVan.Mix2WinNext.Database.Brand.Entities.Brand;
-using Entities = JaltaVan.Mix2WinNext.Database.Brand.Entities;
 using Entity = JaltaVan.Mix2WinNext.Entities.General;
 using DispenseEntity = JaltaVan.Mix2WinNext.Models.Shared.Recipes.DispenseEntity;
 using CSharpFunctionalExtensions;
 using JaltaVan.Mix2WinNext.Models.Shared.Colors;
-using JaltaVan.Mix2WinNext.Entities.Dispense.Formula;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +32,7 @@ using JaltaVan.Mix2WinNext.Models.Shared.Recipes;
 
 namespace JaltaVan.Mix2WinNext.Services.OwnColors
 {
+    using Entities = JaltaVan.Mix2WinNext.Database.Brand.Entities;
     public class OwnColorsService : IOwnColorsService
     {
         private class OnlineSearchColor : FoundColor

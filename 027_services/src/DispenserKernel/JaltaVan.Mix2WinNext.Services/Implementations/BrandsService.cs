@@ -7,6 +7,7 @@ using JaltaVan.Mix2WinNext.Entities.General;
 using JaltaVan.Mix2WinNext.Entities.Main;
 using JaltaVan.Mix2WinNext.Queries.Contracts;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
+using Language = JaltaVan.Mix2WinNext.Database.Brand.Entities.Language;
 
 namespace JaltaVan.Mix2WinNext.Services.Implementations
 {

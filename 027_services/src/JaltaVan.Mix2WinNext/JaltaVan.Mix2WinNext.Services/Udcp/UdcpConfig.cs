@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using JaltaVan.Mix2WinNext.Common;
 using JaltaVan.Mix2WinNext.Common.Diagnostics;
-using JaltaVan.Mix2WinNext.Entities.Udcp;
 using JaltaVan.Mix2WinNext.Services.Contracts.Udcp;
 using JaltaVan.Mix2WinNext.Services.Contracts.Udcp.Enums;
 using System.IO.Abstractions;
@@ -188,6 +187,8 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp
                         _logger?.Warn("Unable to open UDCP registry key.",
                             _logCategory);
                     }
+
+                    SetUDCPConfigFromSettings();
                 }
             }
             catch (System.Security.SecurityException)
@@ -200,6 +201,21 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp
                 _logger?.LogError($"UdcpConfig.cs: Something went wrong when we tried to interact with the registry: {e.Message}",
                     _logCategory);
             }
+        }
+
+        /// <summary>
+        /// Where the registry has no UDCP key, its values come from the application settings "UDCP.&lt;value name&gt;".
+        /// </summary>
+        private void SetUDCPConfigFromSettings()
+        {
+            var settings = System.Configuration.ConfigurationManager.AppSettings;
+            UdcpServer = settings["UDCP.Server"] ?? string.Empty;
+            UdcpServerUdcpVersion = settings["UDCP.ServerUDCPVersion"] ?? string.Empty;
+            UdcpActiveVersion = settings["UDCP.ActiveVersion"].ToNullableInt() ?? 0;
+            UdcpDriver = settings["UDCP.Driver"] ?? string.Empty;
+            UdcpClientUdcpVersion = settings["UDCP.ClientUDCPVersion"] ?? string.Empty;
+            UdcpDriverCommandFolder = settings["UDCP.CommandPath"] ?? string.Empty;
+            UdcpDispenserFamilyCode = settings["UDCP.DispenserFamily"].ToNullableInt() ?? 0;
         }
 
         private void SetUDCPServerConfig(RegistryKey key)

@@ -1,5 +1,4 @@
 using System;
-using JaltaVan.Mix2WinNext.Entities.Udcp;
 using JaltaVan.Mix2WinNext.Services.Contracts.Udcp;
 using JaltaVan.Mix2WinNext.Services.Contracts.Udcp.Enums;
 

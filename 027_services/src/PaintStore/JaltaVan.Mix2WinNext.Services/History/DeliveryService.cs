@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using JaltaVan.VALTETIA.Acropolis.Results;
-using JaltaVan.VALTETIA.Acropolis.Types;
 using JaltaVan.Mix2WinNext.Commands.Contracts;
 using JaltaVan.Mix2WinNext.Commands.Contracts.Commands;
 using JaltaVan.Mix2WinNext.Common;

@@ -54,8 +54,8 @@ namespace JaltaVan.Mix2WinNext.Services.History
             var recoverable = orderDelivery?.Delivery.Recoverable;
 
             return recoverable != null
-                ? Result.Ok(recoverable)
-                : Result.Fail<Recoverable>(NoRecoverableAvailableError);
+                ? Result.Success(recoverable)
+                : Result.Failure<Recoverable>(NoRecoverableAvailableError);
         }
 
         /// <inheritdoc />
@@ -78,7 +78,7 @@ namespace JaltaVan.Mix2WinNext.Services.History
             // Find the particular recoverable that can be used to recover a job.
             if (!(job is IHistoryUdcpDispenseJob historyDispenseJob))
             {
-                return Result.Fail<RecoverableDispenseJob>(NoRecoverableAvailableError);
+                return Result.Failure<RecoverableDispenseJob>(NoRecoverableAvailableError);
             }
 
             // Retrieve configuration options.
@@ -87,11 +87,11 @@ namespace JaltaVan.Mix2WinNext.Services.History
                 .ConfigureAwait(false);
 
             var minDoseAmount = dispenserOptions
-                .First(ds => ds.OptionName == Common.Settings.DISPENSEROPTIONMINDOSEAMOUNT)
+                .First(ds => ds.OptionName == JaltaVan.Mix2WinNext.Common.Settings.DISPENSEROPTIONMINDOSEAMOUNT)
                 .AsDouble();
 
             var shotRoundingFraction = dispenserOptions
-                .First(ds => ds.OptionName == Common.Settings.DISPENSEROPTIONSHOTROUNDINGFRACTION)
+                .First(ds => ds.OptionName == JaltaVan.Mix2WinNext.Common.Settings.DISPENSEROPTIONSHOTROUNDINGFRACTION)
                 .AsDouble();
 
             // Find all recoverables that could be used to recover the job.
@@ -123,12 +123,12 @@ namespace JaltaVan.Mix2WinNext.Services.History
                     var recoverableDispenseJob = historyDispenseJob.ConvertTo<RecoverableDispenseJob>();
                     recoverableDispenseJob.Colorants = result.Value;
                     recoverableDispenseJob.Recoverable = recoverable;
-                    return Result.Ok(recoverableDispenseJob);
+                    return Result.Success(recoverableDispenseJob);
                 }
             }
 
             // When no recoverable is found, return failure result.
-            return Result.Fail<RecoverableDispenseJob>(NoRecoverableAvailableError);
+            return Result.Failure<RecoverableDispenseJob>(NoRecoverableAvailableError);
         }
     }
 }

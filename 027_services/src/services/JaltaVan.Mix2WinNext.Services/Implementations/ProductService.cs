@@ -3,6 +3,8 @@ using System.Threading.Tasks;
 using JaltaVan.Mix2WinNext.Database.Brand.Entities;
 using JaltaVan.Mix2WinNext.Queries.Contracts;
 using JaltaVan.Mix2WinNext.Entities.Main;
+using JaltaVan.Mix2WinNext.Queries.Contracts.Constraints;
+using Substrate = JaltaVan.Mix2WinNext.Entities.Main.Substrate;
 using JaltaVan.Mix2WinNext.Models.Shared.Products;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
 

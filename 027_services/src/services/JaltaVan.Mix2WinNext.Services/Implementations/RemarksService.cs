@@ -3,6 +3,7 @@ using JaltaVan.Mix2WinNext.Database.Brand.Entities;
 using JaltaVan.Mix2WinNext.Entities.Main;
 using JaltaVan.Mix2WinNext.Queries.Contracts;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
+using Language = JaltaVan.Mix2WinNext.Database.Brand.Entities.Language;
 using JetBrains.Annotations;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

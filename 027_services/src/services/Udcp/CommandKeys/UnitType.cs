@@ -3,6 +3,7 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp.CommandKeys
     public enum UnitType
     {
         Milliliter = 0,
-        Grams
+        Grams,
+        Gram = Grams
     }
 }

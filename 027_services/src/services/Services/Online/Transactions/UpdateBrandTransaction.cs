@@ -5,7 +5,6 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations.Online.Transactions
     using JaltaVan.Mix2WinNext.Music.DTO;
     using JaltaVan.Mix2WinNext.Music.Enums;
     using JaltaVan.Mix2WinNext.Music.Interfaces;
-    using JaltaVan.Mix2WinNext.Services.Contracts.Online;
 
     public class UpdateBrandTransaction : IOnlineTransaction
     {

@@ -22,7 +22,7 @@ namespace JaltaVan.Mix2WinNext.Services.Spectro.Drivers.Byk
 
         public double[] ReflectionsSCE { get; set; }
 
-        public MeasurementDeviceGeometry SpectroGeometry => MeasurementDeviceGeometry.Diffuse_8;
+        public MeasurementDeviceGeometry SpectroGeometry => MeasurementDeviceGeometry.D8;
 
         public int StartWavelength => 400;
 
