@@ -6,5 +6,8 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Acropolis
         Optional,
         Prohibited,
         Unavailable,
+        Available,
+        Exclude,
+        ZeroDose,
     }
 }

@@ -6,7 +6,7 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Interfaces
     using JaltaVan.Mix2WinNext.Models.Shared.Recipes;
     using Database.Brand.Entities;
     using Entities.General;
-    using DCE.Acropolis.Results;
+    using JaltaVan.VALTETIA.Acropolis.Results;
 
     public interface IRecipeService
     {

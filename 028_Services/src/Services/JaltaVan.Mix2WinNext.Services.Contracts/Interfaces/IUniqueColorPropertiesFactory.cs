@@ -1,7 +1,7 @@
 namespace JaltaVan.Mix2WinNext.Services.Contracts.Interfaces
 {
     using System.Threading.Tasks;
-    using Common.Interfaces;
+    using JaltaVan.Mix2WinNext.Common.Interfaces;
 
     public interface IUniqueColorPropertiesFactory
     {

@@ -17,7 +17,10 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Interfaces
         No = 16,
         Abort = 32,
         Logout = 64,
-        Quit = 128
+        Quit = 128,
+        OK = Ok,
+        OkCancel = Ok | Cancel,
+        YesNo = Yes | No
     }
 
     public enum MessageBoxIcon
@@ -27,7 +30,10 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Interfaces
         Error,
         Information,
         Confirmation,
-        UserInput
+        UserInput,
+        Calibration,
+        Hand,
+        Question
     }
 
     public enum MessageBoxResult
@@ -39,6 +45,10 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Interfaces
         No,
         Abort,
         Logout,
-        Quit
+        Quit,
+        None,
+        AgreeNotAgree,
+        CancelCancel,
+        OK = Ok
     }
 }

@@ -10,7 +10,9 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Spectro
         Low = 0,
         Medium = 1,
         High = 2,
-        Auto = 3
+        Auto = 3,
+        GG85 = 4,
+        Optimum = 5
     }
 
     public interface IRemoteMeasurement

@@ -6,6 +6,8 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Interfaces
     using JaltaVan.Mix2WinNext.Entities.Main;
     using JaltaVan.Mix2WinNext.Models.Shared.Products;
     using JaltaVan.Mix2WinNext.Queries.Contracts;
+    using JaltaVan.Mix2WinNext.Queries.Contracts.Constraints;
+    using Substrate = JaltaVan.Mix2WinNext.Entities.Main.Substrate;
 
     public interface IProductService
     {

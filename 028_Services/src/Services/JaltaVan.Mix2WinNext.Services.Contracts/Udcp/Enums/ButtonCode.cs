@@ -13,5 +13,13 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp.Enums
         NoToAll = 256,
         YesToAll = 512,
         Help = 1024,
+        Blue = 2048,
+        Dnone = 0,
+        Dyes = Yes,
+        Dno = No,
+        Dok = OK,
+        Dcancel = Cancel,
+        Dretry = Retry,
+        Dending = Abort,
     } 
 }

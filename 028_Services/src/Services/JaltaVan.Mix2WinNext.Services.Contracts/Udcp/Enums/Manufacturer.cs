@@ -11,6 +11,18 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp.Enums
         Füll,
         Santint,
         Collomix,
-        Unknown
+        Unknown,
+        FifeUdcp18,
+        FifeUdcpCf,
+        GraccoUdcp18,
+        GraccoUdcpCf,
+        WernerAndPfleidererUdcp18,
+        WernerAndPfleidererUdcpCf,
+        ValsparUdcp18,
+        ValsparUdcpCf,
+        Simulator18,
+        SimulatorCf,
+        MixLink,
+        Ziber
     }
 }

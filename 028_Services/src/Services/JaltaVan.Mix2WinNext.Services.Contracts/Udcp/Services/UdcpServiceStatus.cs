@@ -12,6 +12,8 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp
 
         Stopped = 4,
 
-        NotInstalled = 5
+        NotInstalled = 5,
+
+        Initialized = 6
     }
 }

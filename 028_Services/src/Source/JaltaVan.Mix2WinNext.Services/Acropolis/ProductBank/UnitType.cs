@@ -4,5 +4,7 @@ namespace JaltaVan.Mix2WinNext.Services.Contracts.Acropolis.ProductBank
     {
         Volumetric = 0,
         Gravimetric = 1,
+        volume = Volumetric,
+        weight = Gravimetric,
     }
 }

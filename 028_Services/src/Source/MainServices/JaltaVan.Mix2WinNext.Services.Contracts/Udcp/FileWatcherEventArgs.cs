@@ -2,7 +2,7 @@ using System;
 
 namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp
 {
-    public class FileWatcherEventArgs : EventArgs
+    public class FileWatcherEventArgs : System.EventArgs
     {
         public FileWatcherEventArgs(string file)
         {

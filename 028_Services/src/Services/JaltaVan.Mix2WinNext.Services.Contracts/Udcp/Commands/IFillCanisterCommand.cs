@@ -1,0 +1,6 @@
+namespace JaltaVan.Mix2WinNext.Services.Contracts.Udcp.Commands
+{
+    public interface IFillCanisterCommand : IUdcpCommand
+    {
+    }
+}
