@@ -2,7 +2,9 @@
 // server on a loopback address that takes the calls of JaltaVan.Mix2WinNext.Music.CrmClient and FileTransferClient
 // (POST {url}/{operation}?email=&password=&mix2WinNextId=&...) for the accounts it is given: login, data sets
 // synchronized per category, the transactions queued for an installation with the status reported back, and
-// uploaded and downloadable files.
+// uploaded and downloadable files. It also stands in for Mix2Win Online 2.0 (JaltaVan.Mix2WinNext.Online.Implementation):
+// the login giving a machine id and token, and the MixManIII API's colour and recipe searches over the colours and
+// recipes it is given, filtered by the query.
 namespace Stubs.Online
 {
     using System;
@@ -18,12 +20,14 @@ namespace Stubs.Online
     using System.Xml.Linq;
 
     /// <summary>
-    /// The CRM (<see cref="CrmUrl"/>) and file-transfer (<see cref="FtaUrl"/>) web services on 127.0.0.1.
+    /// The CRM (<see cref="CrmUrl"/>), file-transfer (<see cref="FtaUrl"/>), Mix2Win Online 2.0 login
+    /// (<see cref="OnlineUrl"/>) and MixManIII API (<see cref="MixManApiUrl"/>) web services on 127.0.0.1.
     /// </summary>
     public sealed class OnlineServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, long> _accounts = new Dictionary<string, long>();
+        private readonly ConcurrentDictionary<string, long> _tokens = new ConcurrentDictionary<string, long>();
         private long _lastId;
 
         /// <summary>Starts the server on a free loopback port.</summary>
@@ -36,6 +40,8 @@ namespace Stubs.Online
             var root = $"http://{IPAddress.Loopback}:{port}/";
             this.CrmUrl = root + "crm";
             this.FtaUrl = root + "fta";
+            this.OnlineUrl = root + "online";
+            this.MixManApiUrl = root + "mixman";
             this._listener.Prefixes.Add(root);
             this._listener.Start();
             Task.Run(this.ServeAsync);
@@ -44,6 +50,16 @@ namespace Stubs.Online
         public string CrmUrl { get; }
 
         public string FtaUrl { get; }
+
+        public string OnlineUrl { get; }
+
+        public string MixManApiUrl { get; }
+
+        /// <summary>Gets the online colours: Color elements with BrandId, ColorCollectionId, ColorId, ColorName, ColorNumberOne, ColorNumberTwo, ... attributes.</summary>
+        public List<XElement> Colors { get; } = new List<XElement>();
+
+        /// <summary>Gets the online recipes: Recipe elements with BrandId, ProductId, ColorId, BasePaint, ... attributes and Colorant children.</summary>
+        public List<XElement> Recipes { get; } = new List<XElement>();
 
         /// <summary>Gets the data sets synchronized per installation and category.</summary>
         public ConcurrentDictionary<(long InstallId, string Category), DataSet> Tables { get; } = new ConcurrentDictionary<(long, string), DataSet>();
@@ -134,6 +150,17 @@ namespace Stubs.Online
                 return Xml(new XElement("Login", new XAttribute("LoginSucceed", installId > 0), new XAttribute("InstallId", installId), new XAttribute("ErrorMessage", installId > 0 ? string.Empty : "Unknown user or password")));
             }
 
+            if (path == "online/Login")
+            {
+                var token = installId > 0 ? Guid.NewGuid().ToString("N") : string.Empty;
+                if (installId > 0)
+                {
+                    this._tokens[token] = installId;
+                }
+
+                return Xml(new XElement("Login", new XAttribute("LoginSucceed", installId > 0), new XAttribute("MachineId", installId), new XAttribute("Token", token), new XAttribute("ErrorMessage", installId > 0 ? string.Empty : "Unknown user or password")));
+            }
+
             if (installId == 0 || (query["installId"] != null && long.Parse(query["installId"]) != installId))
             {
                 status = 401;
@@ -142,6 +169,15 @@ namespace Stubs.Online
 
             switch (path)
             {
+                case "mixman/FindColors":
+                case "mixman/FindRecipes":
+                    if (!this._tokens.TryGetValue(query["token"] ?? string.Empty, out var owner) || owner != installId)
+                    {
+                        status = 401;
+                        return Encoding.UTF8.GetBytes("Invalid token");
+                    }
+
+                    return Xml(new XElement("Result", path == "mixman/FindColors" ? FindColors(this.Colors, query) : FindRecipes(this.Recipes, query)));
                 case "crm/Logout":
                     this.Logouts++;
                     return new byte[0];
@@ -177,6 +213,31 @@ namespace Stubs.Online
                     return Encoding.UTF8.GetBytes("No operation " + path);
             }
         }
+
+        /// <summary>The brand's colours with the ids asked for (when any) and the name in a name or number; one per colour when the collection is ignored.</summary>
+        private static IEnumerable<XElement> FindColors(IEnumerable<XElement> colors, System.Collections.Specialized.NameValueCollection query)
+        {
+            var name = query["colorName"];
+            var numbers = bool.Parse(query["ignoreColorNumberTwo"]) ? new[] { "ColorName", "ColorNumberOne" } : new[] { "ColorName", "ColorNumberOne", "ColorNumberTwo" };
+            var found = colors.Where(c => (string)c.Attribute("BrandId") == query["brandId"]
+                    && In(c, "ColorId", query["colorIds"]) && In(c, "ColorCollectionId", query["colorCollectionIds"])
+                    && (string.IsNullOrEmpty(name) || numbers.Any(n => ((string)c.Attribute(n) ?? string.Empty).IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)));
+            if (bool.Parse(query["ignoreColorCollection"]))
+            {
+                found = found.GroupBy(c => (string)c.Attribute("ColorId")).Select(g => g.First());
+            }
+
+            return found.Take(int.Parse(query["maximumResults"])).ToList();
+        }
+
+        /// <summary>The recipes of the brand, product and colour, of the base paint when one is asked for.</summary>
+        private static IEnumerable<XElement> FindRecipes(IEnumerable<XElement> recipes, System.Collections.Specialized.NameValueCollection query)
+        {
+            return recipes.Where(r => new[] { "brandId", "productId", "colorId" }.All(k => (string)r.Attribute(char.ToUpper(k[0]) + k.Substring(1)) == query[k])
+                && (string.IsNullOrEmpty(query["basePaint"]) || (string)r.Attribute("BasePaint") == query["basePaint"])).ToList();
+        }
+
+        private static bool In(XElement element, string attribute, string ids) => string.IsNullOrEmpty(ids) || ids.Split(',').Contains((string)element.Attribute(attribute));
 
         /// <summary>Adds the rows, replacing those with the same value in the first column.</summary>
         private static DataSet AddUpdate(DataSet stored, DataSet added)

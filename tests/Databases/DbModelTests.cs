@@ -18,6 +18,14 @@ namespace Mix2WinNext.Tests.Databases
 {
     public class DbModelTests
     {
+        // A context type of its own each: EF caches a model per context type, and the SQL Server model built here must not
+        // serve the program's contexts, which run on the SQL Server stand-in in the other tests.
+        public class MainContext : MainDbContext { }
+
+        public class UserContext : UserDbContext { }
+
+        public class LogsContext : LogsDbContext { }
+
         /// <summary>The brand context has no parameterless constructor: open it on a brand database name, as its factory does.</summary>
         public class BrandContext : BrandDbContext
         {
@@ -44,9 +52,9 @@ namespace Mix2WinNext.Tests.Databases
             Model(contextType).GetItems<EntityType>(DataSpace.CSpace).Select(t => t.Name).ToArray();
 
         [Theory]
-        [InlineData(typeof(MainDbContext))]
-        [InlineData(typeof(UserDbContext))]
-        [InlineData(typeof(LogsDbContext))]
+        [InlineData(typeof(MainContext))]
+        [InlineData(typeof(UserContext))]
+        [InlineData(typeof(LogsContext))]
         [InlineData(typeof(BrandContext))]
         public void ContextModelBuildsAndMapsForSqlServer(Type contextType)
         {
@@ -63,11 +71,11 @@ namespace Mix2WinNext.Tests.Databases
         [Fact]
         public void EachContextHoldsOnlyItsOwnEntities()
         {
-            var main = Entities(typeof(MainDbContext));
-            var user = Entities(typeof(UserDbContext));
+            var main = Entities(typeof(MainContext));
+            var user = Entities(typeof(UserContext));
             var brand = Entities(typeof(BrandContext));
 
-            Assert.Equal(new[] { "Log" }, Entities(typeof(LogsDbContext)));
+            Assert.Equal(new[] { "Log" }, Entities(typeof(LogsContext)));
             Assert.Contains("CfgBrand", main);
             Assert.DoesNotContain("Delivery", main);
             Assert.DoesNotContain("Recipe", main);
@@ -80,7 +88,7 @@ namespace Mix2WinNext.Tests.Databases
         [Fact]
         public void KeysAndGeneratedValuesFollowTheConfigurations()
         {
-            var main = Model(typeof(MainDbContext));
+            var main = Model(typeof(MainContext));
             foreach (var setting in new[] { "CfgGeneralSetting", "CfgLayoutSetting", "CfgMusicSetting", "CfgPriceSetting", "CfgPrinterSetting", "CfgAcropolis", "CfgColor" })
             {
                 Assert.Equal(new[] { "OptionName" }, Keys(main, setting));
@@ -90,7 +98,7 @@ namespace Mix2WinNext.Tests.Databases
             Assert.Equal(new[] { "BrandId", "ProductId", "BasepaintId", "CansizeId" }, Keys(main, "BasepaintsMargin"));
             Assert.Equal(StoreGeneratedPattern.None, Entity(main, DataSpace.SSpace, "Reflectance").Properties["ReflectanceId"].StoreGeneratedPattern);
 
-            var user = Model(typeof(UserDbContext));
+            var user = Model(typeof(UserContext));
             Assert.Equal(new[] { "DeliveryId", "ColorantId" }, Keys(user, "DeliveredColorant"));
             var deliveredColorant = Entity(user, DataSpace.SSpace, "DeliveredColorant");
             Assert.Equal(StoreGeneratedPattern.None, deliveredColorant.Properties["ColorantId"].StoreGeneratedPattern);

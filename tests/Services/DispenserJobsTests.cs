@@ -212,5 +212,23 @@ namespace Mix2WinNext.Tests.Services
             Assert.StartsWith("\"H\",\"COR1_H00\",\"Sunset\",\"N.A.\",10,\"N.A.\",\"42\",40,\"OrderNr:42 Wall\",1,2,\"COR1_H01\",\"0.010000000000000\",\"kg\"", novaFlow[0]);
             Assert.Equal("\"C\",\"COR1_D00\",\"\",21,\"RO\",\"Colorant RO\",\"#0000FF\",\"\",\"\",\"\",\"0.010000000000000\"", novaFlow[1]);
         }
+
+        [Fact]
+        public void QueuedJobs_ArePersistedAndResumedByANewQueue()
+        {
+            var queue = this.container.Resolve<IQueueService>();
+            var job = new ManualUdcpDispenseJob { Identifier = Guid.NewGuid(), ProductName = "Wall", NrOfCans = 2, Colorants = new List<DispenseColorant> { Colorant(1, 10) } };
+            queue.Enqueue(job);
+            queue.Persist();
+
+            var resumed = new QueueService(
+                this.container.Resolve<JaltaVan.Mix2WinNext.Queries.Contracts.IQueryHandler<IEnumerable<IUdcpDispenseJob>>>(),
+                this.container.Resolve<JaltaVan.Mix2WinNext.Commands.Contracts.ICommandHandler<JaltaVan.Mix2WinNext.Commands.Contracts.Commands.PersistQueueJobCommand>>());
+            var back = Assert.IsType<ManualUdcpDispenseJob>(resumed.Queue.Single(j => j.Identifier == job.Identifier));
+            Assert.Equal(2, back.NrOfCans);
+            Assert.Equal(10, back.Colorants.Single().Shots);
+            queue.Dequeue(job);
+            queue.Persist();
+        }
     }
 }

@@ -49,7 +49,11 @@ namespace JaltaVan.Mix2WinNext.Online.Implementation.Recipes
                         Cansize = cansizeRetrieverFunc((int)r.Attribute("CansizeId")),
                         ProductBasepaintId = (int)r.Attribute("ProductBasepaintId"),
                         ProductBasepaint = new ProductBasepaint { ProductBasepaintId = (int)r.Attribute("ProductBasepaintId"), ProductId = query.Product.ProductId, Product = query.Product, Name = (string)r.Attribute("BasePaint"), Density = (double?)r.Attribute("Density") },
-                        Description = (string)r.Attribute("Description")
+                        Description = (string)r.Attribute("Description"),
+                        DateCreated = (DateTime)r.Attribute("DateCreated"),
+                        Laboratory = (string)r.Attribute("Laboratory"),
+                        PriceLevel = (int?)r.Attribute("PriceLevel"),
+                        PigmentClassification = (string)r.Attribute("PigmentClassification")
                     };
                     recipe.RecipeColorants = r.Elements("Colorant").Select(
                         c => new RecipeColorant
