@@ -14,6 +14,7 @@ using JaltaVan.Mix2WinNext.Setup.UI.Model;
 using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
 using JaltaVan.Mix2WinNext.Services.Models;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
 using Stateless;
 
 namespace JaltaVan.Mix2WinNext.Setup.UI.ViewModels

@@ -91,7 +91,7 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.ViewModels
                 FileListItem selectedFile = this.Files.First(f => f.IsSelected);
 
                 this.Logger.Info($"Loading profile \"{selectedFile.Name}\".");
-                profileSettingsProcessor.Load(System.IO.Path.GetFileNameWithoutExtension(selectedFile.Name), selectedFile.Name);
+                profileSettingsProcessor.Load(System.IO.Path.GetFileNameWithoutExtension(selectedFile.Name), selectedFile.Name, false);
 
                 this.StateMachine.Fire(InstallerTriggers.AppliedProfile);
             }

@@ -28,7 +28,7 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.Processing
                 if (File.Exists(path))
                 {
                     Logger.Info("Installing profile: " + parameter);
-                    var success = _profileSettingsProcessor.Load(fileName, path);
+                    var success = _profileSettingsProcessor.Load(fileName, path, false);
 
                     var msg = success ? "Profile succesfully installed." : "Profile installation failed.";
                     Logger.Info(msg);

@@ -261,6 +261,7 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.ViewModels
                 .Permit(InstallerTriggers.JumpToDowngrade, InstallerStates.Obsolete)
                 .Permit(InstallerTriggers.JumpToUninstall, InstallerStates.Installation)
                 .Permit(InstallerTriggers.Continue, InstallerStates.Installation)
+                .Permit(InstallerTriggers.Crash, InstallerStates.Incomplete)
                 .OnExit(t =>
                 {
                     if (t.Trigger == InstallerTriggers.JumpToUninstall)
@@ -351,7 +352,8 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.ViewModels
                     .Permit(InstallerTriggers.JumpToUninstall, InstallerStates.SimpleInstallation)
                     .Permit(InstallerTriggers.RequireReboot, InstallerStates.RequireReboot)
                     .Permit(InstallerTriggers.JumpToDowngrade, InstallerStates.Obsolete)
-                    .Permit(InstallerTriggers.Continue, InstallerStates.SimpleInstallation);
+                    .Permit(InstallerTriggers.Continue, InstallerStates.SimpleInstallation)
+                    .Permit(InstallerTriggers.Crash, InstallerStates.Incomplete);
 
             _stateMachine.Configure(InstallerStates.Welcome)
                         .Permit(InstallerTriggers.Install, InstallerStates.SimpleInstallation)
