@@ -1,18 +1,37 @@
 // -----------------------------------------------------------------------
 // <summary>
-// The program's composition root: builds the Autofac container the way the modules register the program's classes.
-// It needs no WPF, so the tests, the program and the setup UI build their container through it.
+// The program's composition root: builds the Autofac container the way the modules register the program's classes,
+// initialises IoC over it and starts what the program starts at start-up.
+// It needs no WPF, so the tests, the program and the setup UI build their container through it; the program adds its
+// WPF dialog service (IMessageBoxDialogService) on top.
 // </summary>
 // -----------------------------------------------------------------------
 namespace JaltaVan.Mix2WinNext
 {
+    using System.Threading.Tasks;
     using Autofac;
-
-    using ColorClasses = JaltaVan.Valviza.ColorClasses;
-    using ColorSchemeCalculations = JaltaVan.ColorScheming;
+    using Autofac.Extras.CommonServiceLocator;
+    using CommonServiceLocator;
+    using JaltaVan.Mix2WinNext.CommandHandlers.IoC;
+    using JaltaVan.Mix2WinNext.Common;
+    using JaltaVan.Mix2WinNext.Common.Interfaces;
+    using JaltaVan.Mix2WinNext.ExternalUpdates.Contracts;
+    using JaltaVan.Mix2WinNext.MixManExportProcessor;
+    using JaltaVan.Mix2WinNext.QueryHandlers.IoC;
+    using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
+    using JaltaVan.Mix2WinNext.Services.Contracts.MorningClean;
+    using JaltaVan.Mix2WinNext.Services.Contracts.TopMenu;
+    using JaltaVan.Mix2WinNext.Services.Contracts.Udcp;
+    using JaltaVan.Mix2WinNext.Services.Udcp;
+    using JaltaVan.Mix2WinNext.Services.Udcp.Commands;
+    using JaltaVan.Mix2WinNext.Services.Udcp.Driver;
+    using JaltaVan.Mix2WinNext.UI.Shared.Modules;
+    using JaltaVan.Mix2WinNext.ViewModels.Shared;
+    using JaltaVan.Mix2WinNext.ViewModels.Shared.Dialogs;
+    using JaltaVan.Mix2WinNext.UI.Shared.Services;
 
     /// <summary>
-    /// Builds the program's container.
+    /// Builds the program's container and starts the program's services.
     /// </summary>
     public static class CompositionRoot
     {
@@ -35,13 +54,73 @@ namespace JaltaVan.Mix2WinNext
         /// <param name="builder">Container builder.</param>
         public static void Register(ContainerBuilder builder)
         {
-            // Colour science, as ServicesModule registers it.
-            builder.RegisterType<ColorClasses.ColorClassesCalculator>().As<ColorClasses.IColorClassesCalculator>();
-            builder.RegisterType<ColorSchemeCalculations.ColorSchemeCalculator>().As<ColorSchemeCalculations.IColorSchemeCalculator>();
-            builder.RegisterType<Valviza.ColorSpaces.Comparers.dE2000Comparer>().As<Valviza.ColorSpaces.Comparers.Interfaces.IdE2000Comparer>();
-            builder.RegisterType<Valviza.ColorSpaces.Comparers.dEcmcComparer>().As<Valviza.ColorSpaces.Comparers.Interfaces.IdEcmcComparer>();
-            builder.RegisterType<Valviza.ColorCalculations.Calculator>().As<Valviza.ColorCalculations.Interop.ICalculator>();
-            builder.RegisterType<Valviza.ColorSpaces.Converters.LabConverter>().As<Valviza.ColorSpaces.Converters.Interfaces.ILabConverter>();
+            builder.RegisterModule(new LoggingModule());
+            builder.RegisterModule(new QueriesModule());
+            builder.RegisterModule(new CommandsModule());
+            builder.RegisterModule(new ServicesModule());
+            builder.RegisterModule(new SpectrosModule());
+            builder.RegisterModule(new MusicModule());
+            builder.RegisterModule(new ExternalUpdatesModule());
+            builder.RegisterModule(new DatabasesModule());
+
+            // What the modules leave unregistered: the busy message, the dialog view models (with their Factory
+            // delegates), the view models' common dependencies and the start-up screen. IMessageBoxDialogService, the
+            // WPF dialogs (JaltaVan.Mix2WinNext.UI.Shared), is registered by the program's App.
+            builder.RegisterType<BusyIndicatorMessage>().As<IBusyIndicatorMessage>();
+            builder.RegisterType<ViewModelControllerDependencies>().As<IViewModelControllerDependencies>();
+            builder.RegisterAssemblyTypes(typeof(DialogViewModel).Assembly)
+                .Where(type => type.Namespace == typeof(DialogViewModel).Namespace && type.Name.EndsWith("ViewModel"));
+            builder.RegisterType<InitializeViewModel>();
+
+            // The UDCP classes DispenserService works through.
+            builder.RegisterType<UdcpService>().As<IUdcpService>().SingleInstance();
+            builder.RegisterType<UdcpDriverFactory>().AsSelf();
+            builder.RegisterType<DispenseCommandFactory>().AsImplementedInterfaces();
+            builder.RegisterType<UdcpCommandFactory>().AsImplementedInterfaces();
+            builder.RegisterType<FileWatcherFactory>().As<IFileWatcherFactory>();
+            builder.RegisterType<Processes>().As<IProcesses>();
+
+            // The brand export (MixMan) processor BrandOutputService and the file watchers take, and its zip files.
+            builder.RegisterType<ExportProcessor>().As<IExportProcessor>();
+            builder.RegisterType<ZipFileHandler>().As<IZipFileHandler>();
+            // Mix2Win Online 2.0 (the 023 contracts): the login, and the online colours and recipes ColorService and
+            // RecipeService take.
+            builder.RegisterType<Online.Implementation.Authorization.AuthorizationService>().As<Online.Contracts.Authorization.IAuthorizationService>().SingleInstance();
+            builder.RegisterType<Online.Implementation.OnlineColorProvider>().As<Services.Contracts.IColorProvider>();
+            builder.RegisterType<Online.Implementation.Recipes.OnlineRecipeProvider>().As<Online.Contracts.Recipes.IRecipeProvider>();
+        }
+
+        /// <summary>
+        /// Initialises <see cref="IoC"/> (and the common service locator) over the container.
+        /// </summary>
+        /// <param name="container">The container.</param>
+        public static void InitializeIoC(IContainer container)
+        {
+            var locator = new AutofacServiceLocator(container);
+            ServiceLocator.SetLocatorProvider(() => locator);
+            IoC.Initialize(locator.GetInstance, locator.GetAllInstances);
+        }
+
+        /// <summary>
+        /// Starts the program: initialises IoC, the spectro and the dispenser, then the file watchers and the
+        /// scheduled services.
+        /// </summary>
+        /// <param name="container">The container.</param>
+        /// <returns>The task.</returns>
+        public static async Task StartAsync(IContainer container)
+        {
+            InitializeIoC(container);
+
+            var directoryWatcher = container.Resolve<IDirectoryWatcherService>();
+            directoryWatcher.Initialize();
+
+            await container.Resolve<InitializeViewModel>().Initialize().ConfigureAwait(true);
+
+            directoryWatcher.Initialize(true);
+            container.Resolve<IMorningCleanService>().StartAutomaticMorningClean();
+            container.Resolve<IDatabaseBackupService>().StartScheduledDatabaseBackups();
+            container.Resolve<ICustomerCleanService>().Initialize();
+            container.Resolve<IMusicService>().Start();
         }
 
         #endregion

@@ -1,12 +1,17 @@
 // -----------------------------------------------------------------------
 // <summary>
-// The Mix2Win Next WPF application: builds the container through the composition root at start-up.
+// The Mix2Win Next WPF application: builds the container through the composition root, with the WPF dialog service
+// and the GDPR statement dialog (JaltaVan.Mix2WinNext.UI.Shared), at start-up and starts the program's services.
 // </summary>
 // -----------------------------------------------------------------------
 namespace JaltaVan.Mix2WinNext
 {
     using System;
     using System.Windows;
+    using Autofac;
+    using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
+    using JaltaVan.Mix2WinNext.UI.Shared.Dialogs;
+    using JaltaVan.Mix2WinNext.ViewModels.Shared.Dialogs;
 
     /// <summary>
     /// The WPF application.
@@ -25,10 +30,17 @@ namespace JaltaVan.Mix2WinNext
         }
 
         /// <inheritdoc />
-        protected override void OnStartup(StartupEventArgs e)
+        protected override async void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
-            CompositionRoot.Build();
+
+            // The program has no main window: only the dialogs it shows come and go; IApplicationService.Quit ends it.
+            this.ShutdownMode = ShutdownMode.OnExplicitShutdown;
+            var builder = new ContainerBuilder();
+            CompositionRoot.Register(builder);
+            builder.RegisterType<MessageBoxDialogService>().As<IMessageBoxDialogService>().SingleInstance();
+            builder.RegisterType<GdprStatementDialogViewModel>();
+            await CompositionRoot.StartAsync(builder.Build());
         }
 
         #endregion

@@ -44,6 +44,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Modules
 
     using ColorClasses = JaltaVan.Valviza.ColorClasses;
     using ColorSchemeCalculations = JaltaVan.ColorScheming;
+    using SpectroCalculator = JaltaVan.Mix2WinNext.ViewModels.Shared.SpectroCalculator;
     /// <summary>
     /// Module to register services.
     /// </summary>

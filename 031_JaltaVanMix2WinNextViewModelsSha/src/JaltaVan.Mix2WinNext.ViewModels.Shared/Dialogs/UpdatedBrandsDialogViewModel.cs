@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using JaltaVan.Mix2WinNext.Common;
-using GalaSoft.MvvmLight.Views;
 using JetBrains.Annotations;
 using JaltaVan.Mix2WinNext.Services.Models;
 using System.Collections.ObjectModel;

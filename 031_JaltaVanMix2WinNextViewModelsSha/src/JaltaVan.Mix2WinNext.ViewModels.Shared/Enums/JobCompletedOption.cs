@@ -13,7 +13,8 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared.Enums
         Yes,
         FirstCan,
         No,
-        Unknown
+        Unknown,
+        EveryCan = Yes
     }
 
     public enum JobCompletionMessageOptions

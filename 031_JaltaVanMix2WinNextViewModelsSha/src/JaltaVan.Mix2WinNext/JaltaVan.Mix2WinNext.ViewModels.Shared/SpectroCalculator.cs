@@ -141,7 +141,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
                 var colorsWithDecmc = new List<ColorOrRecipeListItem>();
 
                 // Initialize at this point to be more performant
-                var calculator = new Calculator(WeightTableTypes.SOLIDS);
+                var calculator = new Calculator(WeightTableTypes.Internal);
                 
                 #region Filter valid colors
 
@@ -420,7 +420,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
                 if (recipes.Count > 0)
                 {
                     // Initialize at this point to be more performant
-                    var calculator = new Calculator(WeightTableTypes.SOLIDS);
+                    var calculator = new Calculator(WeightTableTypes.Internal);
 
                     var colorsWithDe = new List<ColorOrRecipeListItem>();
 
@@ -516,7 +516,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
                         measuredColor,
                         _colorantSet,
                         false,
-                        DCE.Acropolis.Enumerations.ColorCorrectionTypes.SelectedColorWithRecipeTargetY,
+                        JaltaVan.VALTETIA.Acropolis.Enumerations.ColorCorrectionTypes.SelectedColorWithRecipeTargetY,
                         false);
 
                     var correctedRecipes = await _acropolisService.CorrectRecipeAsync(parameters).ConfigureAwait(false);

@@ -68,8 +68,8 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
             this.dEcmcD6510 = dEcmc;
             this.Quality = string.Format("{0:N3}", dEcmc);
 
-            this.dEcmcA10 = this.GetdEcmc(calculator, Illuminants.CIE_A, reflectances, measuredColor);
-            this.dEcmcTL84 = this.GetdEcmc(calculator, Illuminants.F11, reflectances, measuredColor);
+            this.dEcmcA10 = this.GetdEcmc(calculator, Illuminants.A, reflectances, measuredColor);
+            this.dEcmcTL84 = this.GetdEcmc(calculator, Illuminants.TL84, reflectances, measuredColor);
 
             this.ColorName = color.ColorName;
             this.ColorCollectionName = color.BrandColorCollectionName;
@@ -204,7 +204,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
             double[] tmpLch2 = new double[3];
             double[] XYZ = new double[3];
             double dEcmc = 0;
-            calculator.SetObservationConfig(illuminant, Observers.CIE1931TWO);
+            calculator.SetObservationConfig(illuminant, Observers.CIE2degree);
             calculator.GetXYZFromReflections(reflections.ReflectionsData.Reflections, ref XYZ);
             calculator.GetLabFromXYZ(XYZ, ref tmpLch);
             calculator.GetLChFromLab(tmpLch, ref tmpLch2);

@@ -5,6 +5,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels
     using System.Windows.Input;
     using JaltaVan.Mix2WinNext.Common;
     using JaltaVan.Mix2WinNext.Common.Diagnostics;
+    using JaltaVan.Mix2WinNext.ViewModels.Shared;
     using CommonServiceLocator;
     using GalaSoft.MvvmLight.Command;
 

@@ -152,7 +152,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
       {
         var messageBoxResult = await this._messageBoxDialogService.ShowAsync(MessageBoxIcon.Information, MessageBoxButtons.OkCancel, this._localicationService.Translate(Translations.DISPENSER), this._localicationService.Translate(Translations.DISPENSERHASLESSCANISTERSABORT), default(TimeSpan?)).ConfigureAwait(true);
 
-        if (messageBoxResult != MessageBoxResult.Yes)
+        if (messageBoxResult != MessageBoxResult.Ok)
         {
           this.BailOut();
         }

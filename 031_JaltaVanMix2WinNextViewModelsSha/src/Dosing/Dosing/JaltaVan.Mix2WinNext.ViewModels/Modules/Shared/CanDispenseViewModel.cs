@@ -3,7 +3,6 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
     using System;
     using System.Linq;
     using System.Threading.Tasks;
-    using JaltaVan.Valviza.Acropolis2;
     using JaltaVan.Mix2WinNext.Common;
     using JaltaVan.Mix2WinNext.Common.Diagnostics;
     using JaltaVan.Mix2WinNext.Entities;
@@ -104,7 +103,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
                     .ConfigureAwait(true);
             }
 
-            if (messageBoxResult != MessageBoxResult.None)
+            if (messageBoxResult != MessageBoxResult.None && messageBoxResult != MessageBoxResult.Yes)
             {
                 return false;
             }
