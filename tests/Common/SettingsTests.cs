@@ -1,7 +1,7 @@
 namespace Mix2WinNext.Tests.Common
 {
   using System;
-  using System.Configuration;
+  using System.IO;
   using System.Data.SqlClient;
   using System.Security.Cryptography;
   using System.Text;
@@ -13,26 +13,6 @@ namespace Mix2WinNext.Tests.Common
   /// </summary>
   public class SettingsTests
   {
-    private static readonly Lazy<bool> Configured = new Lazy<bool>(() =>
-    {
-      // Written once: Mono's ConfigurationManager refreshes a changed appSettings section only once.
-      var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-      config.AppSettings.Settings.Remove("SqlServerV18Instance");
-      config.AppSettings.Settings.Add("SqlServerV18Instance", @"localhost\TESTV18");
-      config.AppSettings.Settings.Remove("EncryptedTestValue");
-      config.AppSettings.Settings.Add(
-        "EncryptedTestValue",
-        Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes("s3cret"), null, DataProtectionScope.LocalMachine)));
-      config.Save(ConfigurationSaveMode.Modified);
-      ConfigurationManager.RefreshSection("appSettings");
-      return true;
-    });
-
-    public SettingsTests()
-    {
-      Assert.True(Configured.Value);
-    }
-
     [Fact]
     public void ConnectionStrings_GiveEachDatabaseOnTheConfiguredInstance()
     {
@@ -57,8 +37,29 @@ namespace Mix2WinNext.Tests.Common
     [Fact]
     public void SecureConfigManager_DecryptsAConfiguredValue_AndGivesEmptyForAnAbsentOne()
     {
-      Assert.Equal("s3cret", SecureConfigManager.GetDecryptedValue("EncryptedTestValue"));
-      Assert.Equal(string.Empty, SecureConfigManager.GetDecryptedValue("EncryptedAbsentValue"));
+      // The encrypted value is made on this machine (Windows data protection): read in a domain of its own whose
+      // configuration holds it, so that the tests' configuration stays as it is.
+      var config = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
+      var secret = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes("s3cret"), null, DataProtectionScope.LocalMachine));
+      File.WriteAllText(config, $"<configuration><appSettings><add key=\"EncryptedTestValue\" value=\"{secret}\" /></appSettings></configuration>");
+      var domain = AppDomain.CreateDomain("settings", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+      try
+      {
+        domain.DoCallBack(ReadSecrets);
+        Assert.Equal("s3cret", domain.GetData("configured"));
+        Assert.Equal(string.Empty, domain.GetData("absent"));
+      }
+      finally
+      {
+        AppDomain.Unload(domain);
+        File.Delete(config);
+      }
+    }
+
+    private static void ReadSecrets()
+    {
+      AppDomain.CurrentDomain.SetData("configured", SecureConfigManager.GetDecryptedValue("EncryptedTestValue"));
+      AppDomain.CurrentDomain.SetData("absent", SecureConfigManager.GetDecryptedValue("EncryptedAbsentValue"));
     }
   }
 }

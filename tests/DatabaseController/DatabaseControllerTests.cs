@@ -80,10 +80,11 @@ namespace Mix2WinNext.Tests.DatabaseController
         }
 
         [Fact]
-        public void UpgradeDatabases_WithoutSqlServer_LogsEachFailedUpgradeAndStops()
+        public void UpgradeDatabases_WithoutSqlServer_FailsOnTheMainAndUserDatabases()
         {
-            // The settings service then cannot reach the main database either: Main turns its exception into Failure.
-            Assert.Contains("Upgrade failed", Capture(() => Assert.ThrowsAny<Exception>(() => Controller.Value.UpgradeDatabases())));
+            var result = ProgramCommandResult.Success;
+            Assert.Contains("An error occured upgrading main and user database.", Capture(() => result = Controller.Value.UpgradeDatabases()));
+            Assert.Equal(ProgramCommandResult.Failure, result);
         }
 
         [Fact]

@@ -38,8 +38,11 @@ namespace Mix2WinNext.Tests.Databases
         private static MetadataWorkspace Model(Type contextType)
         {
             PresentationCoreStandIn.Install();
-            var context = new DbContextInfo(contextType, new DbProviderInfo("System.Data.SqlClient", "2008")).CreateInstance();
-            return ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+            // Disposed: EF keeps the configuration it pushed for this context until then, and later contexts would open SQL Server.
+            using (var context = new DbContextInfo(contextType, new DbProviderInfo("System.Data.SqlClient", "2008")).CreateInstance())
+            {
+                return ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+            }
         }
 
         private static EntityType Entity(MetadataWorkspace model, DataSpace space, string name) =>

@@ -27,5 +27,18 @@ namespace Mix2WinNext.Tests.Databases
         public static void Install()
         {
         }
+
+        /// <summary>Installs the stand-in as the test assembly loads, before any test of any folder runs.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void InstallOnLoad() => Install();
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The C# compiler's module initializer marker, which .NET Framework 4.8 does not ship.</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }

@@ -24,9 +24,9 @@ namespace Mix2WinNext.Tests.UI
         public async Task DispenseAsksForTheFirstCanDispensesItAndTellsTheJobIsDone()
         {
             using (var driver = UiProgram.SeedSpectroAndDispenser("FirstCan", "Yes"))
+            using (var dispenser = UiProgram.Value.Resolve<IDispenserService>()) // lets go of the command folder other tests drive
             {
                 var container = UiProgram.Value;
-                var dispenser = container.Resolve<IDispenserService>();
                 Assert.True(dispenser.Initialize(dispenser.GetConfiguration()) && dispenser.GetCanisterInfo());
                 var screen = new DispenseScreen(container.Resolve<IViewModelControllerDependencies>(), container.Resolve<IDeliveryService>(), container.Resolve<ICanSizeService>());
                 var dialogs = UiProgram.Dialogs;

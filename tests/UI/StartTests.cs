@@ -6,6 +6,7 @@ namespace Mix2WinNext.Tests.UI
     using Autofac;
     using Autofac.Core;
     using JaltaVan.Mix2WinNext.Queries.Contracts;
+    using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
     using JaltaVan.Mix2WinNext.ViewModels.Shared;
     using Xunit;
 
@@ -34,6 +35,7 @@ namespace Mix2WinNext.Tests.UI
         public async Task StartUpInitialisesTheSimulatedSpectroAndTheDispenser()
         {
             using (UiProgram.SeedSpectroAndDispenser("No", "No"))
+            using (UiProgram.Value.Resolve<IDispenserService>()) // lets go of the command folder other tests drive
             {
                 var start = UiProgram.Value.Resolve<InitializeViewModel>();
 
