@@ -38,6 +38,14 @@ namespace Mix2WinNext.Tests.Databases
         private static MetadataWorkspace Model(Type contextType)
         {
             PresentationCoreStandIn.Install();
+
+            // EF takes the run's configuration (the SQL Server stand-in) when a context is first used: let a plain
+            // context be the first, so that the SQL Server model built below does not become every later context's.
+            using (var first = new LogsDbContext())
+            {
+                _ = ((IObjectContextAdapter)first).ObjectContext;
+            }
+
             // Disposed: EF keeps the configuration it pushed for this context until then, and later contexts would open SQL Server.
             using (var context = new DbContextInfo(contextType, new DbProviderInfo("System.Data.SqlClient", "2008")).CreateInstance())
             {
