@@ -40,18 +40,13 @@ namespace Mix2WinNext.Tests.Services2
                 Settings.PRICEOPTIONFINANCIALCHARGES, "0", Settings.PRICEOPTIONPURCHASEFREIGHT, "0", Settings.PRICEOPTIONUSEPRODUCTMARGINS, "false",
                 Settings.PRICEOPTIONPRICEGROUP, "None", Settings.PRICEOPTIONUSEBRANDPRICEGROUPS, "false", Settings.PRICEOPTIONBASEPAINTMARGIN, "0",
                 Settings.PRICEOPTIONCOLORANTMARGIN, "0", Settings.PRICEOPTIONCURRENCYSYMBOL, "EUR");
+            fixture.SeedDispenser();
             fixture.SetSettings(c => c.CfgGeneralSettings, Settings.GENERALERPEXPORTPATH, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "no ERP export"));
             using (var context = fixture.Resolve<IContextFactory<MainDbContext>>().Create())
             {
                 if (!context.ColorantsPrice.Any(p => p.ColorantId == 901))
                 {
                     context.ColorantsPrice.Add(new ColorantsPrice { ColorantId = 901, Cost = 2 }); // the main database is shared: other tests clear colorant prices
-                }
-
-                if (!context.CfgDispensers.Any())
-                {
-                    context.CfgDispensers.Add(new CfgDispenser { DispenserId = 1, DispenserName = "Dispenser" });
-                    context.CfgDispenserOptions.Add(new CfgDispenserOption { DispenserId = 1, OptionName = Settings.DISPENSEROPTIONMINDOSEAMOUNT, CurrentValue = "0.5", InputData = "Text", InputType = "Text", DataType = "String", UserLevel = 5, Valid = true });
                 }
 
                 context.SaveChanges();

@@ -20,7 +20,11 @@ namespace Mix2WinNext.Tests.Services2
     {
         private readonly ServicesFixture fixture;
 
-        public OwnColorsTests(ServicesFixture fixture) => this.fixture = fixture;
+        public OwnColorsTests(ServicesFixture fixture)
+        {
+            this.fixture = fixture;
+            fixture.SeedDispenser();
+        }
 
         [Fact]
         public async Task BrandSync_CopiesInOneTransaction_AndKeepsNothingWhenItFails()

@@ -129,6 +129,20 @@ namespace Mix2WinNext.Tests.Services2
             }
         }
 
+        /// <summary>Adds a dispenser with its minimum dose where the main database has none (AcropolisService reads it).</summary>
+        public void SeedDispenser()
+        {
+            using (var context = this.Resolve<IContextFactory<MainDbContext>>().Create())
+            {
+                if (!context.CfgDispensers.Any())
+                {
+                    context.CfgDispensers.Add(new CfgDispenser { DispenserId = 1, DispenserName = "Dispenser" });
+                    context.CfgDispenserOptions.Add(new CfgDispenserOption { DispenserId = 1, OptionName = Settings.DISPENSEROPTIONMINDOSEAMOUNT, CurrentValue = "0.5", InputData = "Text", InputType = "Text", DataType = "String", UserLevel = 5, Valid = true });
+                    context.SaveChanges();
+                }
+            }
+        }
+
         public void Dispose() => this.Container.Dispose();
     }
 
