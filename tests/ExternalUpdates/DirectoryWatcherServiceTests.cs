@@ -42,6 +42,14 @@ namespace Mix2WinNext.Tests.ExternalUpdates
                         context.CfgGeneralSettings.Add(new CfgGeneralSetting { OptionName = Settings.GENERALDISPENSEJOBEXPORTPATH, CurrentValue = string.Empty, InputData = string.Empty, InputType = "Text", DataType = "String", UserLevel = 5, Valid = true });
                         context.SaveChanges();
                     }
+
+                    // The Acropolis service behind the response watchers reads the dispenser's minimum dose.
+                    if (!context.CfgDispensers.Any())
+                    {
+                        context.CfgDispensers.Add(new CfgDispenser { DispenserId = 1, DispenserName = "Dispenser" });
+                        context.CfgDispenserOptions.Add(new CfgDispenserOption { DispenserId = 1, OptionName = Settings.DISPENSEROPTIONMINDOSEAMOUNT, CurrentValue = "0.5", InputData = "Text", InputType = "Text", DataType = "String", UserLevel = 5, Valid = true });
+                        context.SaveChanges();
+                    }
                 }
 
                 var service = container.Resolve<IDirectoryWatcherService>();
