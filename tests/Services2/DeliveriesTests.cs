@@ -2,6 +2,7 @@ namespace Mix2WinNext.Tests.Services2
 {
     using System;
     using System.Linq;
+    using System.Xml.Linq;
     using System.Threading;
     using System.Threading.Tasks;
     using JaltaVan.Mix2WinNext.Common;
@@ -110,6 +111,8 @@ namespace Mix2WinNext.Tests.Services2
             Assert.False(await deliveries.SetDeliveryDateAsync(-1, DateTime.Now));
             found = (await deliveries.SearchAsync(new FindOrderDeliveriesQuery(job.DeliveryId, FindOrderDeliveriesQuery.MaximumNumberOfRecords))).Single();
             Assert.Equal(new DateTime(2020, 5, 4), found.Delivery.DeliveryDate);
+            var sale = XElement.Parse(await deliveries.GetSalesDataAsXmlAsync()).Elements("Sale").Single(e => (int)e.Attribute("DeliveryId") == job.DeliveryId);
+            Assert.Equal(new[] { "2020-05-04T00:00:00", "Wall", "1" }, new[] { (string)sale.Attribute("Date"), (string)sale.Attribute("Product"), (string)sale.Attribute("NumberOfCans") });
         }
 
         [Fact]

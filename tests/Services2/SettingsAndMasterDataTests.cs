@@ -9,6 +9,7 @@ namespace Mix2WinNext.Tests.Services2
     using JaltaVan.Mix2WinNext.Common;
     using JaltaVan.Mix2WinNext.Common.Interfaces;
     using JaltaVan.Mix2WinNext.DataAccessLayer.MainDb;
+    using JaltaVan.Mix2WinNext.Entities;
     using JaltaVan.Mix2WinNext.Entities.Main;
     using JaltaVan.Mix2WinNext.Entities.User;
     using JaltaVan.Mix2WinNext.Factories.Contracts;
@@ -40,6 +41,18 @@ namespace Mix2WinNext.Tests.Services2
 
             Assert.Equal(30, settings.GetGeneralSettingInt(Settings.GENERALEXPIRYWARNINGPERIOD));
             Assert.Equal("2", settings.GetLayoutSettings().Single(s => s.OptionName == "Layout test").CurrentValue);
+
+            // A changed music password is stored encrypted; an unchanged one is left as it is.
+            this.fixture.SetSettings(c => c.CfgMusicSettings, Settings.MUSICUSERPASSWORD, "old");
+            var password = settings.GetMusicSettings().Single(s => s.OptionName == Settings.MUSICUSERPASSWORD);
+            password.InputType = "Password";
+            password.CurrentValue = "n3w";
+            settings.SaveMusicSettings(new SaveMusicSettingsCommand(new List<EFSettingBaseEx> { password }));
+            var stored = settings.GetMusicSettings().Single(s => s.OptionName == Settings.MUSICUSERPASSWORD);
+            Assert.Equal("n3w", Encryption.Decrypt(stored.CurrentValue));
+            stored.InputType = "Password";
+            settings.SaveMusicSettings(new SaveMusicSettingsCommand(new List<EFSettingBaseEx> { stored }));
+            Assert.Equal(stored.CurrentValue, settings.GetMusicSettings().Single(s => s.OptionName == Settings.MUSICUSERPASSWORD).CurrentValue);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ namespace JaltaVan.Mix2WinNext.DataAccessLayer.MainDb.EntityTypeConfigurations
     {
         public CfgMusicSettingConfiguration()
         {
+            Property(s => s.CurrentValue).IsMaxLength(); // the passwords are stored encrypted
         }
     }
 }

@@ -148,7 +148,7 @@ create table [dbo].[CfgMenu] (
 );
 create table [dbo].[CfgMusicSettings] (
     [OptionName] [nvarchar](50) not null,
-    [CurrentValue] [nvarchar](255) not null,
+    [CurrentValue] [nvarchar](max) not null,
     [InputData] [nvarchar](255) not null,
     [InputType] [varchar](50) not null,
     [UserLevel] [smallint] not null,
