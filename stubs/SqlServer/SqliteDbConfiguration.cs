@@ -1,7 +1,8 @@
 // Stands in for SQL Server: the EF6 configuration that a run selects by configuration
 // (<entityFramework codeConfigurationType="Stubs.SqlServer.SqliteDbConfiguration, Stubs">) so that every
 // DbContext reaches a SQLite file per database instead (see SqliteConnectionFactory), with its tables made from
-// the context's model on first use (see SqliteTablesInitializer).
+// the context's model on first use (see SqliteTablesInitializer), and the server's list of databases is the list of
+// those files (see SqliteCatalogInterceptor).
 namespace Stubs.SqlServer
 {
     using System;
@@ -29,6 +30,7 @@ namespace Stubs.SqlServer
             this.SetDefaultConnectionFactory(new SqliteConnectionFactory());
             this.SetProviderFactoryResolver(new FactoryResolver());
             this.AddDependencyResolver(new InitializerResolver());
+            this.AddInterceptor(new SqliteCatalogInterceptor());
         }
 
         /// <summary>

@@ -11,11 +11,13 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors
     {
         public static IQueryable<FoundColor> ProjectAsSearchColorDto(this IQueryable<FlattenedColorCollectionColor> source)
         {
-            return source.Select(fccc => new SearchColorDTO
+            // With the colour's collection as its brand names it (the brand and the collection are its key: one at most).
+            return source.SelectMany(fccc => fccc.ColorCollection.BrandColorCollections.Where(bcc => bcc.BrandId == fccc.BrandColorCollectionBrandId).DefaultIfEmpty(), (fccc, bcc) => new SearchColorDTO
             {
                 ColorCollectionColorId = fccc.ColorCollectionColorId,
                 CollectionId = fccc.BrandColorCollectionId,
                 ColorCollectionName = fccc.BrandColorCollectionName,
+                ColorCollection = bcc,
                 ColorId = fccc.ColorId,
                 ColorName = fccc.ColorName,
                 ColorNumberOne = fccc.ColorNumberOne,
