@@ -22,7 +22,6 @@ namespace XRite_SDK
         /// <summary>Results the SDK reports.</summary>
         public enum Result
         {
-            eNoError,
             eDeviceNotConnected,
             eDeviceNotCalibrated
         }

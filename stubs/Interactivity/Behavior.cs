@@ -1,5 +1,6 @@
 // Stand-in for the Blend SDK's System.Windows.Interactivity (Behavior<T>), which NuGet does not serve here.
-// Only the members the behaviours use: attaching to and detaching from the element.
+// Only the members the behaviours use: the element and the attach and detach hooks they override (nothing in this
+// build attaches them: the XAML that does is not compiled).
 namespace System.Windows.Interactivity
 {
     /// <summary>A behaviour attached to an element of type <typeparamref name="T"/>.</summary>
@@ -8,21 +9,7 @@ namespace System.Windows.Interactivity
         where T : DependencyObject
     {
         /// <summary>Gets the element the behaviour is attached to.</summary>
-        protected T AssociatedObject { get; private set; }
-
-        /// <summary>Attaches the behaviour to the element.</summary>
-        public void Attach(DependencyObject dependencyObject)
-        {
-            this.AssociatedObject = (T)dependencyObject;
-            this.OnAttached();
-        }
-
-        /// <summary>Detaches the behaviour from its element.</summary>
-        public void Detach()
-        {
-            this.OnDetaching();
-            this.AssociatedObject = null;
-        }
+        protected T AssociatedObject { get; }
 
         /// <summary>Called once the behaviour is attached.</summary>
         protected virtual void OnAttached()

@@ -7,60 +7,12 @@ namespace GalaSoft.MvvmLight.Command
     using System.Windows.Input;
 
     /// <summary>A command that relays its work to delegates.</summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action execute;
-        private readonly Func<bool> canExecute;
-        private EventHandler canExecuteChanged;
-
         /// <summary>Initializes a new instance of the <see cref="RelayCommand"/> class.</summary>
         public RelayCommand(Action execute, Func<bool> canExecute = null)
+            : base(execute == null ? throw new ArgumentNullException(nameof(execute)) : new Action<object>(parameter => execute()), canExecute == null ? null : new Func<object, bool>(parameter => canExecute()))
         {
-            this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
-            this.canExecute = canExecute;
-        }
-
-        /// <inheritdoc />
-        public event EventHandler CanExecuteChanged
-        {
-            add
-            {
-                this.canExecuteChanged += value;
-                if (this.canExecute != null)
-                {
-                    CommandManager.RequerySuggested += value;
-                }
-            }
-
-            remove
-            {
-                this.canExecuteChanged -= value;
-                if (this.canExecute != null)
-                {
-                    CommandManager.RequerySuggested -= value;
-                }
-            }
-        }
-
-        /// <summary>Tells the subscribers that <see cref="CanExecute"/> may have changed.</summary>
-        public void RaiseCanExecuteChanged()
-        {
-            this.canExecuteChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        /// <inheritdoc />
-        public bool CanExecute(object parameter)
-        {
-            return this.canExecute == null || this.canExecute();
-        }
-
-        /// <inheritdoc />
-        public virtual void Execute(object parameter)
-        {
-            if (this.CanExecute(parameter))
-            {
-                this.execute();
-            }
         }
     }
 

@@ -154,7 +154,6 @@ namespace Stubs.Udcp
                     case "STIRCOL":
                     case "SHOWSERVICEWINDOW":
                     case "RESUME_FORMULA":
-                    case "SETCANCOLNAME":
                         break;
                     default:
                         code = 1;

@@ -1,8 +1,6 @@
 namespace Mix2WinNext.Tests
 {
     using System;
-    using System.Collections.Generic;
-    using System.Linq;
     using Autofac;
     using JaltaVan.Mix2WinNext;
     using JaltaVan.Mix2WinNext.Common;
@@ -15,7 +13,7 @@ namespace Mix2WinNext.Tests
         private static readonly Lazy<IContainer> Container = new Lazy<IContainer>(() =>
         {
             var container = CompositionRoot.Build();
-            IoC.Initialize((type, key) => container.Resolve(type), type => ((IEnumerable<object>)container.Resolve(typeof(IEnumerable<>).MakeGenericType(type))).ToList());
+            CompositionRoot.InitializeIoC(container);
             return container;
         });
 

@@ -5,34 +5,19 @@ namespace Mix2WinNext.Tests.Services2
     using System.Linq;
     using Autofac;
     using JaltaVan.Mix2WinNext;
-    using JaltaVan.Mix2WinNext.CommandHandlers.IoC;
     using JaltaVan.Mix2WinNext.Common;
-    using JaltaVan.Mix2WinNext.Common.Interfaces;
     using JaltaVan.Mix2WinNext.DataAccessLayer.MainDb;
     using JaltaVan.Mix2WinNext.Entities;
     using JaltaVan.Mix2WinNext.Entities.Main;
     using JaltaVan.Mix2WinNext.Factories.Contracts;
-    using JaltaVan.Mix2WinNext.MixManExportProcessor;
-    using JaltaVan.Mix2WinNext.QueryHandlers.IoC;
-    using JaltaVan.Mix2WinNext.Services.Advertisements;
-    using JaltaVan.Mix2WinNext.Services.Common;
-    using JaltaVan.Mix2WinNext.Services.Contracts.Common;
-    using JaltaVan.Mix2WinNext.Services.Contracts.History;
     using JaltaVan.Mix2WinNext.Services.Contracts.Info;
     using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
-    using JaltaVan.Mix2WinNext.Services.History;
     using JaltaVan.Mix2WinNext.Services.Implementations;
-    using JaltaVan.Mix2WinNext.Services.Implementations.Online;
-    using JaltaVan.Mix2WinNext.Services.Info;
-    using JaltaVan.Mix2WinNext.Services.Interfaces;
-    using JaltaVan.Mix2WinNext.Services.Scheduling;
-    using JaltaVan.Mix2WinNext.UI.Shared.Modules;
     using Xunit;
 
     /// <summary>
-    /// The program's container for the issue-9 services: the composition root, the databases (on the SQL Server
-    /// stand-in), logging, commands, queries and Music modules, and the services registered as ServicesModule
-    /// registers them; IoC over it as the program's start sets it.
+    /// The program's container for the issue-9 services: the composition root (the databases on the SQL Server
+    /// stand-in), with the dispenser driver, the online recipes and WMI left out; IoC over it as the program's start sets it.
     /// </summary>
     public sealed class ServicesFixture : IDisposable
     {
@@ -41,66 +26,17 @@ namespace Mix2WinNext.Tests.Services2
             Databases.PresentationCoreStandIn.Install();
             var builder = new ContainerBuilder();
             CompositionRoot.Register(builder);
-            builder.RegisterModule<DatabasesModule>();
-            builder.RegisterModule<LoggingModule>();
-            builder.RegisterModule<CommandsModule>();
-            builder.RegisterModule<QueriesModule>();
-            builder.RegisterModule<MusicModule>();
             builder.RegisterType<JaltaVan.Mix2WinNext.Services.Implementations.Online.OnlineSync.OnlineSync>()
                 .WithParameter(new TypedParameter(typeof(IDispenserService), null)); // the dispenser driver: not on these paths
-
-            // As ServicesModule registers them.
-            builder.RegisterType<SettingsService>().As<ISettingsService>();
-            builder.RegisterType<UserLevelService>().As<IUserLevelService>();
-            builder.RegisterType<LicenseService>().As<ILicenseService>().SingleInstance();
-            builder.RegisterType<LocalizationService>().As<ILocalizationService>().SingleInstance();
-            builder.RegisterType<MessengerService>().As<IMessengerService>().SingleInstance();
-            builder.RegisterType<MusicService>().As<IMusicService>().SingleInstance();
-            builder.RegisterType<Mix2WinNextInformationService>().As<IMix2WinNextInformationService>();
-            builder.RegisterType<CMMService>().As<ICMMService>();
-            builder.RegisterType<ComputerInfo>().As<IComputerInfo>().SingleInstance();
-            builder.RegisterType<SqlDataContext>().As<ISqlDataContext>();
-            builder.RegisterType<DatabaseHelper>().As<JaltaVan.Mix2WinNext.Common.Data.IDatabaseHelper>();
-            builder.RegisterType<BackupFilesHelper>().As<IBackupFilesHelper>();
-            builder.RegisterType<PromotionManager>().As<IPromotionManager>().SingleInstance();
-            builder.RegisterType<AdvertisementService>().As<JaltaVan.Mix2WinNext.Services.Contracts.Advertisements.IAdvertisementService>().SingleInstance();
-            builder.RegisterType<TimerAdapter>().As<IScheduler>();
-            builder.RegisterType<ZipFileHandler>().As<IZipFileHandler>();
-            builder.RegisterType<DatabaseUpgradeService>().As<IDatabaseUpgradeService>().SingleInstance();
-            builder.RegisterType<JaltaVan.Mix2WinNext.Services.Logging.DatabaseUpgradeLogger>().AsImplementedInterfaces(); // DbUp's IUpgradeLog
-            builder.RegisterType<PricesService>().As<IPricesService>();
-            builder.RegisterType<PriceCalculator>().As<IPriceCalculator>();
-            builder.RegisterType<ERPExportService>().As<IERPExportService>();
-            builder.RegisterType<CsvExportService>().As<ICsvExportService>().SingleInstance();
-            builder.RegisterType<JaltaVan.Mix2WinNext.Services.Spectro.GlossService>().As<JaltaVan.Mix2WinNext.Services.Spectro.IGlossService>();
-            builder.RegisterType<JaltaVan.Mix2WinNext.Services.Acropolis.AcropolisService>().As<JaltaVan.Mix2WinNext.Services.Contracts.Acropolis.IAcropolisService>();
-            builder.RegisterType<JaltaVan.Mix2WinNext.Services.Factories.AcropolisRecipeBasedDispenseColorantFactory>().AsImplementedInterfaces().SingleInstance();
-            builder.RegisterType<BrandsService>().As<IBrandsService>();
             builder.RegisterType<RecipeService>().As<IRecipeService>()
                 .WithParameter(new TypedParameter(typeof(JaltaVan.Mix2WinNext.Online.Contracts.Recipes.IRecipeProvider), null)); // online recipes: not on these paths
-            builder.RegisterType<CanSizeService>().As<ICanSizeService>();
-            builder.RegisterType<JaltaVan.Mix2WinNext.Services.OwnColors.OwnColorsService>().As<JaltaVan.Mix2WinNext.Services.Contracts.OwnColors.IOwnColorsService>();
-            builder.RegisterType<DeliveryService>().As<IDeliveryService>();
-            builder.RegisterType<CustomerCleanService>().As<ICustomerCleanService>().SingleInstance();
-            builder.RegisterType<BrandOutputService>().As<IBrandOutputService>().SingleInstance();
-            builder.RegisterType<ExportProcessor>().As<IExportProcessor>();
-            builder.RegisterType<DatabaseBackupService>().As<IDatabaseBackupService>().SingleInstance();
-            builder.RegisterType<GuidPasswordFactory>().As<IGuidPasswordFactory>();
-            builder.RegisterType<UniqueColorPropertiesFactory>().As<IUniqueColorPropertiesFactory>();
-            builder.RegisterType<TintingSystemCombiService>().As<ITintingSystemCombiService>();
-            builder.RegisterType<LanguageService>().As<ILanguageService>();
-            builder.RegisterType<RoleService>().As<IRoleService>();
-            builder.RegisterType<UserService>().As<IUserService>();
-            builder.RegisterType<CustomersService>().As<ICustomersService>();
-            builder.RegisterType<PredefinedSubstrateService>().As<IPredefinedSubstrateService>();
-            builder.RegisterType<NavigationService>().As<INavigationService>().SingleInstance();
             builder.RegisterType<SystemInfoAndScheduleTests.ViewModel>().AsSelf().SingleInstance();
             builder.RegisterType<SystemInfoAndScheduleTests.OtherViewModel>().AsSelf().SingleInstance();
 
             // WMI is host-bound: here it answers that there are no management objects (see NoManagementObjects).
             builder.RegisterType<NoManagementObjects>().As<IManagementObjectQueryHandler>();
             this.Container = builder.Build();
-            IoC.Initialize((type, key) => this.Container.Resolve(type), type => ((IEnumerable<object>)this.Container.Resolve(typeof(IEnumerable<>).MakeGenericType(type))).ToList());
+            CompositionRoot.InitializeIoC(this.Container);
         }
 
         public IContainer Container { get; }

@@ -7,8 +7,6 @@ namespace JaltaVan.Mix2WinNext.Common.Data
   /// </summary>
   public interface IDatabaseHelper
   {
-    void CloseAllConnections(string databaseName);
-
     void DropDatabase(string databaseName, string connectionString = null);
 
     void SetSingleUserMode(string databaseName, string connectionString = null);

@@ -14,8 +14,6 @@ namespace JaltaVan.Mix2WinNext.Common.Interfaces
 
     IEnumerable<FileInfo> UnzipFiles(string zipFilePath, string targetDirectory, string password = "");
 
-    FileInfo ZipDirectory(string sourceFolder, string pattern, string zipFilePath, string password = "");
-
     bool IsZipFile(string fileName);
 
     IEnumerable<MemoryTributary> UnzipFilesToNamedMemoryStreams(string zipFilePath, string password = "");

@@ -9,6 +9,7 @@ using JaltaVan.Mix2WinNext.Database.Brand;
 using JaltaVan.Mix2WinNext.Database.Brand.Entities;
 using JaltaVan.Mix2WinNext.Factories.Contracts;
 using JaltaVan.Mix2WinNext.Queries.Contracts;
+using JaltaVan.Mix2WinNext.Services.Contracts;
 using Autofac;
 using BrandContext = JaltaVan.Mix2WinNext.Database.Brand.BrandDbContext;
 using JaltaVan.Mix2WinNext.Common.ColorSpaces;

@@ -5,7 +5,6 @@ namespace JaltaVan.Mix2WinNext.Music.Enums
     /// </summary>
     public enum TransactionStatus
     {
-        Pending,
         Transfered,
         Confirmed,
         Failed

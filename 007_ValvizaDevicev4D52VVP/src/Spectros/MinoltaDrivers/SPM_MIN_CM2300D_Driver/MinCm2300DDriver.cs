@@ -17,6 +17,7 @@ using JaltaVan.Valviza.Devices.Spectros.Interfacing;
 using JaltaVan.Valviza.Devices.Spectros;
 
 using ValvizaInterop = Valviza.Interop;
+using MeasurementData = JaltaVan.Valviza.Devices.Spectros.SPM_XRiteRM61_Driver.MeasurementData;
 
 namespace JaltaVan.Valviza.Devices.Spectros.SPM_MIN_CM2300D_Driver
 {

@@ -34,14 +34,6 @@ namespace JaltaVan.Mix2WinNext.Common
     }
 
     /// <summary>
-    /// Indicates whether the string is <c>null</c> or empty.
-    /// </summary>
-    public static bool IsNullOrEmpty(this string value)
-    {
-      return string.IsNullOrEmpty(value);
-    }
-
-    /// <summary>
     /// Gives <c>null</c> for a string that is <c>null</c>, empty or white space, else the string.
     /// </summary>
     public static string WhiteSpaceToNull(string value)

@@ -19,8 +19,7 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp.Commands
         IShowServiceWindowCommandFactory,
         IStirColCommandFactory,
         IStirCommandFactory,
-        IVersionCommandFactory,
-        ISetCanColNameCommandFactory
+        IVersionCommandFactory
     {
         public ICleanCommand Create(int canister)
         {
@@ -70,11 +69,6 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp.Commands
         IVersionCommand IVersionCommandFactory.Create()
         {
             return new UdcpExtensionCommand(CommandExtension.VERSION);
-        }
-
-        public ISetCanColNameCommand Create(int canId, string colorantName)
-        {
-            return new UdcpExtensionCommand(CommandExtension.SETCANCOLNAME, canId, colorantName);
         }
     }
 }

@@ -19,8 +19,7 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp.Commands
         IShowServiceWindowCommand,
         IStirColCommand,
         IStirCommand,
-        IVersionCommand,
-        ISetCanColNameCommand
+        IVersionCommand
     {
         public UdcpExtensionCommand(CommandExtension extension, params object[] parameters)
         {
