@@ -143,6 +143,10 @@ namespace Mix2WinNext.Tests.Services
                 Assert.InRange(corrected.Differences.dEcmcD65_10, 0, 0.2);
                 Assert.InRange(corrected.Colorants.Single(c => c.Name == "Red").Shots, 3.4, 4.6);
                 Assert.InRange(corrected.Colorants.Single(c => c.Name == "Yellow").Shots, 7.2, 8.8);
+
+                // The recipe as a virtual brand recipe rebalanced to the measured colour, as the spectro calculator corrects it.
+                var rebalanced = (await acropolis.CorrectRecipeAsync(new CorrectRecipeParams(brand, product, ShortRecipe(), sample, null, false, ColorCorrectionTypes.SelectedColorWithRecipeTargetY))).First();
+                Assert.InRange(rebalanced.Differences.dEcmcD65_10, 0, 0.2);
             }
         }
 

@@ -61,6 +61,8 @@ namespace Mix2WinNext.Tests.UI
 
                 Assert.Equal(new[] { "Same", "Lighter" }, found.Select(f => f.ColorName));
                 Assert.InRange(found[0].dEcmcD6510, 0, 0.01);
+                Assert.InRange(found[0].dEcmcA10, 0, 0.01);
+                Assert.InRange(found[0].dEcmcTL84, 0, 0.01);
                 Assert.InRange(found[1].dEcmcD6510, 0.01, 4);
                 var excellent = container.Resolve<ILocalizationService>().Translate(Translations.Excellent);
                 Assert.Equal($"{excellent} ({found[0].dEcmcD6510:N3})", found[0].Quality);

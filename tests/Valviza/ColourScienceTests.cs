@@ -68,6 +68,29 @@ namespace Mix2WinNext.Tests.Valviza
             Near(new[] { 14.5411, 10.8863, 2.0492 }, xyz, 0.005);
         }
 
+        [Fact]
+        public void ContrastRatioByMethodGivesEachMethodsOwnResult()
+        {
+            var calculator = Container.Resolve<ICalculator>();
+            double[] dark = Sample, light = Scaled(1.3), darkXyz = new double[3], lightXyz = new double[3], darkLab = new double[3], lightLab = new double[3];
+            calculator.GetXYZFromReflections(dark, ref darkXyz);
+            calculator.GetXYZFromReflections(light, ref lightXyz);
+            calculator.GetLabFromXYZ(darkXyz, ref darkLab);
+            calculator.GetLabFromXYZ(lightXyz, ref lightLab);
+            double iso = 0, cielab = 0, astm = 0, sik = 0;
+            calculator.GetContrastRatioISO(dark, light, ref iso);
+            calculator.GetContrastRatioCIELAB(darkLab, lightLab, ref cielab);
+            calculator.GetContrastRatioASTM(darkXyz, lightXyz, ref astm);
+            calculator.GetContrastRatioSIK(darkXyz, lightXyz, ref sik);
+
+            foreach (var (method, expected) in new[] { (ContrastRatioMethods.ISO, iso), (ContrastRatioMethods.CIELAB, cielab), (ContrastRatioMethods.ASTM, astm), (ContrastRatioMethods.SIK, sik) })
+            {
+                double byMethod = 0;
+                calculator.GetContrastRatio(method, dark, light, ref byMethod);
+                Assert.Equal(expected, byMethod, 12);
+            }
+        }
+
         [Theory]
         [InlineData(50.0, 2.6772, -79.7751, 50.0, 0.0, -82.7485, 2.0425)]
         [InlineData(50.0, 0.0, 0.0, 50.0, -1.0, 2.0, 2.3669)]

@@ -1540,6 +1540,31 @@ namespace JaltaVan.Valviza.ColorCalculations
 
         public void GetContrastRatio(ContrastRatioMethods method, double[] darkBgReflections, double[] lightBgReflections, ref double contrastRatio)
         {
+            if (method == ContrastRatioMethods.ISO)
+            {
+                GetContrastRatioISO(darkBgReflections, lightBgReflections, ref contrastRatio);
+                return;
+            }
+
+            double[] darkBgXYZ = new double[3], lightBgXYZ = new double[3];
+            GetXYZFromReflections(darkBgReflections, ref darkBgXYZ);
+            GetXYZFromReflections(lightBgReflections, ref lightBgXYZ);
+
+            switch (method)
+            {
+                case ContrastRatioMethods.CIELAB:
+                    double[] darkBgLab = new double[3], lightBgLab = new double[3];
+                    GetLabFromXYZ(darkBgXYZ, ref darkBgLab);
+                    GetLabFromXYZ(lightBgXYZ, ref lightBgLab);
+                    GetContrastRatioCIELAB(darkBgLab, lightBgLab, ref contrastRatio);
+                    break;
+                case ContrastRatioMethods.ASTM:
+                    GetContrastRatioASTM(darkBgXYZ, lightBgXYZ, ref contrastRatio);
+                    break;
+                case ContrastRatioMethods.SIK:
+                    GetContrastRatioSIK(darkBgXYZ, lightBgXYZ, ref contrastRatio);
+                    break;
+            }
         }
 
         public void GetContrastRatioISO(double[] darkBgReflections, double[] lightBgReflections, ref double contrastRatio)

@@ -8,7 +8,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Enumerations {
 	#endregion
 
 	#region weight table
-	public enum ColorCorrectionTypes { Unknown, RecipeIsMinimum, RecipeIsVirtual, RecipeIsVirtualAllowsColorantAddition, RecipeIsMaximum, GetQuality, MatchAppearanceOnly, SelectedColorWithRecipeTargetY, Full, Underdosage, Overdosage, NoCorrection}
+	public enum ColorCorrectionTypes { Unknown, RecipeIsMinimum, RecipeIsVirtual, RecipeIsVirtualAllowsColorantAddition, RecipeIsMaximum, GetQuality, Full, Underdosage, Overdosage, NoCorrection, MatchAppearanceOnly = RecipeIsVirtualAllowsColorantAddition, SelectedColorWithRecipeTargetY = RecipeIsVirtual}
 	public enum KSType { K, S, KS_K = K, KS_S = S }
 	#endregion
 }

@@ -204,11 +204,11 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
             double[] tmpLch2 = new double[3];
             double[] XYZ = new double[3];
             double dEcmc = 0;
-            calculator.SetObservationConfig(illuminant, Observers.CIE2degree);
+            calculator.SetObservationConfig(illuminant, Observers.CIE10degree);
             calculator.GetXYZFromReflections(reflections.ReflectionsData.Reflections, ref XYZ);
             calculator.GetLabFromXYZ(XYZ, ref tmpLch);
             calculator.GetLChFromLab(tmpLch, ref tmpLch2);
-            calculator.GetdEcmc(measuredColor.LChA_10.ToDoubleArray(), tmpLch2, ref dEcmc, 1.0);
+            calculator.GetdEcmc((illuminant == Illuminants.TL84 ? measuredColor.LChTL84_10 : measuredColor.LChA_10).ToDoubleArray(), tmpLch2, ref dEcmc, 1.0);
             return dEcmc;
         }
     }
