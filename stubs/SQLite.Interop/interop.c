@@ -75,12 +75,32 @@ static void last_rows_affected(sqlite3_context *ctx, int argc, sqlite3_value **a
   sqlite3_result_int(ctx, sqlite3_changes(sqlite3_context_db_handle(ctx)));
 }
 
-/* Opens with the managed flags and adds last_rows_affected(); the 16 variant then makes UTF-16 the encoding. */
+/* CHARINDEX(find, text[, start]) as SQL Server has it (the EF6 provider writes string Contains, StartsWith and IndexOf
+   with it): the 1-based position of find in text from start on, 0 when absent or find is empty; NULL for a NULL. */
+static void charindex(sqlite3_context *ctx, int argc, sqlite3_value **argv)
+{
+  const unsigned char *find = sqlite3_value_text(argv[0]), *text = sqlite3_value_text(argv[1]), *p;
+  int start = argc > 2 ? sqlite3_value_int(argv[2]) : 1, position = 1;
+  if (!find || !text || (argc > 2 && sqlite3_value_type(argv[2]) == SQLITE_NULL)) { sqlite3_result_null(ctx); return; }
+  for (p = text; *find && *p; p++)
+  {
+    if ((*p & 0xC0) == 0x80) continue; /* positions count characters: skip UTF-8 continuation bytes */
+    if (position >= start && strncmp((const char *)p, (const char *)find, strlen((const char *)find)) == 0)
+    {
+      sqlite3_result_int(ctx, position);
+      return;
+    }
+    position++;
+  }
+  sqlite3_result_int(ctx, 0);
+}
+
+/* Opens with the managed flags and adds last_rows_affected() and CHARINDEX(); the 16 variant then makes UTF-16 the encoding. */
 API int sqlite3_open_interop(const char *filename, const char *vfs, int flags, int extFuncs, sqlite3 **ppdb)
 {
   int rc = sqlite3_open_v2(filename, ppdb, flags, vfs);
-  return rc == SQLITE_OK
-    ? sqlite3_create_function(*ppdb, "last_rows_affected", 0, SQLITE_UTF8, 0, last_rows_affected, 0, 0) : rc;
+  if (rc == SQLITE_OK) rc = sqlite3_create_function(*ppdb, "last_rows_affected", 0, SQLITE_UTF8, 0, last_rows_affected, 0, 0);
+  return rc == SQLITE_OK ? sqlite3_create_function(*ppdb, "CHARINDEX", -1, SQLITE_UTF8, 0, charindex, 0, 0) : rc;
 }
 
 API int sqlite3_open16_interop(const char *filename, const char *vfs, int flags, int extFuncs, sqlite3 **ppdb)

@@ -1,11 +1,13 @@
 // Stands in for SQL Server's database creation (the database controller's scripts): creates, on a context's first
-// use, the tables of its model that its SQLite file does not have yet.
+// use, the tables of its model that its SQLite file does not have yet, and the views of its schema scripts.
 namespace Stubs.SqlServer
 {
     using System.Data.Entity;
     using System.Data.Entity.Core.Metadata.Edm;
     using System.Data.Entity.Infrastructure;
+    using System.IO;
     using System.Linq;
+    using System.Text.RegularExpressions;
 
     /// <summary>
     /// Creates the missing tables of a context's store model.
@@ -17,8 +19,14 @@ namespace Stubs.SqlServer
         /// <inheritdoc />
         public void InitializeDatabase(TContext context)
         {
+            // The views of the context's embedded schema scripts (EXEC(N'create view [dbo].[name] as select ...')), in place of tables.
+            var assembly = context.GetType().Assembly;
+            var views = assembly.GetManifestResourceNames().Where(n => n.EndsWith(".sql"))
+                .Select(n => new StreamReader(assembly.GetManifestResourceStream(n)).ReadToEnd())
+                .SelectMany(script => Regex.Matches(script, @"create view \[dbo\]\.\[(\w+)\] as\s+(.*?)'\);", RegexOptions.Singleline).Cast<Match>())
+                .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value.Replace("[dbo].", string.Empty));
             var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
-            foreach (var set in workspace.GetItems<EntityContainer>(DataSpace.SSpace).SelectMany(c => c.BaseEntitySets.OfType<EntitySet>()))
+            foreach (var set in workspace.GetItems<EntityContainer>(DataSpace.SSpace).SelectMany(c => c.BaseEntitySets.OfType<EntitySet>()).Where(s => !views.ContainsKey(s.Table ?? s.Name)))
             {
                 var keys = set.ElementType.KeyMembers.Cast<EdmProperty>().ToList();
                 var rowId = keys.Count == 1 && keys[0].IsStoreGeneratedIdentity;
@@ -38,6 +46,11 @@ namespace Stubs.SqlServer
                         $"CREATE TRIGGER IF NOT EXISTS [{table}_{identity.Name}] AFTER INSERT ON [{table}] WHEN NEW.[{identity.Name}] IS NULL " +
                         $"BEGIN UPDATE [{table}] SET [{identity.Name}] = (SELECT IFNULL(MAX([{identity.Name}]), 0) + 1 FROM [{table}]) WHERE rowid = NEW.rowid; END");
                 }
+            }
+
+            foreach (var view in views)
+            {
+                context.Database.ExecuteSqlCommand(TransactionalBehavior.DoNotEnsureTransaction, $"CREATE VIEW IF NOT EXISTS [{view.Key}] AS {view.Value}");
             }
         }
     }

@@ -99,11 +99,7 @@ namespace Mix2WinNext.Tests.Commands
             c.BrandColorCollections.Add(new Brand.BrandColorCollection { BrandId = id, ColorCollectionId = id, Name = name, ShortName = name });
             c.ProductColorCollections.Add(new Brand.ProductColorCollection { ProductId = id, ColorCollectionId = id });
             c.Colors.Add(new Brand.Color { ColorId = id });
-            c.ViewFlattenedColorCollectionColors.Add(new Brand.FlattenedColorCollectionColor
-            {
-                ColorCollectionColorId = id, ColorCollectionId = id, ColorId = id, ColorName = "Sunset Red", ColorNameSearchName = "SUNSETRED", ColorNumberOne = "SR1",
-                LanguageId = 1, BrandColorCollectionName = name, BrandColorCollectionBrandId = id, BrandColorCollectionId = id
-            });
+            Databases.BrandColors.Add(c, id, id, id, "Sunset Red", "SR1");
             c.Reflectances.Add(new Brand.Reflectance { ReflectanceId = id, Acc = "", CieL = 50, Ciea = 40, Cieb = 30, Rgb = "C04030", Data = "<r/>" });
             c.ColorReflectances.Add(new Brand.ColorReflectance { ColorId = id, TintingSystemId = id, ReflectanceId = id });
             c.Recipes.Add(new Brand.Recipe { RecipeId = id, ProductBasepaintId = id, ColorId = id, TintingSystemId = id, CansizeId = id, Description = name });
@@ -269,6 +265,16 @@ namespace Mix2WinNext.Tests.Commands
         }
 
         [Fact]
+        public void APredefinedSubstrateSavedWithoutAReflectanceKeepsTheNewOne()
+        {
+            var substrate = new Substrate { Name = "Old" };
+            this.Main(c => c.Substrates.Add(substrate));
+            var id = substrate.SubstrateId;
+            this.Handle(new AddPredefinedSubstrateCommand(new Substrate { SubstrateId = id, Name = this.tag }, new Reflectance { CieL = 94, Rgb = "F0F0F0", Data = "<r/>", Acc = "" }));
+            this.Main(c => Assert.Equal(94, c.Substrates.Include(s => s.Reflectance).Single(s => s.SubstrateId == id && s.Name == this.tag).Reflectance.CieL));
+        }
+
+        [Fact]
         public void DeliveriesLeftOversRecoverablesAndUsageAreKept()
         {
             var id = new Random().Next(100000, int.MaxValue);
@@ -329,6 +335,11 @@ namespace Mix2WinNext.Tests.Commands
             var customer = this.Query<GetCustomerByNameQuery, Customer>(new GetCustomerByNameQuery(this.tag));
             this.Commands.InvokeAsync(new AddCustomerColorCollectionColorCommand(customer.CustomerId, ownColor.ColorCollectionColorId, id, id)).Wait();
             Assert.Equal(this.tag, this.Queries.InvokeAsync(new FindCustomerColorCollectionColorQuery(ownColor.ColorCollectionColorId)).Result.Customer.Name);
+
+            // Named, it is found by a part of its name among the customers' own colours (the flattened colours view).
+            this.Commands.InvokeAsync(new AddColorCollectionColorNameCommand(ownColor.ColorCollectionColorId, ColorNameTypeId.Name, "Sky " + this.tag)).Wait();
+            var found = this.Query<FindOwnColorsQuery, IList<JaltaVan.Mix2WinNext.Models.Shared.Colors.FoundColor>>(new FindOwnColorsQuery(brand, this.tag.Substring(1).ToLower(), false, false, new int[0], 10, null, null));
+            Assert.Equal("Sky " + this.tag, found.Single().ColorName);
             this.Commands.InvokeAsync(new DeleteCustomerColorCollectionColorCommand(ownColor.ColorCollectionColorId)).Wait();
             Assert.Null(this.Queries.InvokeAsync(new FindCustomerColorCollectionColorQuery(ownColor.ColorCollectionColorId)).Result);
         }

@@ -5,6 +5,7 @@ using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using System.Text.RegularExpressions;
+using JaltaVan.Mix2WinNext;
 using JaltaVan.Mix2WinNext.DataAccessLayer.LogsDb;
 using JaltaVan.Mix2WinNext.DataAccessLayer.MainDb;
 using JaltaVan.Mix2WinNext.DataAccessLayer.UserDb;

@@ -77,11 +77,7 @@ namespace Mix2WinNext.Tests.ExternalUpdates
                     c.BrandColorCollections.Add(new Brand.BrandColorCollection { BrandId = id, ColorCollectionId = id, Name = tag, ShortName = tag });
                     c.ProductColorCollections.Add(new Brand.ProductColorCollection { ProductId = id, ColorCollectionId = id });
                     c.Colors.Add(new Brand.Color { ColorId = id });
-                    c.ViewFlattenedColorCollectionColors.Add(new Brand.FlattenedColorCollectionColor
-                    {
-                        ColorCollectionColorId = id, ColorCollectionId = id, ColorId = id, ColorName = "Sunset Red",
-                        LanguageId = 1, BrandColorCollectionName = tag, BrandColorCollectionBrandId = id, BrandColorCollectionId = id
-                    });
+                    Databases.BrandColors.Add(c, id, id, id, "Sunset Red");
                     c.Recipes.Add(new Brand.Recipe { RecipeId = id, ProductBasepaintId = id, ColorId = id, TintingSystemId = id, CansizeId = id, Description = tag });
                     c.RecipeColorants.Add(new Brand.RecipeColorant { RecipeId = id, ProductBasepaintId = id, TintingSystemId = id, ColorantId = id, Volume = 5, StepId = 1 });
                     c.SaveChanges();

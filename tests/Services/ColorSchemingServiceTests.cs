@@ -43,17 +43,15 @@ namespace Mix2WinNext.Tests.Services
                     void Add(int id, double? l = null, double a = 0, double b = 0)
                     {
                         db.Colors.Add(new Brand.Color { ColorId = id, OwnerTypeId = 1 });
-                        db.ViewFlattenedColorCollectionColors.Add(new Brand.FlattenedColorCollectionColor
-                        {
-                            ColorCollectionColorId = id, ColorCollectionId = 1, ColorId = id, ColorName = "C" + id, ColorNumberOne = id.ToString(), LanguageId = 1,
-                            BrandColorCollectionName = tag, BrandColorCollectionBrandId = 1, BrandColorCollectionId = 1
-                        });
+                        Databases.BrandColors.Add(db, id, 1, id, "C" + id, id.ToString());
                         if (l.HasValue)
                         {
                             db.Reflectances.Add(new Brand.Reflectance { ReflectanceId = id, Acc = "", CieL = l.Value, Ciea = a, Cieb = b, Rgb = "", Data = "<r/>" });
                             db.ColorReflectances.Add(new Brand.ColorReflectance { ColorId = id, TintingSystemId = 1, ReflectanceId = id });
                         }
                     }
+
+                    db.BrandColorCollections.Add(new Brand.BrandColorCollection { BrandId = 1, ColorCollectionId = 1, Name = tag, ShortName = tag });
 
                     // Colour 1 has a stored scheme: type t relates to colour 10 + t. Colour 2 has none.
                     Add(1);

@@ -40,6 +40,7 @@ namespace Mix2WinNext.Tests.Services2
             settings.SaveLayoutSettings(new SaveLayoutSettingsCommand(new[] { layout }));
 
             Assert.Equal(30, settings.GetGeneralSettingInt(Settings.GENERALEXPIRYWARNINGPERIOD));
+            Assert.Equal(2.5, settings.GetGeneralSettingDouble("No such setting", 2.5));
             Assert.Equal("2", settings.GetLayoutSettings().Single(s => s.OptionName == "Layout test").CurrentValue);
 
             // A changed music password is stored encrypted; an unchanged one is left as it is.

@@ -93,11 +93,7 @@ namespace Mix2WinNext.Tests.UI
                     id++;
                     var lab = new SpectroMeasuredColor(400, 20, 16, curve).LabD65_10;
                     c.Colors.Add(new Brand.Color { ColorId = id });
-                    c.ViewFlattenedColorCollectionColors.Add(new Brand.FlattenedColorCollectionColor
-                    {
-                        ColorCollectionColorId = id, ColorCollectionId = 1, ColorId = id, ColorName = name, ColorNameSearchName = name, ColorNumberOne = name,
-                        LanguageId = 1, BrandColorCollectionName = "Fan", BrandColorCollectionBrandId = 1, BrandColorCollectionId = 1
-                    });
+                    Databases.BrandColors.Add(c, id, 1, id, name, name);
                     var data = ReflectanceDeserializer.Serialize(new Reflections(400, 20, 16, curve));
                     c.Reflectances.Add(new Brand.Reflectance { ReflectanceId = id, Acc = "", CieL = lab.L, Ciea = lab.A, Cieb = lab.B, Rgb = "808080", Data = data });
                     c.ColorReflectances.Add(new Brand.ColorReflectance { ColorId = id, TintingSystemId = 1, ReflectanceId = id });

@@ -770,21 +770,6 @@ create table [dbo].[VersionInfo] (
     [Signature] [nvarchar](50) null,
     primary key ([Id])
 );
-create table [dbo].[ViewFlattenedColorCollectionColors] (
-    [ColorCollectionColorId] [int] not null,
-    [ColorName] [nvarchar](max) null,
-    [ColorNameSearchName] [nvarchar](max) null,
-    [ColorNumberOne] [nvarchar](max) null,
-    [ColorNumberOneSearchName] [nvarchar](max) null,
-    [ColorNumberTwo] [nvarchar](max) null,
-    [ColorNumberTwoSearchName] [nvarchar](max) null,
-    [LanguageId] [int] not null,
-    [BrandColorCollectionName] [nvarchar](max) null,
-    [BrandColorCollectionInShopCalcType] [int] null,
-    [BrandColorCollectionBrandId] [int] not null,
-    [BrandColorCollectionId] [int] not null,
-    primary key ([ColorCollectionColorId])
-);
 alter table [dbo].[BrandCansizes] add constraint [Brand_BrandCansizes] foreign key ([BrandId]) references [dbo].[Brands]([BrandId]);
 alter table [dbo].[BrandColorants] add constraint [Brand_BrandColorants] foreign key ([BrandId]) references [dbo].[Brands]([BrandId]);
 alter table [dbo].[BrandColorCollections] add constraint [Brand_BrandColorCollections] foreign key ([BrandId]) references [dbo].[Brands]([BrandId]);
@@ -839,7 +824,6 @@ alter table [dbo].[Recoverables] add constraint [Delivery_Recoverable] foreign k
 alter table [dbo].[DeliveryReflectances] add constraint [DeliveryReflectance_Reflectance] foreign key ([ReflectanceId]) references [dbo].[Reflectances]([ReflectanceId]) on delete cascade;
 alter table [dbo].[DispensedColorants] add constraint [DispensedColorant_Dispense] foreign key ([DispenseId]) references [dbo].[Dispenses]([DispenseId]) on delete cascade;
 alter table [dbo].[ProductBasepaints] add constraint [DispenseSpeedType_ProductBasepaints] foreign key ([DispenseSpeedTypeId]) references [dbo].[DispenseSpeedTypes]([DispenseSpeedTypeId]);
-alter table [dbo].[ViewFlattenedColorCollectionColors] add constraint [FlattenedColorCollectionColor_TypeConstraint_From_ColorCollectionColor_To_ViewFlattenedColorCollectionColors] foreign key ([ColorCollectionColorId]) references [dbo].[ColorCollectionColors]([ColorCollectionColorId]);
 alter table [dbo].[BrandColorCollections] add constraint [InShopCalctype_BrandColorCollections] foreign key ([InShopCalctypeId]) references [dbo].[InShopCalctypes]([InShopCalctypeId]);
 alter table [dbo].[Brands] add constraint [InShopCalctype_Brands] foreign key ([InShopCalctypeId]) references [dbo].[InShopCalctypes]([InShopCalctypeId]);
 alter table [dbo].[Products] add constraint [InShopCalctype_Products] foreign key ([InShopCalctypeId]) references [dbo].[InShopCalctypes]([InShopCalctypeId]);
@@ -899,3 +883,19 @@ alter table [dbo].[TintingSystemSpectroTypes] add constraint [TintingSystemSpect
 alter table [dbo].[Brands] add constraint [Unit_Brands] foreign key ([UnitId]) references [dbo].[Units]([UnitId]);
 alter table [dbo].[Cansizes] add constraint [Unit_Cansizes] foreign key ([UnitId]) references [dbo].[Units]([UnitId]);
 alter table [dbo].[TintingSystems] add constraint [Unit_TintingSystems] foreign key ([UnitId]) references [dbo].[Units]([UnitId]);
+-- The flattened colours: a view over the collection colours, their names per language (type 1 the name, type 2
+-- the numbers in display order) and the brands' collections; the colour's other columns come from ColorCollectionColors.
+EXEC(N'create view [dbo].[ViewFlattenedColorCollectionColors] as
+select ccc.[ColorCollectionColorId],
+    cn.[Name] as [ColorName], cn.[SearchName] as [ColorNameSearchName],
+    n1.[Name] as [ColorNumberOne], n1.[SearchName] as [ColorNumberOneSearchName],
+    n2.[Name] as [ColorNumberTwo], n2.[SearchName] as [ColorNumberTwoSearchName],
+    l.[LanguageId],
+    bcc.[Name] as [BrandColorCollectionName], bcc.[InShopCalctypeId] as [BrandColorCollectionInShopCalcType],
+    bcc.[BrandId] as [BrandColorCollectionBrandId], bcc.[ColorCollectionId] as [BrandColorCollectionId]
+from [dbo].[ColorCollectionColors] ccc
+join [dbo].[BrandColorCollections] bcc on bcc.[ColorCollectionId] = ccc.[ColorCollectionId]
+join (select distinct [ColorCollectionColorId], [LanguageId] from [dbo].[ColorCollectionColorNames]) l on l.[ColorCollectionColorId] = ccc.[ColorCollectionColorId]
+left join [dbo].[ColorCollectionColorNames] cn on cn.[ColorCollectionColorId] = ccc.[ColorCollectionColorId] and cn.[LanguageId] = l.[LanguageId] and cn.[ColorNameTypeId] = 1
+left join [dbo].[ColorCollectionColorNames] n1 on n1.[ColorCollectionColorId] = ccc.[ColorCollectionColorId] and n1.[LanguageId] = l.[LanguageId] and n1.[ColorNameTypeId] = 2 and n1.[DisplayOrder] = 1
+left join [dbo].[ColorCollectionColorNames] n2 on n2.[ColorCollectionColorId] = ccc.[ColorCollectionColorId] and n2.[LanguageId] = l.[LanguageId] and n2.[ColorNameTypeId] = 2 and n2.[DisplayOrder] = 2');

@@ -671,22 +671,6 @@ create table [dbo].[Units] (
     [ConversionFactor] [float] not null,
     primary key ([UnitId])
 );
-IF OBJECT_ID(N'[dbo].[ViewFlattenedColorCollectionColors]', N'U') IS NULL
-create table [dbo].[ViewFlattenedColorCollectionColors] (
-    [ColorCollectionColorId] [int] not null,
-    [ColorName] [nvarchar](max) null,
-    [ColorNameSearchName] [nvarchar](max) null,
-    [ColorNumberOne] [nvarchar](max) null,
-    [ColorNumberOneSearchName] [nvarchar](max) null,
-    [ColorNumberTwo] [nvarchar](max) null,
-    [ColorNumberTwoSearchName] [nvarchar](max) null,
-    [LanguageId] [int] not null,
-    [BrandColorCollectionName] [nvarchar](max) null,
-    [BrandColorCollectionInShopCalcType] [int] null,
-    [BrandColorCollectionBrandId] [int] not null,
-    [BrandColorCollectionId] [int] not null,
-    primary key ([ColorCollectionColorId])
-);
 IF OBJECT_ID(N'[dbo].[Brand_BrandCansizes]', N'F') IS NULL
 alter table [dbo].[BrandCansizes] add constraint [Brand_BrandCansizes] foreign key ([BrandId]) references [dbo].[Brands]([BrandId]);
 IF OBJECT_ID(N'[dbo].[Brand_BrandColorants]', N'F') IS NULL
@@ -763,8 +747,6 @@ IF OBJECT_ID(N'[dbo].[CriteriaSet_TintingSystems]', N'F') IS NULL
 alter table [dbo].[TintingSystems] add constraint [CriteriaSet_TintingSystems] foreign key ([CriteriaSetId]) references [dbo].[CriteriaSets]([CriteriaSetId]);
 IF OBJECT_ID(N'[dbo].[DispenseSpeedType_ProductBasepaints]', N'F') IS NULL
 alter table [dbo].[ProductBasepaints] add constraint [DispenseSpeedType_ProductBasepaints] foreign key ([DispenseSpeedTypeId]) references [dbo].[DispenseSpeedTypes]([DispenseSpeedTypeId]);
-IF OBJECT_ID(N'[dbo].[FlattenedColorCollectionColor_TypeConstraint_From_ColorCollectionColor_To_ViewFlattenedColorCollectionColors]', N'F') IS NULL
-alter table [dbo].[ViewFlattenedColorCollectionColors] add constraint [FlattenedColorCollectionColor_TypeConstraint_From_ColorCollectionColor_To_ViewFlattenedColorCollectionColors] foreign key ([ColorCollectionColorId]) references [dbo].[ColorCollectionColors]([ColorCollectionColorId]);
 IF OBJECT_ID(N'[dbo].[InShopCalctype_BrandColorCollections]', N'F') IS NULL
 alter table [dbo].[BrandColorCollections] add constraint [InShopCalctype_BrandColorCollections] foreign key ([InShopCalctypeId]) references [dbo].[InShopCalctypes]([InShopCalctypeId]);
 IF OBJECT_ID(N'[dbo].[InShopCalctype_Brands]', N'F') IS NULL
@@ -881,3 +863,20 @@ IF OBJECT_ID(N'[dbo].[Unit_Cansizes]', N'F') IS NULL
 alter table [dbo].[Cansizes] add constraint [Unit_Cansizes] foreign key ([UnitId]) references [dbo].[Units]([UnitId]);
 IF OBJECT_ID(N'[dbo].[Unit_TintingSystems]', N'F') IS NULL
 alter table [dbo].[TintingSystems] add constraint [Unit_TintingSystems] foreign key ([UnitId]) references [dbo].[Units]([UnitId]);
+-- The flattened colours: a view over the collection colours, their names per language (type 1 the name, type 2
+-- the numbers in display order) and the brands' collections; the colour's other columns come from ColorCollectionColors.
+IF OBJECT_ID(N'[dbo].[ViewFlattenedColorCollectionColors]', N'V') IS NULL
+EXEC(N'create view [dbo].[ViewFlattenedColorCollectionColors] as
+select ccc.[ColorCollectionColorId],
+    cn.[Name] as [ColorName], cn.[SearchName] as [ColorNameSearchName],
+    n1.[Name] as [ColorNumberOne], n1.[SearchName] as [ColorNumberOneSearchName],
+    n2.[Name] as [ColorNumberTwo], n2.[SearchName] as [ColorNumberTwoSearchName],
+    l.[LanguageId],
+    bcc.[Name] as [BrandColorCollectionName], bcc.[InShopCalctypeId] as [BrandColorCollectionInShopCalcType],
+    bcc.[BrandId] as [BrandColorCollectionBrandId], bcc.[ColorCollectionId] as [BrandColorCollectionId]
+from [dbo].[ColorCollectionColors] ccc
+join [dbo].[BrandColorCollections] bcc on bcc.[ColorCollectionId] = ccc.[ColorCollectionId]
+join (select distinct [ColorCollectionColorId], [LanguageId] from [dbo].[ColorCollectionColorNames]) l on l.[ColorCollectionColorId] = ccc.[ColorCollectionColorId]
+left join [dbo].[ColorCollectionColorNames] cn on cn.[ColorCollectionColorId] = ccc.[ColorCollectionColorId] and cn.[LanguageId] = l.[LanguageId] and cn.[ColorNameTypeId] = 1
+left join [dbo].[ColorCollectionColorNames] n1 on n1.[ColorCollectionColorId] = ccc.[ColorCollectionColorId] and n1.[LanguageId] = l.[LanguageId] and n1.[ColorNameTypeId] = 2 and n1.[DisplayOrder] = 1
+left join [dbo].[ColorCollectionColorNames] n2 on n2.[ColorCollectionColorId] = ccc.[ColorCollectionColorId] and n2.[LanguageId] = l.[LanguageId] and n2.[ColorNameTypeId] = 2 and n2.[DisplayOrder] = 2');

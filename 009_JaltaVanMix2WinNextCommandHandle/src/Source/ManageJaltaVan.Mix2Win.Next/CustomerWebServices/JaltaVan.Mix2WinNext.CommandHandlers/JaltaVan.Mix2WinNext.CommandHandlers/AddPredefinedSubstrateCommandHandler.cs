@@ -29,7 +29,7 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
                 {
                     command.Reflectance.ReflectanceId = newReflectanceId;
                     context.Reflectances.Add(command.Reflectance);
-                    command.Substrate.ReflectanceId = newReflectanceId;
+                    substrate.ReflectanceId = newReflectanceId;
                 }
                 else
                 {
