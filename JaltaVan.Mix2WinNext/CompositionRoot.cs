@@ -80,6 +80,9 @@ namespace JaltaVan.Mix2WinNext
             builder.RegisterType<FileWatcherFactory>().As<IFileWatcherFactory>();
             builder.RegisterType<Processes>().As<IProcesses>();
 
+            // The Flink / NovaFlow dispense-job export.
+            builder.RegisterType<Services.Implementations.DispenseJobExportService>().As<IDispenseJobExportService>();
+
             // The brand export (MixMan) processor BrandOutputService and the file watchers take, and its zip files.
             builder.RegisterType<ExportProcessor>().As<IExportProcessor>();
             builder.RegisterType<ZipFileHandler>().As<IZipFileHandler>();
@@ -102,14 +105,20 @@ namespace JaltaVan.Mix2WinNext
         }
 
         /// <summary>
-        /// Starts the program: initialises IoC, the spectro and the dispenser, then the file watchers and the
-        /// scheduled services.
+        /// Starts the program: initialises IoC, checks the licence (an expired one shows the licence-expired dialog,
+        /// which quits while it stays expired), initialises the spectro and the dispenser, then the file watchers and
+        /// the scheduled services.
         /// </summary>
         /// <param name="container">The container.</param>
         /// <returns>The task.</returns>
         public static async Task StartAsync(IContainer container)
         {
             InitializeIoC(container);
+
+            if (container.Resolve<ILicenseService>().IsLicenseExpired())
+            {
+                await container.Resolve<IApplicationService>().OnLicenseExpiredAsync().ConfigureAwait(true);
+            }
 
             var directoryWatcher = container.Resolve<IDirectoryWatcherService>();
             directoryWatcher.Initialize();

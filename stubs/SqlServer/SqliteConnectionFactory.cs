@@ -1,5 +1,6 @@
 // Stands in for SQL Server: maps a SQL Server connection string's database (Initial Catalog / Database /
-// AttachDbFilename) to a SQLite file <database>.sqlite in the folder the setting "SqliteDatabaseFolder" names.
+// AttachDbFilename) to a SQLite file <database>.sqlite in the folder the setting "SqliteDatabaseFolder" names (or
+// Folder, where a run points it at another installation's databases).
 namespace Stubs.SqlServer
 {
     using System;
@@ -15,6 +16,11 @@ namespace Stubs.SqlServer
     /// </summary>
     public class SqliteConnectionFactory : IDbConnectionFactory
     {
+        /// <summary>
+        /// Gets or sets the folder of the databases in place of the setting "SqliteDatabaseFolder" (null: the setting).
+        /// </summary>
+        public static string Folder { get; set; }
+
         /// <inheritdoc />
         public DbConnection CreateConnection(string nameOrConnectionString)
         {
@@ -25,7 +31,7 @@ namespace Stubs.SqlServer
                 database = string.IsNullOrEmpty(builder.InitialCatalog) ? Path.GetFileNameWithoutExtension(builder.AttachDBFilename) : builder.InitialCatalog;
             }
 
-            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["SqliteDatabaseFolder"] ?? "Databases");
+            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Folder ?? ConfigurationManager.AppSettings["SqliteDatabaseFolder"] ?? "Databases");
             Directory.CreateDirectory(folder);
             return new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = Path.Combine(folder, database + ".sqlite"), BinaryGUID = false }.ConnectionString);
         }

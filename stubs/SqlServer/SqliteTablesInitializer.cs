@@ -1,5 +1,6 @@
 // Stands in for SQL Server's database creation (the database controller's scripts): creates, on a context's first
-// use, the tables of its model that its SQLite file does not have yet, and the views of its schema scripts.
+// use, the tables of its model that its SQLite file does not have yet and the views of its schema scripts; a new file
+// then gets the default rows of the context's DbUp scripts *Defaults.sql (what the upgrade gives a new SQL Server database).
 namespace Stubs.SqlServer
 {
     using System.Data.Entity;
@@ -19,13 +20,15 @@ namespace Stubs.SqlServer
         /// <inheritdoc />
         public void InitializeDatabase(TContext context)
         {
-            // The views of the context's embedded schema scripts (EXEC(N'create view [dbo].[name] as select ...')), in place of tables.
-            var assembly = context.GetType().Assembly;
-            var views = assembly.GetManifestResourceNames().Where(n => n.EndsWith(".sql"))
-                .Select(n => new StreamReader(assembly.GetManifestResourceStream(n)).ReadToEnd())
+            // The context's embedded DbUp scripts, and the views they make (EXEC(N'create view [dbo].[name] as select ...')), in place of tables.
+            var assembly = typeof(TContext).Assembly;
+            var scripts = assembly.GetManifestResourceNames().Where(n => n.EndsWith(".sql"))
+                .ToDictionary(n => n, n => new StreamReader(assembly.GetManifestResourceStream(n)).ReadToEnd());
+            var views = scripts.Values
                 .SelectMany(script => Regex.Matches(script, @"create view \[dbo\]\.\[(\w+)\] as\s+(.*?)'\);", RegexOptions.Singleline).Cast<Match>())
                 .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value.Replace("[dbo].", string.Empty));
             var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+            var isNew = context.Database.SqlQuery<long>("SELECT COUNT(*) FROM sqlite_master").Single() == 0;
             foreach (var set in workspace.GetItems<EntityContainer>(DataSpace.SSpace).SelectMany(c => c.BaseEntitySets.OfType<EntitySet>()).Where(s => !views.ContainsKey(s.Table ?? s.Name)))
             {
                 var keys = set.ElementType.KeyMembers.Cast<EdmProperty>().ToList();
@@ -51,6 +54,12 @@ namespace Stubs.SqlServer
             foreach (var view in views)
             {
                 context.Database.ExecuteSqlCommand(TransactionalBehavior.DoNotEnsureTransaction, $"CREATE VIEW IF NOT EXISTS [{view.Key}] AS {view.Value}");
+            }
+
+            // A new database: the default rows (the DbUp scripts *Defaults.sql).
+            foreach (var script in scripts.Where(s => isNew && s.Key.EndsWith("Defaults.sql")))
+            {
+                context.Database.ExecuteSqlCommand(TransactionalBehavior.DoNotEnsureTransaction, script.Value);
             }
         }
     }

@@ -44,7 +44,6 @@ namespace Mix2WinNext.Tests.Services
 
             builder.RegisterModule(new ServicesModule());
             builder.RegisterType<AnsweringDialogs>().As<IMessageBoxDialogService>().SingleInstance();
-            builder.RegisterType<DispenseJobExportService>().AsSelf();
 
             this.container = builder.Build();
             CompositionRoot.InitializeIoC(this.container);
@@ -197,7 +196,7 @@ namespace Mix2WinNext.Tests.Services
                 ColorName = "Sunset", NrOfCans = 1, Colorants = new List<DispenseColorant> { Colorant(1, 10), Colorant(2, 3, doNotDispense: true) }
             };
 
-            var export = this.container.Resolve<DispenseJobExportService>();
+            var export = this.container.Resolve<IDispenseJobExportService>();
             await export.CreateFlinkDispenseCommandAsync(job);
 
             Assert.Equal(

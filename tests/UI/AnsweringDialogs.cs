@@ -48,7 +48,13 @@ namespace Mix2WinNext.Tests.UI
         public Task ShowSelectUserLevelAndPasswordAsync() => throw new NotSupportedException();
         public Task<string> ShowEnterTextAsync(string title, string description, string defaultText) => throw new NotSupportedException();
         public Task<bool> ShowLoginAsync() => throw new NotSupportedException();
-        public Task<bool> ShowLicenseExpiredDialogAsync() => throw new NotSupportedException();
+        /// <summary>The licence-expired dialog: closes with the licence still expired.</summary>
+        public Task<bool> ShowLicenseExpiredDialogAsync()
+        {
+            this.Shown.Add(nameof(this.ShowLicenseExpiredDialogAsync));
+            return Task.FromResult(false);
+        }
+
         public Task ShowSelectLanguageAsync() => throw new NotSupportedException();
         public Task<double> ShowSelectOpacityAsync() => throw new NotSupportedException();
         public Task<DispenseEntity> ShowDeliveryPromptAsync() => throw new NotSupportedException();

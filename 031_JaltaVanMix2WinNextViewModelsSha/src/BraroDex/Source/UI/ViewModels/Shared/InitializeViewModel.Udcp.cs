@@ -10,6 +10,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
       if (_dispenserService.Initialize(driver))
       {
         this.UdcpStatus = "UDCP initialized.";
+        _dispenserService.GetCanisterInfo();
         await this.CheckForCanisterMismatchAsync().ConfigureAwait(true);
       }
       else
