@@ -1,7 +1,8 @@
 // -----------------------------------------------------------------------
 // <summary>
 // The Mix2Win Next WPF application: builds the container through the composition root, with the WPF dialog service
-// and the GDPR statement dialog (JaltaVan.Mix2WinNext.UI.Shared), at start-up and starts the program's services.
+// and the GDPR statement dialog (JaltaVan.Mix2WinNext.UI.Shared), at start-up and starts the program's services,
+// showing the start-up screen meanwhile.
 // </summary>
 // -----------------------------------------------------------------------
 namespace JaltaVan.Mix2WinNext
@@ -10,7 +11,9 @@ namespace JaltaVan.Mix2WinNext
     using System.Windows;
     using Autofac;
     using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
+    using JaltaVan.Mix2WinNext.UI.Shared.Controls;
     using JaltaVan.Mix2WinNext.UI.Shared.Dialogs;
+    using JaltaVan.Mix2WinNext.ViewModels.Shared;
     using JaltaVan.Mix2WinNext.ViewModels.Shared.Dialogs;
 
     /// <summary>
@@ -40,7 +43,14 @@ namespace JaltaVan.Mix2WinNext
             CompositionRoot.Register(builder);
             builder.RegisterType<MessageBoxDialogService>().As<IMessageBoxDialogService>().SingleInstance();
             builder.RegisterType<GdprStatementDialogViewModel>();
-            await CompositionRoot.StartAsync(builder.Build());
+
+            // The start-up screen: the InitializeViewModel that StartAsync runs, shown in a Dialog window until it is done.
+            builder.RegisterType<InitializeViewModel>().SingleInstance();
+            var container = builder.Build();
+            var startupScreen = new Dialog { DataContext = container.Resolve<InitializeViewModel>() };
+            startupScreen.Show();
+            await CompositionRoot.StartAsync(container);
+            startupScreen.Close();
         }
 
         #endregion

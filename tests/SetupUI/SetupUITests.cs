@@ -2,6 +2,7 @@ namespace Mix2WinNext.Tests.SetupUI
 {
     using System;
     using System.IO;
+    using System.Threading;
     using Ionic.Zip;
     using JaltaVan.Mix2WinNext.Common;
     using JaltaVan.Mix2WinNext.Setup.UI.Enums;
@@ -63,6 +64,27 @@ namespace Mix2WinNext.Tests.SetupUI
                 root.CompleteViewModel.CloseCommand.Execute(null);
                 Assert.Equal(InstallerStates.Closing, root.State);
                 Assert.True(host.QuitCalled);
+            }
+        }
+
+        [Fact]
+        public void AnInvalidProfileEndsTheWizardInItsFailureScreen()
+        {
+            using (var host = new BurnHost(PackageState.Absent))
+            {
+                host.MakeFile(Path.Combine("M2WN profiles", "broken.pro")); // text, not a profile archive
+                var root = host.Resolve<RootViewModel>();
+                root.WelcomeViewModel.NextCommand.Execute(null);
+                root.LicenseViewModel.NextCommand.Execute(null);
+                root.InstallationViewModel.ConvertV18Data = false;
+                root.InstallationViewModel.NextCommand.Execute(null);
+                Assert.Single(root.ProfileViewModel.Files).IsSelected = true;
+                root.ProfileViewModel.NextCommand.Execute(null);
+
+                // The profile is applied on a worker thread; its failure leads to the Incomplete screen, which can close.
+                SpinWait.SpinUntil(() => root.State != InstallerStates.ApplyingProfile, TimeSpan.FromSeconds(30));
+                Assert.Equal(InstallerStates.Incomplete, root.State);
+                Assert.True(root.IncompleteViewModel.CloseCommand.CanExecute(null));
             }
         }
 

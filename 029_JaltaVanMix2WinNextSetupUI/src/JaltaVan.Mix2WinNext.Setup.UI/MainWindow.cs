@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -18,6 +19,7 @@ namespace JaltaVan.Mix2WinNext.Setup.UI
             Height = 480;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             DataContext = rootViewModel;
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/JaltaVan.Mix2WinNext.Setup.UI;component/Views/Screens.xaml", UriKind.Relative) });
 
             var screens = new Grid();
             AddScreen(screens, nameof(RootViewModel.WelcomeViewModel), "Welcome");

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Data;
 
@@ -18,6 +19,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Controls
             Topmost = true;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             SetBinding(ContentProperty, new Binding());
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/JaltaVan.Mix2WinNext.UI.Shared;component/Views/Dialogs.xaml", UriKind.Relative) });
         }
     }
 }

@@ -320,6 +320,7 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.ViewModels
 
                     _stateMachine.Configure(InstallerStates.ApplyingProfile)
                         .OnEntry(transition => ProfileViewModel.Apply())
+                        .Permit(InstallerTriggers.Crash, InstallerStates.Incomplete)
                         .Permit(InstallerTriggers.AppliedProfile, InstallerStates.SelectBrands);
 
                     _stateMachine.Configure(InstallerStates.SelectBrands)
