@@ -15,7 +15,7 @@ namespace Mix2WinNext.Tests.Devices
     public class FilmApplicatorRunTests
     {
         /// <summary>Select the virtual TQC Sheen film applicator, initialize its hardware and run a film to the end;
-        /// the run has the spectro measure the applied film.</summary>
+        /// the run has the spectro measure the applied film. Its status is read before and after the run.</summary>
         [Fact]
         public void VirtualApplicatorRunsAFilm()
         {
@@ -34,6 +34,7 @@ namespace Mix2WinNext.Tests.Devices
             device.DeviceStartHardwareInitialization();
             device.DeviceNextHardwareInitializationStep();
             Assert.Equal(DeviceOperationalStates.Operational, device.DeviceOperationalState(false));
+            var before = device.GetDeviceStatus().StatusLines;
             device.DeviceStartRun();
             for (int step = 0; step < 10 && !events.Contains("run True"); step++)
             {
@@ -41,6 +42,14 @@ namespace Mix2WinNext.Tests.Devices
             }
 
             Assert.Equal(new[] { "selected True", "initialized True", "measured True", "run True" }, events);
+            var after = device.GetDeviceStatus().StatusLines;
+            foreach (var status in new[] { before, after })
+            {
+                Assert.Equal(new byte[] { 0, 1 }, status.Keys); // the main board and the heated bed, each read once
+                Assert.Equal("Status is Ok.", status[1][0]);
+            }
+
+            Assert.Contains("Position is 0 mm", after[0]);
         }
 
         [Fact]

@@ -1,9 +1,15 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using JaltaVan.Valviza.Devices;
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers;
 using JaltaVan.Valviza.Devices.Interfacing;
+using JaltaVan.Valviza.Devices.Interop.Communications;
+using JaltaVan.Valviza.Devices.Interop.Logging;
 using Xunit;
 using static JaltaVan.Valviza.Devices.Interop.ParameterEnumerations;
 using Ci7 = JaltaVan.Valviza.Devices.Spectros.SPM_XRITE_CI7_Driver;
@@ -80,6 +86,100 @@ namespace Mix2WinNext.Tests.Devices
             Assert.Equal(new byte[] { 0x34, 0x12 }, packet.PayloadData);
             reply[5] = 0x35;
             Assert.False(new CommandResponsePacket(reply).ResponseIsValid);
+        }
+
+        /// <summary>An RM61 on its serial line: selected, calibrated on the white tile and the black mirror, and a
+        /// sample measured, each step showing the driver's instruction text.</summary>
+        [Fact]
+        public void Rm61CalibratesAndMeasuresOverItsSerialLine()
+        {
+            double[] percent = Enumerable.Range(0, 31).Select(i => 40.25 + i).ToArray();
+            string status = "00";
+            var rm61 = new Instrument(command =>
+            {
+                switch (command)
+                {
+                    case "SV": return "X-Rite RM61 V1.05<00>";
+                    case "00SN": return "61001<00>";
+                    case "01XD": return "00<00>"; // calibration valid
+                    case "ST": return status + "<00>"; // 1 sample, 2 white, 3 black reading taken
+                    case "0001SM": status = "01"; break;
+                    case "0101SM": status = "02"; break;
+                    case "0201SM": status = "03"; break;
+                    case "0001GM": return string.Join(",", percent.Select(p => p.ToString(CultureInfo.InvariantCulture))) + "<00>";
+                }
+                return "<00>";
+            });
+            var events = new List<string>();
+            var device = Select("X-Rite RM61", rm61, events);
+
+            device.SpectroStartCalibration();
+            device.SpectroNextCalibrationStep();
+            device.SpectroNextCalibrationStep();
+            device.SpectroStartMeasurement();
+            device.SpectroNextMeasurementStep();
+
+            Assert.Equal(new[] { "selected True", "Place the RM61 on the white calibration tile and take the reading.", "Place the RM61 on the black mirror and take the reading.", "calibrated True", "Place the RM61 on the sample and take the measurement.", "measured True" }, events);
+            Assert.Equal("V1.05 61001", device.SpectroFirmware + " " + device.SpectroSerialNumber);
+            Assert.Equal(percent.Select(p => p / 100), device.GetMeasurement().Reflections);
+        }
+
+        /// <summary>The CM-2300d's measurement in progress shows its instructions as measurement steps.</summary>
+        [Fact]
+        public void Cm2300dMeasurementInProgressShowsItsInstructions()
+        {
+            // IDR: model 13, firmware 105, serial; STR: ready, battery fine, calibration status (spot digit 2: none needed)
+            var cm2300d = new Instrument(command => command == "IDR" ? "OK00,13,105,2300123\r" : "OK00,0,0,020\r");
+            var events = new List<string>();
+            var device = Select("Minolta CM2300d", cm2300d, events);
+
+            device.SpectroStartMeasurement();
+            device.SpectroNextMeasurementStep();
+
+            Assert.Equal(new[] { "selected True", "Place the CM-2300d on the sample and press Next.", "Measuring, keep the CM-2300d on the sample." }, events);
+            Assert.Equal("1.05 2300123", device.SpectroFirmware + " " + device.SpectroSerialNumber);
+        }
+
+        private static SpectroDevice Select(string type, Instrument instrument, List<string> events)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "physical-" + Guid.NewGuid().ToString("N"));
+            var device = new SpectroDevice(new SpectroParameters { SpectroType = type, PlateCalRefPath = folder, AutoDetectPort = false }, null);
+            device.SpectroSelected += (s, e) => events.Add("selected " + e.Success);
+            device.CalibrationStepFinished += (s, e) => events.Add(device.Instruction.Instruction.Description);
+            device.CalibrationFinished += (s, e) => events.Add("calibrated " + e.Success);
+            device.MeasurementStepFinished += (s, e) => events.Add(device.Instruction.Instruction.Description);
+            device.MeasurementFinished += (s, e) => events.Add("measured " + e.Success);
+            device.InjectedDevice = instrument;
+            device.SpectroSelect(folder);
+            return device;
+        }
+
+        /// <summary>A serial instrument: every command written gets the reply the instrument gives to it.</summary>
+        private class Instrument : IConnectionDevice
+        {
+            private readonly Func<string, string> _reply;
+            private string _dataRead = string.Empty;
+
+            public Instrument(Func<string, string> reply) => _reply = reply;
+
+            public ConnectionDeviceClasses DeviceClass => ConnectionDeviceClasses.ComPort;
+            public AutoResetEvent ARE { get; set; }
+            public bool Connected { get; private set; }
+            public SortedList ConnectionParameters { get; set; } = new SortedList();
+            public string DataRead => _dataRead;
+            public int Timeout { set { } }
+            public int Connect() { Connected = true; return 0; }
+            public int Disconnect() { Connected = false; return 0; }
+            public int WriteData(string data) { _dataRead = _reply(data.TrimEnd('\r')); return data.Length; }
+            public string ReadData() => _dataRead;
+            public void Flush() { }
+            public void Abort() { }
+            public int GetLineStatus() => 0;
+            public void SetLogging(IDeviceLogger logger) { }
+            public string[] GetPortNames() => new string[0];
+            public int WriteDataBinary(byte[] data) => throw new NotSupportedException();
+            public byte[] ReadDataBinary() => throw new NotSupportedException();
+            public void Async_Poll() => throw new NotSupportedException();
         }
     }
 }

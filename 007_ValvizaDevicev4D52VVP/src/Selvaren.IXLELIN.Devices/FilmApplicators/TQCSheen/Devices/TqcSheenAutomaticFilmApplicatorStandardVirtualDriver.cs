@@ -370,10 +370,10 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
 
         private void GetHeatedBedHardwareStatus(FilmApplicatorStatus result)
         {
-            result.StatusLines[(byte)ConversationIds.HeatedBed].Add("Status is Ok.");
+            result.StatusLines[(byte)ConversationIds.HeatedBedOption].Add("Status is Ok.");
             if (_requiresHardwareInitialization)
             {
-                result.StatusLines[(byte)ConversationIds.HeatedBed].Add("Device is not initialized.");
+                result.StatusLines[(byte)ConversationIds.HeatedBedOption].Add("Device is not initialized.");
             }
 
         }
@@ -382,7 +382,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
         {
             if (statusLines != null)
             {
-                statusLines.StatusLines[(byte)ConversationIds.HeatedBed].Add(
+                statusLines.StatusLines[(byte)ConversationIds.HeatedBedOption].Add(
                     $"Probe temperature is {this._currentTemperature:0.00} Celcius");
             }
 

@@ -34,7 +34,6 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers
         {
             MainBoard = 0x00,
             HeatedBedOption = 0x01,
-            HeatedBed = HeatedBedOption,
         }
 
         /// <summary>

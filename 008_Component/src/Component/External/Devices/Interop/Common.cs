@@ -357,8 +357,8 @@ namespace JaltaVan.Valviza.Devices.Interop
         Aborted = spm_measureFail_Aborted,
         MeasureAbort = spm_measureFail_Aborted,
         NotReady = spm_measureSuccess_ContinueCurrentStage,
-        MeasureInProgress = spm_measureSuccess_ContinueCurrentStage,
-        MeasurementInProgress = spm_measureSuccess_ContinueCurrentStage,
+        MeasureInProgress = spm_measureSuccess_StartNextStage,
+        MeasurementInProgress = spm_measureSuccess_StartNextStage,
     }; 
     /// <summary>List of allowed results for calibrate</summary>
     public enum CalibrateResult
