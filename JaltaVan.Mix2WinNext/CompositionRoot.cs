@@ -115,9 +115,15 @@ namespace JaltaVan.Mix2WinNext
         {
             InitializeIoC(container);
 
-            if (container.Resolve<ILicenseService>().IsLicenseExpired())
+            // An expired licence: the dialog quits while it stays expired, and nothing else starts.
+            var license = container.Resolve<ILicenseService>();
+            if (license.IsLicenseExpired())
             {
                 await container.Resolve<IApplicationService>().OnLicenseExpiredAsync().ConfigureAwait(true);
+                if (license.IsLicenseExpired())
+                {
+                    return;
+                }
             }
 
             var directoryWatcher = container.Resolve<IDirectoryWatcherService>();

@@ -76,7 +76,8 @@ static void last_rows_affected(sqlite3_context *ctx, int argc, sqlite3_value **a
 }
 
 /* CHARINDEX(find, text[, start]) as SQL Server has it (the EF6 provider writes string Contains, StartsWith and IndexOf
-   with it): the 1-based position of find in text from start on, 0 when absent or find is empty; NULL for a NULL. */
+   with it): the 1-based position of find in text from start on, 0 when absent or find is empty; NULL for a NULL.
+   Letters compare regardless of case (ASCII), as under SQL Server's usual case-insensitive collation. */
 static void charindex(sqlite3_context *ctx, int argc, sqlite3_value **argv)
 {
   const unsigned char *find = sqlite3_value_text(argv[0]), *text = sqlite3_value_text(argv[1]), *p;
@@ -85,7 +86,7 @@ static void charindex(sqlite3_context *ctx, int argc, sqlite3_value **argv)
   for (p = text; *find && *p; p++)
   {
     if ((*p & 0xC0) == 0x80) continue; /* positions count characters: skip UTF-8 continuation bytes */
-    if (position >= start && strncmp((const char *)p, (const char *)find, strlen((const char *)find)) == 0)
+    if (position >= start && sqlite3_strnicmp((const char *)p, (const char *)find, (int)strlen((const char *)find)) == 0)
     {
       sqlite3_result_int(ctx, position);
       return;
