@@ -47,6 +47,9 @@ namespace JaltaVan.Mix2WinNext
             // The start-up screen: the InitializeViewModel that StartAsync runs, shown in a Dialog window until it is done.
             builder.RegisterType<InitializeViewModel>().SingleInstance();
             var container = builder.Build();
+
+            // The screen's services log (NLogger reads IoC once): IoC is initialised before the screen is made.
+            CompositionRoot.InitializeIoC(container);
             var startupScreen = new Dialog { DataContext = container.Resolve<InitializeViewModel>() };
             startupScreen.Show();
             await CompositionRoot.StartAsync(container);

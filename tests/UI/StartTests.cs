@@ -67,7 +67,11 @@ namespace Mix2WinNext.Tests.UI
                 using (var container = Build(new AnsweringDialogs()))
                 using (new UdcpDriverStandIn(ConfigurationManager.AppSettings["UDCP.CommandPath"], new UdcpDriverStandIn.Canister[0]))
                 {
+                    // As App.OnStartup: IoC first, then the start-up screen, then the start that the screen shows.
+                    CompositionRoot.InitializeIoC(container);
+                    var startupScreen = container.Resolve<InitializeViewModel>();
                     await CompositionRoot.StartAsync(container);
+                    Assert.Equal("UDCP initialized.", startupScreen.UdcpStatus);
 
                     var dialog = container.Resolve<DialogViewModel.Factory>()();
                     dialog.MessageBoxButtons = (MessageBoxButtons)255;
@@ -79,7 +83,11 @@ namespace Mix2WinNext.Tests.UI
             finally
             {
                 SqliteConnectionFactory.Folder = null;
-                Directory.Delete(folder, true);
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+
                 _ = UiProgram.Value;
             }
         }
@@ -130,6 +138,7 @@ namespace Mix2WinNext.Tests.UI
             var builder = new ContainerBuilder();
             CompositionRoot.Register(builder);
             builder.RegisterInstance(dialogs).As<IMessageBoxDialogService>();
+            builder.RegisterType<InitializeViewModel>().SingleInstance();
             return builder.Build();
         }
 
