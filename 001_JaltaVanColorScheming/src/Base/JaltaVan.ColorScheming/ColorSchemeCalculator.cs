@@ -9,7 +9,7 @@ namespace JaltaVan.ColorScheming
     public class ColorSchemeCalculator : IColorSchemeCalculator
     {
         private readonly Range _fullAbsoluteRange = new AbsoluteRange(0, 110, Boundary.Max);
-        private readonly Range _depthInRangeLow = new AbsoluteRange(10, 20, Boundary.Max);
+        private readonly Range _depthInRangeLow = new AbsoluteRange(0, 20, Boundary.Max);
         private readonly Range _depthInRangeLowMid = new Range(20, 40);
         private readonly Range _depthInRangeMid = new Range(40, 60);
         private readonly Range _depthInRangeMidHigh = new Range(60, 80);
