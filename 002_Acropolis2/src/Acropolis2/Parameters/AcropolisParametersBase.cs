@@ -391,7 +391,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Parameters
 
             LogParameterChangeStart(propertyName, oldValue, newValue);
 
-            if (!newValue.Equals(oldValue))
+            if (!string.Equals(newValue, oldValue))
             {
                 result = true;
                 this.LogThis(3, "PARAMS", propertyName, $"Changed to :{newValue}");
@@ -673,7 +673,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Parameters
 
             LogParameterChangeStart(propertyName, oldValue, newValue);
 
-            if (!newValue.Equals(oldValue))
+            if (!string.Equals(newValue, oldValue))
             {
                 bool isValidPath = false;
 
@@ -721,6 +721,8 @@ namespace JaltaVan.VALTETIA.Acropolis.Parameters
             bool result = false;
 
             LogParameterChangeStart(propertyName, oldValue, newValue);
+
+            newValue = newValue ?? string.Empty;
 
             if (!newValue.Equals(oldValue))
             {
@@ -771,7 +773,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Parameters
 
             LogParameterChangeStart(propertyName, oldValue, newValue);
 
-            if (!newValue.Equals(oldValue))
+            if (!string.Equals(newValue, oldValue))
             {
                 bool isValidPath = false;
 
@@ -780,7 +782,6 @@ namespace JaltaVan.VALTETIA.Acropolis.Parameters
                     try
                     {
                         isValidPath = Directory.Exists(newValue);
-                        isValidPath = true;
                     }
                     catch
                     {
