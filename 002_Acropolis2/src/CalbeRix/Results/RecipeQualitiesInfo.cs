@@ -261,6 +261,8 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
             }
 
             tmp.RelativePrice = this.RelativePrice;
+            tmp.IngredientPenalty = this.IngredientPenalty;
+            tmp.DisqualityPrice = this.DisqualityPrice;
 
             tmp.RGBA_10 = this.RGBA_10.Copy();
             tmp.RGBD65_10 = this.RGBD65_10.Copy();
