@@ -158,10 +158,10 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
             if (source.Reflection != null)
             {
                 this.SetWavelengthCount(source.Reflection.Length);
-                this.SetReflections(source.Reflection);
+                this.SetReflections((double[])source.Reflection.Clone());
             }
 
-            this.LabD6510 = source.LabD6510;
+            this.LabD6510 = source.LabD6510 == null ? null : (double[])source.LabD6510.Clone();
         }
 
         /// <summary>
