@@ -1099,6 +1099,9 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
             }
 
             tempRecipe.Thickness = recipe.Thickness;
+            tempRecipe.BasePaintName = recipe.BasePaintName;
+            tempRecipe.Rounding = recipe.Rounding;
+            tempRecipe.DisableConstraints = recipe.DisableConstraints;
 
             return tempRecipe;
         }
