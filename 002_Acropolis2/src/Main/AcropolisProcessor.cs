@@ -87,6 +87,7 @@ namespace JaltaVan.VALTETIA
                 // Calculating recipe
                 else if (_parameters.General.CalculateRecipeOnly)
                 {
+                    _recipes = new RecipeCollection();
                     result = CalculateRecipe(sample, _parameters.Calculations.Methods[0]);
                 }
                 else if (!_parameters.General.CalculateRecipeOnly)
