@@ -90,7 +90,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine.Mathematics
             }
             for (int l = 0; l < num3; l++)
             {
-                for (int m = 0; m < l - 1; m++)
+                for (int m = 0; m < l; m++)
                 {
                     dotproduct[l, m] = dotproduct[m, l];
                 }
