@@ -484,7 +484,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine.MCO
                 if (_constraints.LowerBounds[i] < _constraints.UpperBounds[i])
                 {
                     double num3 = _amounts[i] - RoundAmount(_amounts[i], roundingAmount, _constraints.LowerBoundIsPhysicalBound[i] ? _constraints.LowerBounds[i] : 0.0, false);
-                    double num4 = RoundAmount(_amounts[i], roundingAmount, _constraints.LowerBoundIsPhysicalBound[i] ? _constraints.LowerBounds[i] : 0.0, false) - _amounts[i];
+                    double num4 = RoundAmount(_amounts[i], roundingAmount, _constraints.LowerBoundIsPhysicalBound[i] ? _constraints.LowerBounds[i] : 0.0, true) - _amounts[i];
                     double num5 = 0.0;
                     if (_amounts[i] == 0.0)
                     {
