@@ -189,7 +189,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Engine.Criteria
                 case WeighingFormula.MonotizedSquared:
                     return x * Math.Abs(x);
                 case WeighingFormula.Logarithmic:
-                    return Math.Log(x);
+                    return Math.Log(Math.Max(x, double.Epsilon));
                 case WeighingFormula.MonitizedLogarithmic:
                     return Math.Sign(x) * Math.Log(1.0 + Math.Abs(x));
                 default:
