@@ -205,10 +205,10 @@ namespace JaltaVan.Valviza.ColorCalculations
 
         public Calculator(WeightTableTypes weighttableType)
         {
+            _weighttableType = weighttableType;
             _alphaK1 = _saundersonAlpha * _saundersonK1;
             _OneMinK1_OneMinK2 = ((1.0 - _saundersonK1) * (1.0 - _saundersonK2));
             SetObservationConfig(Illuminants.D65, Observers.CIE10degree);
-            _weighttableType = weighttableType;
         }
 
         public Calculator(Illuminants illumination, Observers observer)
@@ -316,7 +316,7 @@ namespace JaltaVan.Valviza.ColorCalculations
         public void SetReflectionGeometry(int firstWavelength, int wavelengthInterval, int lastWavelength)
         {
             double reflectionCount = (double)(lastWavelength - firstWavelength) / wavelengthInterval + 1;
-            if (reflectionCount != Math.Round(reflectionCount, 4))
+            if (reflectionCount != Math.Round(reflectionCount))
             {
                 throw new ArgumentException("Arguments are not consistent.");
             }
@@ -348,7 +348,7 @@ namespace JaltaVan.Valviza.ColorCalculations
             _observer = observer;
             _observerName = observer.ToString();
             double reflectionCount = (double)(lastWavelength - firstWavelength) / wavelengthInterval + 1;
-            if (reflectionCount != Math.Round(reflectionCount, 4))
+            if (reflectionCount != Math.Round(reflectionCount))
             {
                 throw new ArgumentException("Arguments are not consistent.");
             }
@@ -2105,8 +2105,8 @@ namespace JaltaVan.Valviza.ColorCalculations
 
         private void GetdYFromDataColorGlossUnits(double dataColorGlossUnits, ref double dY)
         {
-            double newdY = 0;
-            for (int i = 0; i < _AN_DCIDCEGloss.Length / 2; i++)
+            double newdY = _AN_DCIDCEGloss[_AN_DCIDCEGloss.GetLength(0) - 2, 1];
+            for (int i = 0; i < _AN_DCIDCEGloss.GetLength(0) - 1; i++)
             {
                 if (dataColorGlossUnits < _AN_DCIDCEGloss[i + 1, 0])
                 {
