@@ -151,8 +151,8 @@ namespace JaltaVan.Valviza.ColorCalculations
       double[] KoverSStandard = new double[reflectanceStandard.Length];
       double[] KoverSBatch = new double[reflectanceBatch.Length];
 
-      while (Math.Abs(standardBValue) > _threshold &&
-             Math.Abs(batchBValue) > _threshold &&
+      while ((Math.Abs(standardBValue) > _threshold ||
+             Math.Abs(batchBValue) > _threshold) &&
              iterCounter++ < _maxIter)
       {
         double[] refracted = GetAdjustedRflectance(reflectanceStandardTemp, standardBValue, ref KoverSStandard, ref batchBFactor);
