@@ -78,7 +78,7 @@ namespace JaltaVan.Valviza.ColorSpaces
             get { return _reflections.Select(r => r.Value).ToArray(); }
             set
             {
-                if (!SupportedGeometeries.TryGetValue(_reflections.Count, out var g))
+                if (!SupportedGeometeries.TryGetValue(value.Length, out var g))
                 {
                     throw new ApplicationException("Geometry not supported!");
                 }
