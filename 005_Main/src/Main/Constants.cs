@@ -11,7 +11,7 @@ namespace JaltaVan.Valviza.ColorSpaces
         internal const double LAB_FROM_XYZ_M = 903.2962962962963;
 
         internal const double XYZ_FROM_LAB_BORDER = 0.20689655172413793; // (6 / 29)
-        internal const double XYZ_FROM_LAB_M = 841.0 / 6561.0; // 1/3*(29/6)^2=841/6561=0.12841854934601665
+        internal const double XYZ_FROM_LAB_M = 108.0 / 841.0; // 3*(6/29)^2=108/841=0.12841854934601665
 
         internal const double SIXTEENOVER116 = 0.13793103448275862; // 16 / 116
 
