@@ -2,7 +2,7 @@ namespace JaltaVan.VALTETIA.Optimizers.Core {
   internal class CoreOptConstants {
     private CoreOptConstants() { }
     internal const double INFINITE = 1e+308;
-    internal const string NUMBERFORMAT = " 0.00E+00;0.00E+00; 0.00E+00";
+    internal const string NUMBERFORMAT = " 0.00E+00;-0.00E+00; 0.00E+00";
   }
   /// <summary>
   /// Status of retur after calc optimal values
