@@ -767,7 +767,7 @@ namespace JaltaVan.VALTETIA.Optimizers.Core
                 var gradients = _partialDerivativeCalculator.GetGradient(GetParameters());
                 for (var i = 0; i < gradients.Length; i++)
                 {
-                    _gradCurr[i+1] = gradients[i]*_settings.FunctionScale;
+                    _gradCurr[i+1] = gradients[i];
                 }
             }
             else
@@ -1373,7 +1373,9 @@ namespace JaltaVan.VALTETIA.Optimizers.Core
                 _hessianUpdates = 0;
 
                 if (_HCurr == null || _HCurr.Length != ((_degreesOfFreedom + 1) * (_degreesOfFreedom + 1)))
-                    _HCurr = _Hessians[_degreesOfFreedom + 1];
+                    _HCurr = (_degreesOfFreedom + 1 < _Hessians.Length)
+                        ? _Hessians[_degreesOfFreedom + 1]
+                        : new double[_degreesOfFreedom + 1, _degreesOfFreedom + 1];
 
                 for (var i = 1; i <= _degreesOfFreedom; i++)
                 {
