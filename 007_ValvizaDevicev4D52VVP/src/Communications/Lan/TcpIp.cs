@@ -52,7 +52,8 @@ namespace JaltaVan.Valviza.Devices.Communications.Lan
 
             if (_deviceSocket.Connected)
             {
-                _deviceSocket.Disconnect(true);
+                _deviceSocket.Close();
+                _deviceSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP);
                 Connect(); //(re)connect to keep at least one pipe open
             }
         }
@@ -190,6 +191,8 @@ namespace JaltaVan.Valviza.Devices.Communications.Lan
             while (readBytesCnt == 0)
             {
                 readBytesCnt = _deviceSocket.Receive(received);
+                if (readBytesCnt == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
                 if (readBytesCnt < 2)
                     Thread.Sleep(10);
             }
