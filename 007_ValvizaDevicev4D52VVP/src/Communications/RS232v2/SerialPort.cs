@@ -197,6 +197,7 @@ namespace JaltaVan.Valviza.Devices.Communications.RS232v2
             {
                 if (this._abortNow || waited >= this._timeout)
                 {
+                    this._abortNow = false;
                     throw new CommunicationsTimeOutException("No data received");
                 }
 
