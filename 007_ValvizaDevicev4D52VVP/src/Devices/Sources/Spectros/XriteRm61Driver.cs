@@ -115,11 +115,14 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRiteRM61_Driver
                                 sortedList.Add(patchGroupName + patchCounter, drawingItemText);
                                 measurementsFound++;
                             }
+                            else
+                                measurementsFound++;
                         }
                         for (int i = 0; i < sortedList.Count; i++)
                         {
                             retVal[i] = sortedList[sortedList.GetKey(i)].ToString();
                         }
+                        Array.Resize(ref retVal, sortedList.Count);
                     }
                 }
             }
@@ -216,6 +219,9 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRiteRM61_Driver
         public ISpectroMeasurementData Measurement(int measurementIndex)
         {
             string name = measurementIndex.ToString("000");
+            foreach (string id in MeasurementIdentifications())
+                if (id != null && id.StartsWith(measurementIndex.ToString() + ":"))
+                    name = id;
             return Measurement(name);
         }
 
@@ -599,6 +605,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRiteRM61_Driver
             catch (Exception e)
             {
                 _lastError = e.Message;
+                _lastSpectroError = "";
                 return;
             }
 
