@@ -681,7 +681,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMCEXTS_Driver
                 _lastSpectroError = _lastSpectroResponse;
 
             DumpLog();
-            return (_lastSpectroResponse != "");
+            return (_lastSpectroResponse != "" && _lastSpectroError == "");
         }
 
         private bool WakeUpSpectro(bool redo)
