@@ -170,7 +170,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_DF100_Driver
                                 _deviceCalibrations.Add(calibration.AssociatedKey, calibration);
                                 calibratedPositions[associatedExcludePosition] = true;
                             }
-                            else
+                            else if (includedExcluded == "I" || GetCalibrationPosition(calibrationStateCommandOutput, "I", calibratedAperture, maxCalibrationSlots, level) == -1)
                             {
                                 // This is a properly calibrated entry but there is no associated exclude position for the calibration
                                 var calibration = new Calibration(CalibrationScope.IncludedOnly, calibrationPosition, -1, calibratedAperture, 0, 0, 0, 0, 0, 0, 0, false, level);
