@@ -183,7 +183,11 @@ namespace JaltaVan.Valviza.Devices
             // clear any existing FilmApplicator 
             if (_currentDevice != null)
             {
+                _busy = false;
                 DeviceRelease();
+                _busy = true;
+                _currentAction = "CONNECT";
+                _currentDevice.Dispose();
 
                 _currentDevice = null;
             }
@@ -269,7 +273,7 @@ namespace JaltaVan.Valviza.Devices
         public void Abort()
         {
             _abortNow = true;
-            _currentDevice.Abort();
+            _currentDevice?.Abort();
         }
 
         /// <summary>
@@ -281,7 +285,7 @@ namespace JaltaVan.Valviza.Devices
             if (!_busy)
             {
                 _busy = true;
-                _currentDevice.Disconnect();
+                _currentDevice?.Disconnect();
 
                 OnStateChanged(GetMessage("DeviceReleased"));
                 OnDeviceReleased(true);
@@ -409,6 +413,13 @@ namespace JaltaVan.Valviza.Devices
                         OnStateChanged(GetMessage("CalSuccess"));
                         OnHardwareInitializationFinished(true);
                         LogThis(new LogInfoEntry(_currentAction, "COMPLETED", "succesfully"));
+                        break;
+
+                    default:
+                        OnStateChanged(GetMessage("HwiFail"));
+                        SetLastError(GetDeviceMessage());
+                        OnHardwareInitializationFinished(false);
+                        LogThis(new LogErrorEntry(_currentAction, "COMPLETED", "Failed"));
                         break;
                 }
 
@@ -544,14 +555,21 @@ namespace JaltaVan.Valviza.Devices
                         OnRunFinished(true);
                         LogThis(new LogInfoEntry(_currentAction, "COMPLETED", "succesfully"));
                         break;
+
+                    default:
+                        OnStateChanged(GetMessage("RunFail"));
+                        SetLastError(GetDeviceMessage());
+                        OnRunFinished(false);
+                        LogThis(new LogErrorEntry(_currentAction, "COMPLETED", "Failed"));
+                        break;
                 }
+                _busy = false;
             }
             else
             {
                 LogThis(new LogInfoEntry(_currentAction, "IGNORED", "DeviceStartHardwareInitialization"));
                 OnStateChanged(GetMessage("DeviceBusy"));
             }
-            _busy = false;
         }
 
         /// <summary>
