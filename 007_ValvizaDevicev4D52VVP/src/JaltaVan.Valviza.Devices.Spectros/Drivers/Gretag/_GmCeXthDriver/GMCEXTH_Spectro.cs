@@ -58,12 +58,24 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMCEXTH_Driver
             }
             if (stage == DBClearStage.SecondWait)
             {
-                WakeUpSpectro();
+                if (!WakeUpSpectro())
+                {
+                    SetErrorText("NotConnected");
+                    _logEntries.Add(new L.LogErrorEntry("DBClear", "FAILED", "Spectro did not wake up"));
+                    DumpLog();
+                    return DBClearResult.NoDeviceConnected;
+                }
 
                 foreach (string id in MeasurementIdentifications())
                 {
                     string[] ids = id.Split(' ');
-                    ExecuteCommand("DELREC " + ids[0]);
+                    if (!ExecuteCommand("DELREC " + ids[0]))
+                    {
+                        SetErrorText(_lastSpectroError);
+                        _logEntries.Add(new L.LogErrorEntry("DBClear", "FAILED", "Command DELREC Failed:" + _lastSpectroError));
+                        DumpLog();
+                        return DBClearResult.NoDeviceConnected;
+                    }
                 }
                 _logEntries.Add(new Logging.LogInfoEntry("DBClear", "ENDED", "Spectro database successfully cleared"));
                 DumpLog();
@@ -120,6 +132,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMCEXTH_Driver
                         ids[c++] = st[i] + " T " + _lastSpectroResponse;
                     }
                 }
+                Array.Resize(ref ids, c);
                 return ids;
             }
             return new string[0];
@@ -192,7 +205,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMCEXTH_Driver
                 bool found = false;
                 for (int j = 0; j < measIds.Length; j++)
                 {
-                    if (measIds[j] == measurementName)
+                    if (measIds[j] == measurementName || measIds[j].StartsWith(measurementName + " "))
                         found = true;
                 }
 
