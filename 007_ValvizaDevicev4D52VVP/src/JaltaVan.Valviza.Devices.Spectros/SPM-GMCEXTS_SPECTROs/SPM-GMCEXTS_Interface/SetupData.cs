@@ -231,7 +231,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMCEXTS_Driver
             {
                 if (value.Length > 7)
                 {
-                    this._prefix = value.Substring(1, 7);
+                    this._prefix = value.Substring(0, 7);
                 }
                 else
                 {
