@@ -510,7 +510,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMSpectrolino_Driver
                 !_lastSpectroResponse.EndsWith(" 1 2 1 2 2 1 0"))
             {
                 SetErrorText(_lastSpectroError);
-                if (_lastSpectroError != REMOTEERRORSET_NOVALIDWHITE)
+                if (!_lastSpectroResponse.EndsWith(REMOTEERRORSET_NOVALIDWHITE))
                 {
                     return MeasureResult.MeasureFail;
                 }
