@@ -122,7 +122,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
         public override IFilmApplicatorStatus GetCurrentStatus()
         {
             IFilmApplicatorStatus result = new FilmApplicatorStatus();
-            if (this._myCom.Connected)
+            if (this._myCom != null && this._myCom.Connected)
             {
                 GetMainBoardHardwareStatus(result as FilmApplicatorStatus);
                 GetMainBoardMovement(result as FilmApplicatorStatus);
@@ -1399,14 +1399,14 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
                 CommandResponsePacket response = SendRequest(request);
                 if (response == null)
                 {
-                    result = HardwareInitializeResult.InitDone;
+                    result = HardwareInitializeResult.ErrorTryAgain;
                     break;
                 }
                 if (response.PacketType == ResponsePacketTypes.GetAFAValueResponse)
                 {
                     _logEntries.Add(new LogInfoEntry("INIT", "PROGRESS", string.Format("Hardware Initialization is at {0} percent.", response.PayloadData[0])));
 
-                    if (response.PayloadData[0] >= 100)
+                    if (response.PayloadData[0] >= 100 && response.PayloadData[0] != 0xFF)
                     {
                         result = HardwareInitializeResult.InitDone;
                         break;
@@ -1421,6 +1421,17 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
                 elapsedTime += waitInterval;
             } while (elapsedTime < maxTimeAllowed);
             return result;
+        }
+
+        private bool IsMotorCarrierBlocked()
+        {
+            CommandResponsePacket response = GetHardwareStatusResponse(ConversationIds.MainBoard);
+            if (response != null && response.PacketType == ResponsePacketTypes.GetAFAValueResponse && response.PayLoadDataLength == 4)
+            {
+                MainBoardHardwareStatus status = (MainBoardHardwareStatus)System.BitConverter.ToUInt32(response.PayloadData, 0);
+                return (status | MainBoardHardwareStatus.MotorCarrierBlocked) == status;
+            }
+            return false;
         }
 
         private void WaitForMoveToComplete()
@@ -1440,8 +1451,12 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
                 if (response.PacketType == ResponsePacketTypes.GetAFAValueResponse)
                 {
                     isMoving = BitConverter.ToBoolean(response.PayloadData, 0);
+                    if (isMoving && IsMotorCarrierBlocked())
+                    {
+                        break;
+                    }
                 }
-                if (response.PacketType == ResponsePacketTypes.SpecialResponse)
+                if (response.PacketType != ResponsePacketTypes.GetAFAValueResponse)
                 {
                     break;
                 }
