@@ -645,7 +645,7 @@ namespace JaltaVan.Valviza.Devices
                 // If a driver is still loaded, it needs to be released first
                 if (_currentSpectro != null)
                 {
-                    SpectroRelease();
+                    _currentSpectro.Dispose();
                     _currentSpectro = null;
                 }
 
@@ -755,6 +755,14 @@ namespace JaltaVan.Valviza.Devices
                     OnStateChanged(GetMessage("SpectroDBCleared"));
                     OnDBClearFinished(true);
                     LogThis(new LogInfoEntry(_currentAction, "COMPLETED", "succesfully"));
+                }
+
+                if (res != DBClearResult.SendingInstruction && res != DBClearResult.NothingToClear && res != DBClearResult.Success)
+                {
+                    OnStateChanged(GetMessage("SpectroDBClearFailed"));
+                    SetLastError(GetSpectroMessage());
+                    OnDBClearFinished(false);
+                    LogThis(new LogErrorEntry(_currentAction, "COMPLETED", "Failed"));
                 }
             }
             else
@@ -1148,6 +1156,14 @@ namespace JaltaVan.Valviza.Devices
                     OnStateChanged(GetMessage("CalSuccess"));
                     OnCalibrationFinished(true);
                     LogThis(new LogInfoEntry(_currentAction, "COMPLETED", "succesfully"));
+                }
+
+                if (res != CalibrateResult.SendingInstruction && res != CalibrateResult.Ok)
+                {
+                    OnStateChanged(GetMessage("CalFail"));
+                    SetLastError(GetSpectroMessage());
+                    OnCalibrationFinished(false);
+                    LogThis(new LogErrorEntry(_currentAction, "COMPLETED", "Failed"));
                 }
                 _busy = false;
             }
