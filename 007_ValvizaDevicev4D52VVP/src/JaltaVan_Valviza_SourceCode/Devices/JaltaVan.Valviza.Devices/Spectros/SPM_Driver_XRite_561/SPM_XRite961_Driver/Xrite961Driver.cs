@@ -143,7 +143,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRite961_Driver
 
 							int index = 0;
 							int measurementNr = 1;
-							for (; index < numberOfSamples; index++)
+							for (; index < numberOfSamples; index++, measurementNr++)
 							{
 								if (ExecuteCommandWithCheck(measurementNr.ToString("00000") + "02GM"))
 								{
@@ -168,7 +168,6 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRite961_Driver
 												colorName = measurementID;
 											string header = measurementNr.ToString() + ": " + id + "/" + colorName;
 											res.Add(header);
-											measurementNr++;
 
 										}
 										catch  { }
@@ -300,7 +299,12 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRite961_Driver
 
 		public ISpectroMeasurementData Measurement(int measurementIndex)
 		{
-			return Measurement(measurementIndex.ToString("000"));
+			string header = MeasurementIdentifications().FirstOrDefault(n => n.StartsWith(measurementIndex.ToString() + ":"));
+			if (header == null)
+			{
+				return new MeasurementData(null, null, GetSpectroGeometry());
+			}
+			return Measurement(header);
 		}
 
 		/// <summary>
@@ -965,6 +969,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRite961_Driver
             catch (Exception exc)
             {
                 _lastError = exc.Message;
+                _lastSpectroError = "";
                 _logEntries.Add(new LogErrorEntry("EXECUTECOMMAND", "COMMAND", exc.Message));
                 if (exc.InnerException != null)
                 {
