@@ -621,7 +621,6 @@ namespace JaltaVan.Valviza.Devices.Interfacing
                     try
                     {
                         isValidFile = File.Exists(newValue);
-                        isValidFile = true;
                     }
                     catch
                     {
@@ -666,6 +665,8 @@ namespace JaltaVan.Valviza.Devices.Interfacing
 
             this.LogParameterChangeStart(propertyName, oldValue, newValue);
 
+            newValue = newValue ?? string.Empty;
+
             if (!newValue.Equals(oldValue))
             {
                 var isValidFile = false;
@@ -674,7 +675,6 @@ namespace JaltaVan.Valviza.Devices.Interfacing
                     try
                     {
                         isValidFile = File.Exists(newValue);
-                        isValidFile = true;
                     }
                     catch (Exception)
                     {
