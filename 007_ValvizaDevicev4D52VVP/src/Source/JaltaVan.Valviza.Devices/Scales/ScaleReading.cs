@@ -268,7 +268,7 @@ namespace JaltaVan.Valviza.Devices.Scales
                     convertedScaleValue = ConvertToFactor(convertedScaleValue, 0.2, requestedUnit);
                     break;
                 case Interop.WeightUnits.ozTroy:
-                    convertedScaleValue = ConvertToFactor(convertedScaleValue, 1.555174, requestedUnit);
+                    convertedScaleValue = ConvertToFactor(convertedScaleValue, 31.10347, requestedUnit);
                     break;
                 case Interop.WeightUnits.grain:
                     convertedScaleValue = ConvertToFactor(convertedScaleValue, 0.06479891, requestedUnit);
