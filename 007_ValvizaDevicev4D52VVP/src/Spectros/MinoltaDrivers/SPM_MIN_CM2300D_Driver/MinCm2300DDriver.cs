@@ -294,7 +294,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_MIN_CM2300D_Driver
 				if (measurementName.StartsWith("#"))
 				{
 					// Parse the memory id out of the measurementname
-					measurementName = measurementName.Substring(1);
+					measurementName = measurementName.Substring(1).Split(' ')[0];
 
 					int mmId = Convert.ToInt32(measurementName);
 
@@ -340,7 +340,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_MIN_CM2300D_Driver
 		/// <returns> The requested measurement data </returns>
 		public ISpectroMeasurementData Measurement(int measurementIndex)
 		{
-			return Measurement(measurementIndex.ToString("000"));
+			return Measurement("#" + measurementIndex.ToString("000"));
 		}
 
 		/// <summary>
@@ -1007,7 +1007,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_MIN_CM2300D_Driver
                     isNeeded = true;
             }
             else
-                isNeeded = true;
+                isNeeded = false;
 
             return isNeeded;
         }
