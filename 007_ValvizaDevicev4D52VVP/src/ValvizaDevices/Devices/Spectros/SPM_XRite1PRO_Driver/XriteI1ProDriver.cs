@@ -133,6 +133,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRite1PRO_Driver
                 return InitResult.Success;
             }
             _logEntries.Add(new LogVerboseEntry("INIT", "INITIALZE I1PRO", "Spectro Not Found"));
+            _initAlreadyCalled = false;
             DumpLog();
             return InitResult.NotSupported;
         }
@@ -172,6 +173,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_XRite1PRO_Driver
                 _currentDevice.Dispose();
                 _currentDevice = null;
             }
+            _initAlreadyCalled = false;
             DumpLog();
             CloseLog();
             return ReleaseResult.Success;
