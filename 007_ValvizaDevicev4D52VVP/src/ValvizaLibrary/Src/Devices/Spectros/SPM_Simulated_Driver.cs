@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using JaltaVan.Valviza.Devices.Common;
@@ -285,7 +286,7 @@ namespace JaltaVan.Valviza.Devices.Spectros
         /// <returns>double values</returns>
         private List<double> ConvertListValues(List<string> listValues, int divideBy = DefaultValueNoDivide)
         {
-            return listValues.Select(d => double.TryParse(d, out var x) ? x / divideBy : WrongResult).ToList();
+            return listValues.Select(d => double.TryParse(d, NumberStyles.Float, CultureInfo.InvariantCulture, out var x) ? x / divideBy : WrongResult).ToList();
         }
 
         /// <summary>
