@@ -25,15 +25,21 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
         {
             try
             {
+                string filename = string.IsNullOrEmpty(command.Filename)
+                    ? $@"{AppSettings.TempFilesFolder}\{command.DatabaseName}.bak"
+                    : command.Filename;
+
+                if (!System.IO.File.Exists(filename))
+                {
+                    _logger.LogError($"Unable to restore database {command.DatabaseName}: backup file {filename} not found.");
+                    return;
+                }
+
                 _databaseHelper.SetSingleUserMode(command.DatabaseName);
 
                 using (SqlConnection conn = new SqlConnection(ConnectionStrings.MasterDbConnectionString))
                 {
                     conn.Open();
-
-                    string filename = string.IsNullOrEmpty(command.Filename)
-                        ? $@"{AppSettings.TempFilesFolder}\{command.DatabaseName}.bak"
-                        : command.Filename;
 
                     if (System.IO.File.Exists(filename))
                     {
