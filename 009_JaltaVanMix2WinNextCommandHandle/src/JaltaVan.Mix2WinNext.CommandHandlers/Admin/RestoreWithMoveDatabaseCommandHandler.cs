@@ -27,6 +27,10 @@ namespace JaltaVan.Mix2WinNext.CommandHandlers
             var password = SecureConfigManager.GetDecryptedValue("EncryptedBrandOutputPassword");
             try
             {
+                if (!File.Exists(cmd.Filename))
+                {
+                    throw new InvalidOperationException($"Backup file {cmd.Filename} for {cmd.DatabaseName} not found.");
+                }
                 _databaseHelper.SetSingleUserMode(cmd.DatabaseName);
                 using (SqlConnection sqlConnection = new SqlConnection(ConnectionStrings.MasterDbConnectionString))
                 {
