@@ -43,7 +43,13 @@ namespace JaltaVan.Mix2WinNext.Common
     public static IEnumerable<TSource> DistinctBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
     {
       var keys = new HashSet<TKey>();
-      return source.Where(element => keys.Add(keySelector(element)));
+      foreach (var element in source)
+      {
+        if (keys.Add(keySelector(element)))
+        {
+          yield return element;
+        }
+      }
     }
   }
 }
