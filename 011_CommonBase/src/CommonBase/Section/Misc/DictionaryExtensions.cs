@@ -33,7 +33,9 @@ namespace JaltaVan.Mix2WinNext.Common
           var text = pair.Value as string;
           var value = type == typeof(bool) && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var number)
             ? number != 0
-            : Convert.ChangeType(pair.Value, type, CultureInfo.InvariantCulture);
+            : pair.Value == null && Nullable.GetUnderlyingType(property.PropertyType) != null
+              ? null
+              : Convert.ChangeType(pair.Value, type, CultureInfo.InvariantCulture);
           property.SetValue(result, value);
         }
         catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
