@@ -55,7 +55,7 @@ namespace JaltaVan.Mix2WinNext.Database.Brand.Entities
         {
             get
             {
-                var orderedColorReflectances = this.Color.ColorReflectances;
+                var orderedColorReflectances = this.Color?.ColorReflectances;
                 return orderedColorReflectances?.FirstOrDefault();
             }
         }
