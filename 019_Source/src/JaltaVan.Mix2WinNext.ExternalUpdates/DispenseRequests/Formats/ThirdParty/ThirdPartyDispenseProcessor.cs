@@ -172,7 +172,7 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.DispenseRequests.Formats.ThirdPar
                     var colors = await _colorService.FindColorsForBrandAsync(new FindColorsQuery(
                         dispenseEntity.Brand, colorname, false, false,
                         null, 500, dispenseEntity.Product,
-                        null, null));
+                        string.IsNullOrEmpty(colorname) ? new[] { _request.ColorID.Value } : null, null));
                     if (colors.Count == 0)
                     {
                         _logger.LogError($"  DISPENSE REQUEST INVALID: color with name {colorname} not found");
