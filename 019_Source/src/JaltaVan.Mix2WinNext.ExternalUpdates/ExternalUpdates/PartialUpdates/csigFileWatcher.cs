@@ -64,6 +64,11 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.PartialUpdates
         /// </summary>
         private readonly INavigationService _navigationService;
 
+        /// <summary>
+        /// Whether at least one brand was imported successfully during the current update.
+        /// </summary>
+        private bool _anyBrandImported;
+
         /// <inheritdoc />
         protected override string Filter => "sig";
 
@@ -114,8 +119,9 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.PartialUpdates
 
                 Logger.Info("Parse c.upd file.");
                 var lines = File.ReadAllLines(updFile);
+                _anyBrandImported = false;
                 Parse(lines);
-                if (_settingsService.GetGeneralSettingBool(Settings.GENERALSHOWUPDATEMESSAGE) && _navigationService.CurrentView != null)
+                if (_anyBrandImported && _settingsService.GetGeneralSettingBool(Settings.GENERALSHOWUPDATEMESSAGE) && _navigationService.CurrentView != null)
                 {
                     if (_navigationService.CurrentView?.Name != "BrandsViewModel")
                     {
@@ -198,6 +204,10 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.PartialUpdates
         {
             Logger.Info($"Import brand {brandOutputFile}.");
             var result = _brandOutputService.ProcessExport(brandOutputFile, false);
+            if (result == BrandUpdateResults.Success)
+            {
+                _anyBrandImported = true;
+            }
 
             OnRequestDone(brandOutputFile, result == BrandUpdateResults.Success ? AppSettings.PartialUpdateProcessed : AppSettings.PartialUpdateFailed);
         }
