@@ -35,8 +35,9 @@ namespace JaltaVan.Mix2WinNext.ExternalUpdates.PartialUpdates
                     var destFile = Path.Combine(AppSettings.PromoFolder, Path.GetFileName(promoFile));
                     File.Move(promoFile, destFile);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Logger.LogError(ex, $"Unable to move {promoFile} to {AppSettings.PromoFolder}.");
                 }
             });
         }
