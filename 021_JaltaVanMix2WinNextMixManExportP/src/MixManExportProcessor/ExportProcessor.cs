@@ -321,7 +321,7 @@ namespace JaltaVan.Mix2WinNext.MixManExportProcessor
             using (var readStream = new StreamReader(readableStream))
             using (var csv = new CsvReader(readStream, _defaultConfiguration))
             {
-                var strategy = _strategies[type];
+                var strategy = _strategies.ContainsKey(type) ? _strategies[type] : null;
                 if (strategy != null)
                 {
                     if (typeOperation.Equals("A"))
@@ -357,7 +357,12 @@ namespace JaltaVan.Mix2WinNext.MixManExportProcessor
             }
 
             // Resets the position of the stream
-            stream.Position = streamReader.CurrentEncoding.GetPreamble().Length;
+            var preamble = streamReader.CurrentEncoding.GetPreamble();
+            var head = new byte[preamble.Length];
+            stream.Position = 0;
+            var read = stream.Read(head, 0, head.Length);
+            stream.Position = read == preamble.Length && head.SequenceEqual(preamble) ? preamble.Length : 0;
+            streamReader.DiscardBufferedData();
 
             return lineCount;
         }
