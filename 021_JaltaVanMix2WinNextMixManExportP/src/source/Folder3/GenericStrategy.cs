@@ -63,6 +63,7 @@ namespace JaltaVan.Mix2WinNext.MixManExportProcessor.Strategies
             catch (TypeConverterException e)
             {
                 _logger.LogError(e);
+                throw;
             }
         }
 
@@ -224,6 +225,7 @@ namespace JaltaVan.Mix2WinNext.MixManExportProcessor.Strategies
                 catch (CsvHelperException e)
                 {
                     _logger.LogError(e);
+                    throw;
                 }
 
                 // execute for remaining items
