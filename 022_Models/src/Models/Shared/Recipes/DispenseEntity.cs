@@ -48,6 +48,7 @@ namespace JaltaVan.Mix2WinNext.Models.Shared.Recipes
             Gloss2014 = dispenseEntity.Gloss2014;
             Colorants = new List<DispenseColorant>(dispenseEntity.Colorants);
             Comment = dispenseEntity.Comment;
+            OrderReference = dispenseEntity.OrderReference;
             Rgb = dispenseEntity.Rgb;
             CieL = dispenseEntity.CieL;
             Ciea = dispenseEntity.Ciea;
