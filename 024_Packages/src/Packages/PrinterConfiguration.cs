@@ -77,7 +77,7 @@ namespace JaltaVan.Mix2WinNext.Printing
                         
                         keyValuePairs.Clear();
                     }
-                    else if (!string.IsNullOrWhiteSpace(line))
+                    else if (!string.IsNullOrWhiteSpace(line) && line.Contains("="))
                     {
                         var pairs = line.Split(new[] { '=' });
 
@@ -86,9 +86,30 @@ namespace JaltaVan.Mix2WinNext.Printing
                     }
                 }
 
-                if (keyValuePairs.Any() && keyValuePairs.ContainsKey(Itemtype))
+                if (keyValuePairs.Any())
                 {
-                    AddPrintItem(keyValuePairs);
+                    if (keyValuePairs.Any(c => c.Key.Contains("MATCH")))
+                    {
+                        var flexBarItem = keyValuePairs.ToObject<FlexBarItem>();
+
+                        if (!string.IsNullOrWhiteSpace(flexBarItem.Match) && flexBarItem.Code > 0)
+                        {
+                            FlexibleBarcodes.Add(flexBarItem);
+                        }
+                        else
+                        {
+                            _logger.Info("Code or Match field missing for flexbar entry in: " + filePath);
+                        }
+                    }
+                    else if (keyValuePairs.ContainsKey(Itemtype))
+                    {
+                        AddPrintItem(keyValuePairs);
+                    }
+                    else
+                    {
+                        LabelDefinition = keyValuePairs.ToObject<LabelDefinition>();
+                    }
+
                     keyValuePairs.Clear();
                 }
 
