@@ -92,7 +92,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
                     retValList = retValList.Where(d => productQuery.Any(p => p.ProductId == d.ProductId)).ToList();
                 }
 
-                return retValList.Take(query.MaximumNumberOfResults).ToList();
+                return retValList.OrderByDescending(d => d.DeliveryId).Take(query.MaximumNumberOfResults).ToList();
             }
         }
     }
