@@ -50,7 +50,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
             if (!string.IsNullOrEmpty(query.DatabaseName))
             {
                 mainBrandQuery =
-                    mainBrandQuery.Where(mb => mb.BrandName == query.DatabaseName);
+                    mainBrandQuery.Where(mb => mb.DatabaseName == query.DatabaseName);
             }            
 
             var sqlBrandDbs =
