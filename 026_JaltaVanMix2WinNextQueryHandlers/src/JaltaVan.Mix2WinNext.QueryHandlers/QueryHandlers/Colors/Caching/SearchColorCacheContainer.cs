@@ -56,7 +56,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors.Caching
             lock (this._lockObject)
             {
                 this._brandCache.LastAccessTime = DateTime.UtcNow;
-                return this._brandCache;
+                return this._brandCache.ToArray();
             }
         }
 
@@ -71,7 +71,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors.Caching
 
                 var cache = this._productCache[productId];
                 cache.LastAccessTime = DateTime.UtcNow;
-                return cache;
+                return cache.ToArray();
             }
         }
 
