@@ -90,7 +90,8 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
             var canSize = new Cansize { Contents = can.Contents, Unit = new Unit { ConversionFactor = 0.001, IsVolume = true } };
             double shots = colorant.Convert(canSize, _tintingSystem.Shotsize, basepaint.Density).Shots;
 
-            return shots < minMilliliter || shots > maxMilliliter;
+            double milliliters = ShotsToMilliliter(shots);
+            return milliliters < minMilliliter || milliliters > maxMilliliter;
         }
 
         public double ShotsToMilliliter(double shots)
