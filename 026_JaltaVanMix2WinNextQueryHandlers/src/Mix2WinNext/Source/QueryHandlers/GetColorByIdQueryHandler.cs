@@ -64,7 +64,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
 
                 if (result?.Color != null && query.IncludeColorReflectance)
                 {
-                    result.Color = GetColorReflections(query.ColorCollectionColorId, dbcontext);
+                    result.Color = GetColorReflections(result.Color.ColorCollectionColorId, dbcontext);
                 }
 
                 return result;
