@@ -60,7 +60,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
 
             if (input.RecordLimit.HasValue)
             {
-                result = result.Take(input.RecordLimit.Value);
+                result = result.OrderBy(ccc => ccc.ColorName).ThenBy(ccc => ccc.ColorNumberOne).ThenBy(ccc => ccc.ColorNumberTwo).Take(input.RecordLimit.Value);
             }
             else
             {
