@@ -56,11 +56,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
             if (!q.OnlyCustomersWithOwnColors)
             {
                 EnsureNoCustIsAvailable(context, customers);
-                customers = context.Customers
-                    .AsNoTracking()
-                    .Where(c => c.Active)
-                    .OrderBy(c => c.Name)
-                    .ToList();
+                customers = query.ToList();
             }
 
             return customers;
@@ -68,7 +64,7 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers
 
         private static void EnsureNoCustIsAvailable(UserDbContext context, List<Customer> customers)
         {
-            if (customers.All(c => c.Name != "NoCust"))
+            if (customers.All(c => c.Name != "NoCust") && !context.Customers.Any(c => c.Active && c.Name == "NoCust"))
             {
                 var noCust = new Customer
                 {
