@@ -51,6 +51,7 @@ namespace JaltaVan.Mix2WinNext.Services.OwnColors
 
         private BrandDbContext _dbOriginalBrand;
         private UserDbContext _dbUser;
+        private bool _useUserDbForCansize;
 
         private readonly IAcropolisService _acropolisService;
         private readonly ILogger _logger;
@@ -346,7 +347,16 @@ namespace JaltaVan.Mix2WinNext.Services.OwnColors
 
         private void SyncCustomCansize(DispenseEntity entity)
         {
-            Cansize matchingCansize = GetOrAddCansize(entity.Brand, entity.Product.TintingSystem, entity.Cansize);
+            Cansize matchingCansize;
+            _useUserDbForCansize = true;
+            try
+            {
+                matchingCansize = GetOrAddCansize(entity.Brand, entity.Product.TintingSystem, entity.Cansize);
+            }
+            finally
+            {
+                _useUserDbForCansize = false;
+            }
             if (_dbUser.ProductBasepaintCansizes.FirstOrDefault(pbc => pbc.ProductBasepaintId == entity.ProductBasePaint.ProductBasepaintId && pbc.CansizeId == matchingCansize.CansizeId) == null)
             {
                 ProductBasepaintCansize newProductBasepaintCansize = _dbUser.ProductBasepaintCansizes.Create();
@@ -361,8 +371,9 @@ namespace JaltaVan.Mix2WinNext.Services.OwnColors
 
         public Cansize GetOrAddCansize(ExtendedBrand brand, TintingSystem tintingSystem, Cansize cansize)
         {
-            using (var db = _ownColorsContextFactory.Create())
+            using (var ownDb = _useUserDbForCansize ? null : _ownColorsContextFactory.Create())
             {
+                var db = ownDb ?? _dbUser;
                 double epsilon = Math.Abs(cansize.Contents) * 1e-15;
 
                 Cansize result = db.Cansizes.Include(e => e.TintingSystemCansizes).Include(e => e.BrandCansizes).Include(e => e.Unit).AsNoTracking().FirstOrDefault(c => Math.Abs(c.Contents - cansize.Contents) <= epsilon && c.UnitId == cansize.UnitId);
