@@ -253,10 +253,9 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.Constraints
         /// <summary>
         /// Gets colorants that are not empty
         /// </summary>
-        public List<string> ColorantNames => _colorantNamesTrimmed ??
-                                            (_colorantNamesTrimmed = _colorantNames
+        public List<string> ColorantNames => _colorantNamesTrimmed = _colorantNames
                                                     .Where(x => !string.IsNullOrEmpty(x))
-                                                    .ToList());
+                                                    .ToList();
 
         #endregion Properties
 
