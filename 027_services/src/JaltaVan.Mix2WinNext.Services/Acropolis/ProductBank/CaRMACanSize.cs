@@ -283,7 +283,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return _id.GetHashCode();
         }
 
         public override string ToString()
