@@ -212,6 +212,8 @@ namespace JaltaVan.Mix2WinNext.Services.Spectro
                 {
                     _logger.LogError(ex);
                     _busy = false;
+                    _messenger.Send(_busyIndicatorMessage.HideSpinnerAndUnDimGui());
+                    calibrationFinished?.Invoke(false);
                 }
             });
         }
@@ -262,12 +264,16 @@ namespace JaltaVan.Mix2WinNext.Services.Spectro
                                 
                             });
                     }
-                    while (continueMeasuring(measuredColors));
+                    while (measureMentsDone.All(b => b) && continueMeasuring(measuredColors));
 
                     if (measureMentsDone.All(b => b))
                     {
                         _lastMeasurement = CalculateAverageMeasuredColor(measuredColors);
                         measurementFinished(true, _lastMeasurement);
+                    }
+                    else
+                    {
+                        measurementFinished(false, null);
                     }
                     
                 });
@@ -293,6 +299,8 @@ namespace JaltaVan.Mix2WinNext.Services.Spectro
             {
                 _logger.LogError(ex);
                 _busy = false;
+                _messenger.Send(_busyIndicatorMessage.HideSpinnerAndUnDimGui());
+                measurementFinished?.Invoke(false, null);
             }
         }
 
