@@ -111,6 +111,11 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp.Commands
                 throw new ArgumentException($"Colorant with Id: {colorantId} not found!");
             }
 
+            if (colorant == null)
+            {
+                throw new ArgumentException($"Colorant with Id: {colorantId} not found!");
+            }
+
             return colorant;
         }
 
