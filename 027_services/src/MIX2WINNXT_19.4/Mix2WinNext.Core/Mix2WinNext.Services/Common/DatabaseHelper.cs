@@ -25,6 +25,11 @@ namespace JaltaVan.Mix2WinNext.Services.Common
 
         public void CloseAllConnections(string databaseName)
         {
+            CloseAllConnections(databaseName, null);
+        }
+
+        private void CloseAllConnections(string databaseName, string connectionString)
+        {
             var command = new SqlCommand
             {
                 CommandTimeout = TimeOutInSeconds,
@@ -37,12 +42,12 @@ namespace JaltaVan.Mix2WinNext.Services.Common
 
             command.Parameters.AddWithValue("@dbName", databaseName);
 
-            ExecuteNonQueryAndLog(command);
+            ExecuteNonQueryAndLog(command, connectionString);
         }
 
         public void DropDatabase(string databaseName, string connectionString = null)
         {
-            CloseAllConnections(databaseName);
+            CloseAllConnections(databaseName, connectionString);
 
             var command = new SqlCommand
             {
@@ -170,7 +175,7 @@ namespace JaltaVan.Mix2WinNext.Services.Common
             };
 
             command.Parameters.AddWithValue("@DatabaseName", databaseName);
-            var result = ExecuteScalarAndLog(command) ?? 0;
+            var result = ExecuteScalarAndLog(command, connectionString) ?? 0;
             return (int) result > 0;
         }
 
@@ -259,7 +264,7 @@ namespace JaltaVan.Mix2WinNext.Services.Common
             command.Parameters.AddWithValue("@filename1", databaseDefinition.PrimaryDataFileLocation);
             command.Parameters.AddWithValue("@filename2", databaseDefinition.TransactionLogFileLocation);
 
-            ExecuteNonQueryAndLog(command);
+            ExecuteNonQueryAndLog(command, connectionString);
         }
 
         public bool IsBackupPasswordProtected(string path)
