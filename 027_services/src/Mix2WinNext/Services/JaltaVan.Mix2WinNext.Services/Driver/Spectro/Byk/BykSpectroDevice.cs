@@ -114,6 +114,10 @@ namespace JaltaVan.Mix2WinNext.Services.Spectro.Drivers.Byk
                     LabD6510 = lab45,
                 };
             }
+            else
+            {
+                this._lastMeasurement = null;
+            }
 
             this.UpdateCalibrationState(parameters);
 
@@ -277,6 +281,13 @@ namespace JaltaVan.Mix2WinNext.Services.Spectro.Drivers.Byk
                     LabD6510 = lab45,
                 };
             }
+            else
+            {
+                this._lastMeasurement = null;
+                this._logger.LogError("byk: incomplete measurement data");
+                this.MeasurementFinished?.Invoke(this, new BykSpectroEventArgs { Success = false });
+                return;
+            }
 
             this.MeasurementFinished?.Invoke(this, new BykSpectroEventArgs { Success = true });
         }
@@ -400,7 +411,12 @@ namespace JaltaVan.Mix2WinNext.Services.Spectro.Drivers.Byk
             string data = string.Empty;
             process.OutputDataReceived += new DataReceivedEventHandler((sender, args) =>
             {
-                isDone = true;
+                if (args.Data == null)
+                {
+                    isDone = true;
+                    return;
+                }
+
                 data += args.Data + "\r\n";
             });
 
