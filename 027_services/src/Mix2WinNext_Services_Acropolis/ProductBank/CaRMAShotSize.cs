@@ -80,7 +80,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
             }
             else
             {
-                return new CaRMAShotSize(_id, _name, _qualifier, _toKg, _fromKg);
+                return new CaRMAShotSize(_id, _name, _qualifier, _toKg, _fromKg) { DensityKgPerL = _density };
             }
         }
 
