@@ -106,6 +106,15 @@ namespace JaltaVan.Mix2WinNext.Services.History
                     .InvokeAsync(new AddOrderDeliveryCommand(orderDeliveryCustomer))
                     .ConfigureAwait(false);
             }
+            else
+            {
+                // Add delivery without customer information
+                using (var dbUser = _userDbContextFactory.Create())
+                {
+                    dbUser.Deliveries.Add(delivery);
+                    await dbUser.SaveChangesAsync().ConfigureAwait(false);
+                }
+            }
             // Set DeliveryId on IUdcpDispenseJob
             dispensedJob.DeliveryId = delivery.DeliveryId;
 
