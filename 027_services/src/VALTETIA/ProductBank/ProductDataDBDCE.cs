@@ -2011,7 +2011,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
 
                         count++;
                         total = total + price.CostPerLiter;
-                        if (price.CostPerLiter < _lowestBasepaintPricePerLiter)
+                        if (count == 1 || price.CostPerLiter < _lowestBasepaintPricePerLiter)
                         {
                             _lowestBasepaintPricePerLiter = price.CostPerLiter;
                         }
