@@ -186,7 +186,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
                 }
                 else
                 {
-                    totalPriceValue = bprice;
+                    totalPriceValue = bprice != 0 ? bprice + handlingCost : 0;
                 }
             }
 
