@@ -30,13 +30,18 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
         /// </summary>
         public void BackupDatabases()
         {
-            if (Interlocked.Increment(ref _inUseCount) == 1)
+            try
             {
-                BackUpDatabase(DatabaseType.Main);
-                BackUpDatabase(DatabaseType.Logs);
+                if (Interlocked.Increment(ref _inUseCount) == 1)
+                {
+                    BackUpDatabase(DatabaseType.Main);
+                    BackUpDatabase(DatabaseType.Logs);
+                }
             }
-
-            Interlocked.Decrement(ref _inUseCount);
+            finally
+            {
+                Interlocked.Decrement(ref _inUseCount);
+            }
         }
 
         public void StartScheduledDatabaseBackups()
