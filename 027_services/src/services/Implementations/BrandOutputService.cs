@@ -242,6 +242,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
                     catch (Exception exception)
                     {
                         this._logger.LogError(exception, "An error occured during the import of " + databaseName);
+                        this._deleteRunningBrandOutputOperationCommandHandler.Handle(new Commands.DeleteRunningBrandOutputOperationCommand(databaseName));
                         return BrandUpdateResults.UpdateError;
                     }
                 }
@@ -258,6 +259,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
             {
                 this._logger.LogError(exception, "An error occured during the import of " + databaseName);
                 this._deleteBrandCommandHandler.Handle(new Commands.DeleteBrandDatabaseCommand(tempDatabaseName));
+                this._deleteRunningBrandOutputOperationCommandHandler.Handle(new Commands.DeleteRunningBrandOutputOperationCommand(databaseName));
 
                 return BrandUpdateResults.UpdateError;
             }
@@ -287,15 +289,24 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
             var runningOperation = new RunningBrandOutputOperation(databaseName, false, BrandOutputOperationType.PartialUpdate);
             this._saveRunningBrandOutputOperationCommandHandler.Handle(new Commands.SaveRunningBrandOutputOperationCommand(runningOperation));
 
-            // backup the original database (it will be needed later)
-            this._backupDatabaseCommandHandler.Handle(new Commands.TemporarilyBackupDatabaseCommand(databaseName));
+            BrandUpdateResults processResult;
+            try
+            {
+                // backup the original database (it will be needed later)
+                this._backupDatabaseCommandHandler.Handle(new Commands.TemporarilyBackupDatabaseCommand(databaseName));
 
-            // restore database to new name to join
-            this.RestoreTo(databaseName, newDatabaseName);
-            BrandUpdateResults processResult = this.ProcessPartialUpdateInternal(partialUpdatePath, newDatabaseName);
+                // restore database to new name to join
+                this.RestoreTo(databaseName, newDatabaseName);
+                processResult = this.ProcessPartialUpdateInternal(partialUpdatePath, newDatabaseName);
 
-            this._backupDatabaseCommandHandler.Handle(new Commands.TemporarilyBackupDatabaseCommand(databaseName));
-            this._backupDatabaseCommandHandler.Handle(new Commands.TemporarilyBackupDatabaseCommand(newDatabaseName));
+                this._backupDatabaseCommandHandler.Handle(new Commands.TemporarilyBackupDatabaseCommand(databaseName));
+                this._backupDatabaseCommandHandler.Handle(new Commands.TemporarilyBackupDatabaseCommand(newDatabaseName));
+            }
+            catch (Exception exception)
+            {
+                this._logger.LogError(exception, "An error occured during the import of " + databaseName);
+                processResult = BrandUpdateResults.UpdateError;
+            }
 
             if (processResult == BrandUpdateResults.UpdatedSuccuss)
             {
@@ -476,6 +487,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
                     // with an already updated brand (so no "undo" would be possible!)
 
                     runningOperation.ReplacingInProgress = false;
+                    runningOperation.ReadyToBeApplied = false;
                     this._saveRunningBrandOutputOperationCommandHandler.Handle(
                         new Commands.SaveRunningBrandOutputOperationCommand(runningOperation));
                 }
@@ -496,7 +508,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
             if (names == null)
             {
                 this._logger.Warn("Backup set located at " + backupFileLocation + " could not be found, aborting..");
-                return;
+                throw new InvalidOperationException("Backup set located at " + backupFileLocation + " could not be found");
             }
 
             PhysicalDatabaseLocation physicalDatabaseLocation = this._getPhysicalDatabaseLocationQueryHandler.Handle();
