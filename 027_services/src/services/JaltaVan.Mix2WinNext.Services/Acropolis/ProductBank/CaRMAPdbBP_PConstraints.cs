@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
@@ -65,11 +66,11 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
             writer.WriteElementString("Allowed", _allowed.ToString());
             if (!double.IsNaN(_minAmount))
             {
-                writer.WriteElementString("MinAmount", _minAmount.ToString());
+                writer.WriteElementString("MinAmount", _minAmount.ToString(CultureInfo.InvariantCulture));
             }
             if (!double.IsNaN(_maxAmount))
             {
-                writer.WriteElementString("MaxAmount", _maxAmount.ToString());
+                writer.WriteElementString("MaxAmount", _maxAmount.ToString(CultureInfo.InvariantCulture));
             }
 
             writer.WriteEndElement();
