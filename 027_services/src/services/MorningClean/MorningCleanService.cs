@@ -36,6 +36,7 @@ namespace JaltaVan.Mix2WinNext.Services.MorningClean
         private bool _morningCleanCancelAllowed;
         private bool _morningCleanEnabled;
         private bool _morningCleanSlow;
+        private bool _elapsedHandlerAttached;
 
         private int _morningCleanDoseAmount;
         private int _morningCleanIntervalInHours;
@@ -75,10 +76,14 @@ namespace JaltaVan.Mix2WinNext.Services.MorningClean
                     : MillisecondsPerHour;
 
             this._morningCleanScheduler.Interval = checkMorningClean;
-            this._morningCleanScheduler.Elapsed += (sender, e) =>
+            if (!this._elapsedHandlerAttached)
             {
-                CheckForMorningCleanAsync(); // fire and forget
-            };
+                this._elapsedHandlerAttached = true;
+                this._morningCleanScheduler.Elapsed += (sender, e) =>
+                {
+                    CheckForMorningCleanAsync(); // fire and forget
+                };
+            }
             this._morningCleanScheduler.Stop();
             this._morningCleanScheduler.Start();
 
