@@ -108,7 +108,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations.Online
             {
                 if (!string.IsNullOrWhiteSpace(this.ProxyServerUrl))
                 {
-                    proxy = new WebProxy();
+                    proxy = new WebProxy(this.ProxyServerUrl);
 
                     if (!string.IsNullOrWhiteSpace(this.ProxyUserName) && !string.IsNullOrWhiteSpace(this.ProxyPassword))
                     {
