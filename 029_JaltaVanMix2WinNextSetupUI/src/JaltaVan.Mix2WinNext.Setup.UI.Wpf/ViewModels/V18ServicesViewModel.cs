@@ -63,7 +63,8 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.ViewModels
             }
             catch (Exception ex) when (ex is InvalidOperationException || ex is Win32Exception || ex is NotSupportedException)
             {
-                Status = $"Seems something went wrong trying to stop M2W V18 services. Error: {ex.Message}";
+                _status = $"Seems something went wrong trying to stop M2W V18 services. Error: {ex.Message}";
+                RaisePropertyChanged("Status");
             }
             finally
             {
