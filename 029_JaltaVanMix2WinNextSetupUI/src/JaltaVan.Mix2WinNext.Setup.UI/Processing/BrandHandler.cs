@@ -54,7 +54,7 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.Processing
             var updatesAvailableCount = 0;
             var updatesSendCount = 0;
 
-            var path = Path.GetFullPath(parameter ?? string.Empty);
+            var path = Path.GetFullPath(string.IsNullOrWhiteSpace(parameter) ? InstallerBootstrapper.OriginalSourceFolder ?? "." : parameter);
             var files = new DirectoryInfo(path).EnumerateFiles().Where(f => f.Extension.Equals(".boz", StringComparison.InvariantCultureIgnoreCase) || f.Extension.Equals(".bo2", StringComparison.InvariantCultureIgnoreCase)).ToList();
 
             foreach (var brand in brands)
