@@ -379,8 +379,6 @@ namespace JaltaVan.Mix2WinNext.Setup.UI.ViewModels
                .Permit(InstallerTriggers.V18ServicesDisabled, InstallerStates.Closing);
 
             _stateMachine.Configure(InstallerStates.RequireReboot)
-                .Ignore(InstallerTriggers.Crash)
-                .Permit(InstallerTriggers.Close, InstallerStates.Closing)
                 .OnEntry(t => RequireRebootViewModel.Reboot());
         }
 
