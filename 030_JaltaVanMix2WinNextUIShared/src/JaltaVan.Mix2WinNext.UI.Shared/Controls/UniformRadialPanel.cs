@@ -13,7 +13,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Controls
             var children = Children.Count;
             if (children == 0)
             {
-                return availableSize;
+                return new Size(double.IsInfinity(availableSize.Width) ? 0 : availableSize.Width, double.IsInfinity(availableSize.Height) ? 0 : availableSize.Height);
             }
 
             var angle = 360.0 / children;
@@ -30,7 +30,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Controls
             var scaledLongerSide = longerSideCircumferenceLength * xFactor;
             var scaledShorterSide = shorterSideCircumferenceLength * yFactor;
 
-            var size = new Size(scaledLongerSide, scaledShorterSide);
+            var size = new Size(double.IsInfinity(availableSize.Width) ? double.PositiveInfinity : scaledLongerSide, double.IsInfinity(availableSize.Height) ? double.PositiveInfinity : scaledShorterSide);
 
             // Measure each of the Children
             foreach (UIElement element in Children)
@@ -38,7 +38,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Controls
                 element.Measure(size);
             }
 
-            return availableSize;
+            return new Size(double.IsInfinity(availableSize.Width) ? 0 : availableSize.Width, double.IsInfinity(availableSize.Height) ? 0 : availableSize.Height);
         }
 
         protected override Size ArrangeOverride(Size finalSize)
