@@ -58,7 +58,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Extensions
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            return ToMemberList(EnumType);
+            return ToMemberList(Nullable.GetUnderlyingType(EnumType) ?? EnumType);
         }
 
         #endregion Public methods
