@@ -33,7 +33,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Converters
                         return false;
                     }
                 }
-                else if (values[i] != values[i + 1])
+                else if (!object.Equals(values[i], values[i + 1]))
                 {
                     return false;
                 }
@@ -64,7 +64,7 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Converters
             {
                 return object.Equals(value, parameter);
             }
-            return value == parameter;
+            return object.Equals(value, parameter);
         }
 
         /// <inheritdoc/>
