@@ -56,12 +56,12 @@ namespace JaltaVan.Mix2WinNext.UI.Shared.Converters
                 return value;
             }
 
-            string[] keys = ((string)value).Split('+');
+            string[] keys = ((string)value).Split(new[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
 
             ModifierKeys modifierKey = ModifierKeys.None;
             foreach (var key in keys)
             {
-                modifierKey |= ParseModifierKey(key);
+                modifierKey |= ParseModifierKey(key.Trim());
             }
 
             return modifierKey;
