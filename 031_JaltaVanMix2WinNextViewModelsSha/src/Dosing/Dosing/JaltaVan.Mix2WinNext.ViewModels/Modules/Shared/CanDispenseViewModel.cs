@@ -188,7 +188,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
                     }
                 }
             }
-            else if (messageOptionErrorsOnly)
+            else if (messageOptionErrorsOnly || messageOptionYes)
             {
                 await this.DealWithUdcpResultErrorAsync(msg.UdcpResult).ConfigureAwait(true);
             }
