@@ -65,7 +65,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared.Dialogs
 
         private void Validate(string barcode)
         {
-            ContinueEnabled = !string.IsNullOrWhiteSpace(barcode);
+            ContinueEnabled = false;
 
             if (string.IsNullOrWhiteSpace(barcode))
             {
