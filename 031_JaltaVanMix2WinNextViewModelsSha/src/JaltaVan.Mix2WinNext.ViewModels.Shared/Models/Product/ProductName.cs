@@ -96,7 +96,7 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared.Models.Product
         /// <returns>a string.</returns>
         public string ToString(CultureInfo cultureInfo)
         {
-            return _name.ToString(cultureInfo);
+            return _name?.ToString(cultureInfo) ?? string.Empty;
         }
 
         /// <summary>
