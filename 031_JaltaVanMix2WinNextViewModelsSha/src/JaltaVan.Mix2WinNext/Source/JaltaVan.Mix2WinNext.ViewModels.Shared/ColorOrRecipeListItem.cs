@@ -119,14 +119,17 @@ namespace JaltaVan.Mix2WinNext.ViewModels.Shared
                 this.Name += ", " + recipe.ProductBasepaint.Name;
             }
 
-            double dEcmc = 0;
-            double[] LCh = new double[3];
+            if (!measuredColor.LabOnly)
+            {
+                double dEcmc = 0;
+                double[] LCh = new double[3];
 
-            calculator.GetLChFromLab(new double[] { color.CieL.Value, color.CieA.Value, color.CieB.Value }, ref LCh);
-            calculator.GetdEcmc(measuredColor.LChD65_10.ToDoubleArray(), LCh, ref dEcmc, 1.0);
+                calculator.GetLChFromLab(new double[] { color.CieL.Value, color.CieA.Value, color.CieB.Value }, ref LCh);
+                calculator.GetdEcmc(measuredColor.LChD65_10.ToDoubleArray(), LCh, ref dEcmc, 1.0);
 
-            this.dEcmcD6510 = dEcmc;
-            this.Quality = string.Format("{0:N3}", dEcmc);
+                this.dEcmcD6510 = dEcmc;
+                this.Quality = string.Format("{0:N3}", dEcmc);
+            }
 
             this.ColorName = color.ColorName;
             this.ColorCollectionName = color.BrandColorCollectionName;
