@@ -54,6 +54,9 @@ namespace JaltaVan.Mix2WinNext.QueryHandlers.Colors
 
                 // Only return the configured amount of colors
                 colors = colors
+                    .OrderBy(ccc => ccc.ColorName)
+                    .ThenBy(ccc => ccc.ColorNumberOne)
+                    .ThenBy(ccc => ccc.ColorNumberTwo)
                     .Take(query.RecordLimit);
 
                 // Load the colors into memory and sort them
