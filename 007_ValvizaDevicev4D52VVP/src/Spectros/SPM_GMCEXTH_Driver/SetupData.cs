@@ -141,7 +141,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_GMCEXTH_Driver
         internal string Prefix
         {
             get { return _prefix; }
-            set { if (value.Length > 7) { _prefix = value.Substring(1, 7); } else { _prefix = value; } }
+            set { if (value.Length > 7) { _prefix = value.Substring(0, 7); } else { _prefix = value; } }
         }
 
         internal string Command
