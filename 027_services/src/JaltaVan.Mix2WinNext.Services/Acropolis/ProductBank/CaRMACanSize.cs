@@ -74,7 +74,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
             else
             {
                 // create gravimetric
-                return new CaRMACanSize(_id, _name, _qualifier, _mixmanSuffix, _toKg, _fromKg);
+                return new CaRMACanSize(_id, _name, _qualifier, _mixmanSuffix, _toKg, _fromKg) { DensityKgPerL = _density };
             }
         }
 
