@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
@@ -54,7 +55,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.ProductBank
             {
                 for (int w = _firstWavelength; w <= _lastWavelength; w = w + _wavelengthInterval)
                 {
-                    writer.WriteElementString(string.Format("{0}{1}", prefix, w), storage[GetIndexFromWavelength(w)].ToString());
+                    writer.WriteElementString(string.Format("{0}{1}", prefix, w), storage[GetIndexFromWavelength(w)].ToString(CultureInfo.InvariantCulture));
                 }
             }
         }
