@@ -87,5 +87,14 @@ namespace Mix2WinNext.Tests.Services
                 Assert.True((await correction.GetCorrectionRecipeAsync(job, new[] { Colorant(1, 6) })).IsFailure);
             }
         }
+
+        [Fact]
+        public void TheCopiesOfADispenseKeepItsOrderReference()
+        {
+            var dispense = new JaltaVan.Mix2WinNext.Models.Shared.Recipes.DispenseEntity { OrderReference = "PO-12" };
+
+            Assert.Equal("PO-12", dispense.WithColorants(new List<DispenseColorant>()).OrderReference);
+            Assert.Equal("PO-12", dispense.DefaultValues().OrderReference);
+        }
     }
 }

@@ -12,6 +12,7 @@ namespace Mix2WinNext.Tests.UI
     using JaltaVan.Mix2WinNext.Services.Contracts.Udcp;
     using JaltaVan.Mix2WinNext.Services.Udcp;
     using JaltaVan.Mix2WinNext.ViewModels.Shared;
+    using SharpConfig;
     using Xunit;
 
     /// <summary>
@@ -46,6 +47,22 @@ namespace Mix2WinNext.Tests.UI
             }
         }
 
+        [Fact]
+        public async Task AFailedJobIsReportedWhenJobCompletionMessagesAreYes()
+        {
+            using (UiProgram.SeedSpectroAndDispenser("FirstCan", "Yes"))
+            {
+                var container = UiProgram.Value;
+                var screen = new DispenseScreen(container.Resolve<IViewModelControllerDependencies>(), container.Resolve<IDeliveryService>(), container.Resolve<ICanSizeService>());
+                UiProgram.Dialogs.Shown.Clear();
+
+                // Result 100 (JobResult.E_Unknown): the driver took the job but could not complete it.
+                await screen.Result(new UdcpResultWrapper<IUdcpDispenseJob>(new UdcpResult(Configuration.LoadFromString("[General]\nResult=100"), null), Job(1)));
+
+                Assert.Single(UiProgram.Dialogs.Shown);
+            }
+        }
+
         private static ManualUdcpDispenseJob Job(int cans) => new ManualUdcpDispenseJob
         {
             ShotsizeUnit = ShotsizeUnit.milliliter, UnitConversionFactor = 0.001, ShotsizeAmount = 1, ProductName = "Wall", BasepaintName = "A",
@@ -64,6 +81,8 @@ namespace Mix2WinNext.Tests.UI
             public List<int> CansDispensed { get; } = new List<int>();
 
             public Task Dispense(IUdcpDispenseJob job) => this.DispenseAsync(job);
+
+            public Task Result(UdcpResultWrapper<IUdcpDispenseJob> message) => this.OnUdcpResult(message);
 
             protected override Task RespondToRefillMessage(RefillCanisterMessage message) => Task.CompletedTask;
 

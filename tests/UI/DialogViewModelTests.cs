@@ -140,6 +140,7 @@ namespace Mix2WinNext.Tests.UI
             dialog.Barcode = "4006381333948";
             Assert.Equal(this.localization.Translate(Translations.SCANNEDCODENOTFOUND), dialog.ErrorDescription);
             Assert.Equal(0, closed);
+            Assert.False(dialog.ContinueCommand.CanExecute(null));
 
             dialog.Barcode = "4006381333931";
             Assert.Equal(1, closed);
