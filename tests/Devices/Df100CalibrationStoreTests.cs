@@ -45,5 +45,24 @@ namespace Mix2WinNext.Tests.Devices
             Assert.Empty(Directory.GetFiles(folder));
             Assert.Empty(log);
         }
+
+        /// <summary>An SCE slot that the device lists before its SCI slot is paired with it into one calibration.</summary>
+        [Fact]
+        public void ExcludedSlotListedFirstIsPairedWithItsIncludedSlot()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "df100-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var log = new List<ILogEntry>();
+
+            var store = new CalibrationData(folder, "SN2", log);
+            store.ConstructActualCalibrations(new[] { "Pos", "RESR000", "RISR000" }, 2);
+            store.SyncCalibrationData(true);
+
+            ICalibration calibration = Assert.Single(store.DiskCalibrations).Value;
+            Assert.Equal(CalibrationScope.SciAndSce, calibration.CalibrationScope);
+            Assert.Equal(1, calibration.CalPositionSci);
+            Assert.Equal(0, calibration.CalPositionSce);
+            Assert.Empty(log);
+        }
     }
 }

@@ -11,6 +11,7 @@ namespace Mix2WinNext.Tests.Devices
         [InlineData("P S 1.2345 kg", ConvertToWeightUnits.g, 1234.5)]
         [InlineData("P S 250 mg", ConvertToWeightUnits.g, 0.25)]
         [InlineData("P S 2 ozt", ConvertToWeightUnits.g, 62.20694)]
+        [InlineData("P S 2 ozTroy", ConvertToWeightUnits.g, 62.20694)]
         [InlineData("P S 12.5 g", ConvertToWeightUnits.g, 12.5)]
         public void StableReplyIsConverted(string reply, ConvertToWeightUnits unit, double expected)
         {

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using JaltaVan.Valviza.Devices;
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers;
 using JaltaVan.Valviza.Devices.Interfacing;
@@ -138,6 +139,82 @@ namespace Mix2WinNext.Tests.Devices
 
             Assert.Equal(new[] { "selected True", "Place the CM-2300d on the sample and press Next.", "Measuring, keep the CM-2300d on the sample." }, events);
             Assert.Equal("1.05 2300123", device.SpectroFirmware + " " + device.SpectroSerialNumber);
+        }
+
+        /// <summary>An RM61 whose second stored record cannot be read still lists its other stored records.</summary>
+        [Fact]
+        public void Rm61ListsItsStoredRecordsPastAnUnreadableOne()
+        {
+            var rm61 = new Instrument(command =>
+            {
+                switch (command)
+                {
+                    case "SV": return "X-Rite RM61 V1.05<00>";
+                    case "00SN": return "61001<00>";
+                    case "01XD": return "00<00>"; // calibration valid
+                    case "GM": return "3<00>"; // three stored records
+                    case "GG": return "1<00>"; // one group: A
+                    case "0000102GM":
+                    case "0000302GM": return "0,0,0,0,0,0,0,0,0,1<00>"; // field 9 is the group
+                }
+                return command.EndsWith("02GM") ? "<05>" : "<00>"; // record 2 cannot be read
+            });
+            var device = Select("X-Rite RM61", rm61, new List<string>());
+
+            var listing = Task.Run(() => device.SpectroStoredMeasurementIDs());
+            Assert.True(listing.Wait(TimeSpan.FromSeconds(30)), "the stored records are listed");
+            Assert.Equal(new[] { "1: A/#1", "3: A/#2" }, listing.Result);
+        }
+
+        /// <summary>A DB clear and a calibration whose first stage fails (the RM61's line has dropped) each end with
+        /// a failed finished event.</summary>
+        [Fact]
+        public void FailedFirstStageOfDbClearAndCalibrationIsReported()
+        {
+            var rm61 = new Instrument(command =>
+            {
+                switch (command)
+                {
+                    case "SV": return "X-Rite RM61 V1.05<00>";
+                    case "00SN": return "61001<00>";
+                    case "01XD": return "00<00>"; // calibration valid
+                }
+                return "<00>";
+            });
+            var events = new List<string>();
+            var device = Select("X-Rite RM61", rm61, events);
+            device.DBClearFinished += (s, e) => events.Add("cleared " + e.Success);
+
+            rm61.Disconnect();
+            device.SpectroStartDBClear();
+            device.SpectroStartCalibration();
+
+            Assert.Equal(new[] { "selected True", "cleared False", "calibrated False" }, events);
+        }
+
+        /// <summary>A measurement stored in the CM-2300d is fetched by the name its listing gives (memory number and date).</summary>
+        [Fact]
+        public void Cm2300dStoredMeasurementIsFetchedByItsListedName()
+        {
+            string[] percent = Enumerable.Range(0, 31).Select(i => (20 + i).ToString() + ".5").ToArray();
+            var cm2300d = new Instrument(command =>
+            {
+                switch (command)
+                {
+                    case "IDR": return "OK00,13,105,2300123\r";
+                    case "DCR": return "OK00,1\r"; // one memory
+                    case "SPR,1": return "OK00,12,3,2024,10,30,0\r"; // day, month, year, hour, minute, second
+                    case "SVR,1": return "OK00,12,3,2024,1030," + string.Join(",", percent) + ",0,0,0,0\r";
+                }
+                return "OK00,0,0,020\r";
+            });
+            var device = Select("Minolta CM2300d", cm2300d, new List<string>());
+
+            string[] ids = device.SpectroStoredMeasurementIDs();
+            Assert.StartsWith("#1 ", Assert.Single(ids));
+            var stored = device.GetMeasurementById(ids[0]);
+            Assert.Equal(0.205, stored.Reflections[0], 6);
+            Assert.Equal(0.505, stored.Reflections[30], 6);
         }
 
         private static SpectroDevice Select(string type, Instrument instrument, List<string> events)

@@ -220,5 +220,14 @@ namespace Mix2WinNext.Tests.Valviza
             Assert.Equal(10.0, UnitConverter.ConvertNumberOfShots(13, 1.3, new ShotsizeModel(1, gram), new ShotsizeModel(1, millilitre)), 9);
             Assert.Throws<InvalidOperationException>(() => UnitConverter.ConvertAmount(1, null, litre, gram));
         }
+
+        [Fact]
+        public void DataColorGlossAboveTheTableIsFullGloss2014()
+        {
+            // DataColor gloss 86.3 and above is the top of the table: Gloss2014 100.
+            double gloss2014 = 0;
+            new Calculator().GetGloss2014FromDataColorGloss(90, ref gloss2014);
+            Assert.Equal(100, gloss2014, 9);
+        }
     }
 }
