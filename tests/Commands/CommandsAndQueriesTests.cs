@@ -217,6 +217,23 @@ namespace Mix2WinNext.Tests.Commands
         }
 
         [Fact]
+        public void CustomersAreFilteredByTheProductOfTheirOwnColoursWithoutAnotherNoCust()
+        {
+            var id = new Random().Next(100000, int.MaxValue / 2);
+            this.User(c => SeedCatalog(c, id, this.tag));
+            var color = this.Commands.InvokeAsync(new AddColorCommand(false, false)).Result.Value;
+            var ownColor = this.Commands.InvokeAsync(new AddColorCollectionColorCommand(color, new Brand.ColorCollection { ColorCollectionId = id })).Result.Value;
+            this.Handle(new CreateCustomerCommand(new Customer { Name = this.tag }));
+            var customer = this.Query<GetCustomerByNameQuery, Customer>(new GetCustomerByNameQuery(this.tag));
+            this.Commands.InvokeAsync(new AddCustomerColorCollectionColorCommand(customer.CustomerId, ownColor.ColorCollectionColorId, id, id)).Wait();
+
+            int NoCusts() => this.Query<FindCustomersQuery, IList<Customer>>(new FindCustomersQuery()).Count(c => c.Name == "NoCust");
+            var noCusts = NoCusts();
+            Assert.Equal(customer.CustomerId, this.Query<FindCustomersQuery, IList<Customer>>(new FindCustomersQuery { ProductId = id }).Single().CustomerId);
+            Assert.Equal(noCusts, NoCusts());
+        }
+
+        [Fact]
         public void PricesAreFoundByTheirKeys()
         {
             var id = new Random().Next(100000, int.MaxValue);

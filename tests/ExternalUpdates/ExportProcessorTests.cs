@@ -23,12 +23,12 @@ namespace Mix2WinNext.Tests.ExternalUpdates
         }
 
         // A PU2 of brand M2W7 for major version 19 whose minor version 3 renames a unit.
-        private BrandUpdateResults Process(int boVersion, int puVersion, int brandId = 7) =>
+        private BrandUpdateResults Process(int boVersion, int puVersion, int brandId = 7, string conversionFactor = "0.001") =>
             TestProgram.Resolve<IExportProcessor>().ProcessPartialUpdate(
                 new[]
                 {
                     Stream("puschema", "Units\t[UnitID]\t[Name]\t[ShortName]\t[DisplayOrder]\t[IsVolume]\t[ConversionFactor]\n"),
-                    Stream("pu", $"M2W7\tType\tOperation\tKey\tBO19\n3\tUnits\tU\t{_unitId}\t{_unitId}\tLiter\tl\t1\t1\t0.001\n")
+                    Stream("pu", $"M2W7\tType\tOperation\tKey\tBO19\n3\tUnits\tU\t{_unitId}\t{_unitId}\tLiter\tl\t1\t1\t{conversionFactor}\n")
                 },
                 new[] { new Mix2WinBrand { Mix2WinBrandId = brandId, BOVersion = boVersion, PUVersion = puVersion } },
                 Database);
@@ -59,6 +59,21 @@ namespace Mix2WinNext.Tests.ExternalUpdates
                 var unit = context.Units.Find(_unitId);
                 Assert.Equal(("Liter", "l", 0.001, true), (unit.Name, unit.ShortName, unit.ConversionFactor, unit.IsVolume));
             }
+        }
+
+        [Fact]
+        public void APartialUpdateWithARowThatCannotBeReadIsNotReportedAsDone()
+        {
+            Databases.PresentationCoreStandIn.Install();
+            Assert.ThrowsAny<CsvHelper.CsvHelperException>(() => Process(19, 2, conversionFactor: "one"));
+        }
+
+        [Fact]
+        public void ATableWithoutByteOrderMarkIsReadFromItsFirstByte()
+        {
+            Databases.PresentationCoreStandIn.Install();
+            var table = Stream("Units", "[UnitID]\t[Name]\t[ShortName]\t[DisplayOrder]\t[IsVolume]\t[ConversionFactor]\n");
+            TestProgram.Resolve<IExportProcessor>().ConvertNamedMemoryStreamToTable(table, Database);
         }
     }
 }

@@ -141,6 +141,14 @@ namespace Mix2WinNext.Tests.Services
         }
 
         [Fact]
+        public async Task Dispense_OfAColorantThatNoCanisterHolds_IsRefusedBeforeTheDriverSeesIt()
+        {
+            var commands = this.driver.Commands.Count;
+            await Assert.ThrowsAsync<ArgumentException>(() => this.dispenser.DispenseAsync(Job(Colorant(3, 10))));
+            Assert.Equal(commands, this.driver.Commands.Count);
+        }
+
+        [Fact]
         public async Task PurgeCleanStirResetAndCanisterInfo_GoThroughTheDriver()
         {
             Assert.True(await this.dispenser.PurgeAsync(new List<int> { 2 }));

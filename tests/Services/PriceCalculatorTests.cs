@@ -32,7 +32,7 @@ namespace Mix2WinNext.Tests.Services
             using (var container = builder.Build())
             {
                 CompositionRoot.InitializeIoC(container);
-                void Prices(double basepaintMinPrice)
+                void Prices(double basepaintMinPrice, string vat = "21")
                 {
                     using (var c = container.Resolve<IContextFactory<MainDbContext>>().Create())
                     {
@@ -43,7 +43,7 @@ namespace Mix2WinNext.Tests.Services
                         CfgPriceSetting Setting(string name, string value) => new CfgPriceSetting { OptionName = name, CurrentValue = value, InputData = "", InputType = "Text", DataType = "String", UserLevel = 5, Valid = true };
                         c.CfgPriceSettings.AddRange(new[]
                         {
-                            Setting(Settings.PRICEOPTIONBONUS, "0"), Setting(Settings.PRICEOPTIONDISCOUNT, "10"), Setting(Settings.PRICEOPTIONVAT, "21"),
+                            Setting(Settings.PRICEOPTIONBONUS, "0"), Setting(Settings.PRICEOPTIONDISCOUNT, "10"), Setting(Settings.PRICEOPTIONVAT, vat),
                             Setting(Settings.PRICEOPTIONHANDLINGCOST, "1"), Setting(Settings.PRICEOPTIONFINANCIALCHARGES, "0"), Setting(Settings.PRICEOPTIONPURCHASEFREIGHT, "0"),
                             Setting(Settings.PRICEOPTIONUSEPRODUCTMARGINS, "false"), Setting(Settings.PRICEOPTIONPRICEGROUP, "None"), Setting(Settings.PRICEOPTIONUSEBRANDPRICEGROUPS, "false"),
                             Setting(Settings.PRICEOPTIONBASEPAINTMARGIN, "20"), Setting(Settings.PRICEOPTIONCOLORANTMARGIN, "50")
@@ -78,6 +78,10 @@ namespace Mix2WinNext.Tests.Services
                 // Below the base paint's minimum price, base paint and colorants are lifted to it.
                 Prices(20);
                 Assert.Equal(25.41, container.Resolve<IPriceCalculator>().Calculate(job).TotalPrice, 3);
+
+                // Without VAT the handling cost is still added: 10.8 + 0.27 + 1.
+                Prices(0, "0");
+                Assert.Equal(12.07, container.Resolve<IPriceCalculator>().Calculate(job).TotalPrice, 3);
             }
         }
     }

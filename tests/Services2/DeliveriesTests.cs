@@ -74,7 +74,7 @@ namespace Mix2WinNext.Tests.Services2
                 Product = new Product { ProductId = 3, Name = "Wall", TintingSystemId = 1, TintingSystem = new TintingSystem { TintingSystemId = 1, Shotsize = new Shotsize { Amount = 1, Unit = unit } } },
                 ProductBasepaint = new ProductBasepaint { ProductBasepaintId = 5, Name = "Base A", BasepaintPercentage = 95 },
                 Cansize = new Cansize { Contents = 1, UnitId = 1, Unit = unit }, Customer = customer, ActuallyDispensedCans = 1,
-                OrderReference = "R" + customer.CustomerId, ColorName = "Sky", Colorants = { new DispenseColorant { ColorantId = 901, Name = "RO", Shots = 3 } }
+                OrderReference = "R" + customer?.CustomerId, ColorName = "Sky", Colorants = { new DispenseColorant { ColorantId = 901, Name = "RO", Shots = 3 } }
             };
             if (date.HasValue)
             {
@@ -113,6 +113,17 @@ namespace Mix2WinNext.Tests.Services2
             Assert.Equal(new DateTime(2020, 5, 4), found.Delivery.DeliveryDate);
             var sale = XElement.Parse(await deliveries.GetSalesDataAsXmlAsync()).Elements("Sale").Single(e => (int)e.Attribute("DeliveryId") == job.DeliveryId);
             Assert.Equal(new[] { "2020-05-04T00:00:00", "Wall", "1" }, new[] { (string)sale.Attribute("Date"), (string)sale.Attribute("Product"), (string)sale.Attribute("NumberOfCans") });
+        }
+
+        [Fact]
+        public async Task Delivery_WithoutCustomer_IsStoredAndGetsItsId()
+        {
+            var job = await this.RegisterAsync(null);
+            Assert.NotEqual(0, job.DeliveryId);
+            using (var context = this.fixture.Resolve<IContextFactory<UserDbContext>>().Create())
+            {
+                Assert.Equal("Sky", context.Deliveries.AsNoTracking().Single(d => d.DeliveryId == job.DeliveryId).ColorName);
+            }
         }
 
         [Fact]
