@@ -954,7 +954,7 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_MIN_CM2300D_Driver
 
         private bool GetCalibrationsStateExact(out bool White, out bool Zero)
         {
-            bool isNeeded = false;
+            bool isCalibrated = false;
 
             string CalibStatus = string.Empty;
             bool FireReady;
@@ -1004,12 +1004,12 @@ namespace JaltaVan.Valviza.Devices.Spectros.SPM_MIN_CM2300D_Driver
                 }
 
                 if (!Zero && !White)
-                    isNeeded = true;
+                    isCalibrated = true;
             }
             else
-                isNeeded = false;
+                isCalibrated = false;
 
-            return isNeeded;
+            return isCalibrated;
         }
 
         private bool DevStatusInfo(out bool FireReady, out bool VoltageLow, out string CalibStatus)

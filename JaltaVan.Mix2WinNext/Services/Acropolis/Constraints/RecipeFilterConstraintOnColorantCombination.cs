@@ -29,11 +29,6 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.Constraints
         private int _colorantCount;
 
         /// <summary>
-        /// The trimmed leaving only non empty colorants
-        /// </summary>
-        private List<string> _colorantNamesTrimmed;
-
-        /// <summary>
         /// The name of the basepaint colour that this constraint is defined against
         /// </summary>
         private string _basepaintName = string.Empty;
@@ -253,7 +248,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis.Constraints
         /// <summary>
         /// Gets colorants that are not empty
         /// </summary>
-        public List<string> ColorantNames => _colorantNamesTrimmed = _colorantNames
+        public List<string> ColorantNames => _colorantNames
                                                     .Where(x => !string.IsNullOrEmpty(x))
                                                     .ToList();
 
