@@ -16,7 +16,7 @@ namespace Mix2WinNext.Tests.Services2
     using Xunit;
 
     /// <summary>
-    /// The program's container for the issue-9 services: the composition root (the databases on the SQL Server
+    /// The program's container for the services' tests: the composition root (the databases on the SQL Server
     /// stand-in), with the dispenser driver, the online recipes and WMI left out; IoC over it as the program's start sets it.
     /// </summary>
     public sealed class ServicesFixture : IDisposable
