@@ -14,7 +14,7 @@ namespace Mix2WinNext.Tests.Online
     using JaltaVan.Mix2WinNext.Queries.Contracts;
     using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
     using JaltaVan.Mix2WinNext.Services.Implementations;
-    using Mix2WinNext.Tests.Services2;
+    using Mix2WinNext.Tests.Services;
     using Stubs.Online;
     using Xunit;
     using CfgBrand = JaltaVan.Mix2WinNext.Entities.Main.CfgBrand;
@@ -24,7 +24,7 @@ namespace Mix2WinNext.Tests.Online
     /// registers them over the composition root's online providers, against the stand-in server at the loopback
     /// addresses of the Music settings.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class OnlineProvidersTests
     {
         private const string Db = "Mix2WinNextOnlineBrand";

@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.Linq;
@@ -15,7 +15,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// The brand sync into the user database (own colours), inside one user database transaction.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class OwnColorsTests
     {
         private readonly ServicesFixture fixture;

@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.IO;
@@ -16,7 +16,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// Mix2Win Online against the CRM and file-transfer stand-in server, at the loopback addresses of the Music settings.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class OnlineSyncTests
     {
         private readonly ServicesFixture fixture;

@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// Settings, the licence and the master data of the main and user databases through their services.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class SettingsAndMasterDataTests
     {
         private readonly ServicesFixture fixture;

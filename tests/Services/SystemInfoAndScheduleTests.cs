@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// System info rows, the promotions of the promo folder, predefined substrates from XML and the navigation history.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class SystemInfoAndScheduleTests
     {
         private readonly ServicesFixture fixture;

@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.IO;
@@ -13,7 +13,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// The CSV export and the ERP export file of a dispensed job.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class ExportTests
     {
         private readonly ServicesFixture fixture;

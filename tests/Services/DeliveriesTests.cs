@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.Linq;
@@ -27,7 +27,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// Deliveries of dispensed jobs in the user database, the customer clean and unique colour numbers.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class DeliveriesTests
     {
         private readonly ServicesFixture fixture;

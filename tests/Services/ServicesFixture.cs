@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.Collections.Generic;
@@ -90,7 +90,7 @@ namespace Mix2WinNext.Tests.Services2
         public IEnumerable<IManagementObjectAccessor> ExecuteQuery(string query) => Enumerable.Empty<IManagementObjectAccessor>();
     }
 
-    [CollectionDefinition("Services2")]
+    [CollectionDefinition("Services")]
     public class ServicesCollection : ICollectionFixture<ServicesFixture>
     {
     }

@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.IO;
@@ -13,7 +13,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// Brand output import through BrandOutputService: the allowed brands and the import as far as SQL Server.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class BrandOutputTests
     {
         private readonly ServicesFixture fixture;

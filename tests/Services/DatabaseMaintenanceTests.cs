@@ -1,4 +1,4 @@
-namespace Mix2WinNext.Tests.Services2
+namespace Mix2WinNext.Tests.Services
 {
     using System;
     using System.IO;
@@ -14,7 +14,7 @@ namespace Mix2WinNext.Tests.Services2
     /// <summary>
     /// Database upgrades through DbUp with the schema scripts embedded in the database assemblies, and the daily backups.
     /// </summary>
-    [Collection("Services2")]
+    [Collection("Services")]
     public class DatabaseMaintenanceTests
     {
         private readonly ServicesFixture fixture;
