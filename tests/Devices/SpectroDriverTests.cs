@@ -4,9 +4,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using JaltaVan.Valviza.Devices;
+using JaltaVan.Valviza.Devices.Communications.Lan;
 using JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen.Helpers;
 using JaltaVan.Valviza.Devices.Interfacing;
 using JaltaVan.Valviza.Devices.Interop.Communications;
@@ -215,6 +218,29 @@ namespace Mix2WinNext.Tests.Devices
             var stored = device.GetMeasurementById(ids[0]);
             Assert.Equal(0.205, stored.Reflections[0], 6);
             Assert.Equal(0.505, stored.Reflections[30], 6);
+        }
+
+        /// <summary>A LAN instrument that closes its connection: the read ends with a socket error instead of waiting forever.</summary>
+        [Fact]
+        public void LanReadEndsWhenTheInstrumentClosesTheConnection()
+        {
+            var instrument = new TcpListener(IPAddress.Loopback, 0);
+            instrument.Start();
+            var closed = instrument.AcceptSocketAsync().ContinueWith(accepted => accepted.Result.Close());
+            var lan = new TcpIp();
+            lan.ConnectionParameters["connectiondeviceid"] = "localhost:" + ((IPEndPoint)instrument.LocalEndpoint).Port;
+            lan.ConnectionParameters["waittime"] = "0";
+
+            var read = Task.Run(() =>
+            {
+                lan.Connect();
+                closed.Wait();
+                return Record.Exception(() => lan.ReadData());
+            });
+
+            Assert.True(read.Wait(TimeSpan.FromSeconds(30)), "the read ends");
+            Assert.IsType<SocketException>(read.Result);
+            instrument.Stop();
         }
 
         private static SpectroDevice Select(string type, Instrument instrument, List<string> events)

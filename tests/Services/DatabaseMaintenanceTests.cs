@@ -51,6 +51,9 @@ namespace Mix2WinNext.Tests.Services
             File.Delete(Backup("Logs", 0));
             var error = Assert.ThrowsAny<Exception>(() => backups.BackupDatabases());
             Assert.Contains("DatabaseHelper.BackupDatabase", error.StackTrace);
+
+            // A failed backup does not keep the next one from running.
+            Assert.ThrowsAny<Exception>(() => backups.BackupDatabases());
             mainBackups.ForEach(File.Delete);
         }
     }
