@@ -50,31 +50,7 @@ namespace JaltaVan.Mix2WinNext.Printing
                 {
                     if (IsSection(line))
                     {
-                        if (keyValuePairs.Any())
-                        {
-                            if (keyValuePairs.Any(c => c.Key.Contains("MATCH")))
-                            {
-                                var flexBarItem = keyValuePairs.ToObject<FlexBarItem>();
-
-                                if (!string.IsNullOrWhiteSpace(flexBarItem.Match) && flexBarItem.Code > 0)
-                                {
-                                    FlexibleBarcodes.Add(flexBarItem);
-                                }
-                                else
-                                {
-                                    _logger.Info("Code or Match field missing for flexbar entry: " + line);
-                                }
-                            }
-                            else if (keyValuePairs.ContainsKey(Itemtype))
-                            {
-                                AddPrintItem(keyValuePairs);
-                            }
-                            else
-                            {
-                                LabelDefinition = keyValuePairs.ToObject<LabelDefinition>();
-                            }
-                        }
-                        
+                        AddSection(keyValuePairs, line);
                         keyValuePairs.Clear();
                     }
                     else if (!string.IsNullOrWhiteSpace(line) && line.Contains("="))
@@ -86,32 +62,7 @@ namespace JaltaVan.Mix2WinNext.Printing
                     }
                 }
 
-                if (keyValuePairs.Any())
-                {
-                    if (keyValuePairs.Any(c => c.Key.Contains("MATCH")))
-                    {
-                        var flexBarItem = keyValuePairs.ToObject<FlexBarItem>();
-
-                        if (!string.IsNullOrWhiteSpace(flexBarItem.Match) && flexBarItem.Code > 0)
-                        {
-                            FlexibleBarcodes.Add(flexBarItem);
-                        }
-                        else
-                        {
-                            _logger.Info("Code or Match field missing for flexbar entry in: " + filePath);
-                        }
-                    }
-                    else if (keyValuePairs.ContainsKey(Itemtype))
-                    {
-                        AddPrintItem(keyValuePairs);
-                    }
-                    else
-                    {
-                        LabelDefinition = keyValuePairs.ToObject<LabelDefinition>();
-                    }
-
-                    keyValuePairs.Clear();
-                }
+                AddSection(keyValuePairs, filePath);
 
                 if (LabelDefinition == null && !noLabel)
                 {
@@ -139,6 +90,37 @@ namespace JaltaVan.Mix2WinNext.Printing
             {
                 _logger.LogError(invalidOperationException, $"Attempting to construct a label configuration from {filePath} resulted in an invalid state");
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Adds the section read: a flexible barcode, a print item or the definition of the overall label.
+        /// </summary>
+        private void AddSection(IDictionary<string, object> keyValuePairs, string entry)
+        {
+            if (keyValuePairs.Any())
+            {
+                if (keyValuePairs.Any(c => c.Key.Contains("MATCH")))
+                {
+                    var flexBarItem = keyValuePairs.ToObject<FlexBarItem>();
+
+                    if (!string.IsNullOrWhiteSpace(flexBarItem.Match) && flexBarItem.Code > 0)
+                    {
+                        FlexibleBarcodes.Add(flexBarItem);
+                    }
+                    else
+                    {
+                        _logger.Info("Code or Match field missing for flexbar entry: " + entry);
+                    }
+                }
+                else if (keyValuePairs.ContainsKey(Itemtype))
+                {
+                    AddPrintItem(keyValuePairs);
+                }
+                else
+                {
+                    LabelDefinition = keyValuePairs.ToObject<LabelDefinition>();
+                }
             }
         }
 

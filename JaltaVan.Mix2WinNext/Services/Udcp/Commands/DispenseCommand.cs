@@ -101,16 +101,7 @@ namespace JaltaVan.Mix2WinNext.Services.Udcp.Commands
                 _canisterColorants = _canisterColorantFactory.Invoke();
             }
 
-            CfgCanisterColorant colorant;
-            if (_canisterColorants.Any())
-            {
-                colorant = _canisterColorants.FirstOrDefault(cc => cc.ColorantId == colorantId);
-            }
-            else
-            {
-                throw new ArgumentException($"Colorant with Id: {colorantId} not found!");
-            }
-
+            CfgCanisterColorant colorant = _canisterColorants.FirstOrDefault(cc => cc.ColorantId == colorantId);
             if (colorant == null)
             {
                 throw new ArgumentException($"Colorant with Id: {colorantId} not found!");
