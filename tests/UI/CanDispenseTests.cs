@@ -11,6 +11,7 @@ namespace Mix2WinNext.Tests.UI
     using JaltaVan.Mix2WinNext.Services.Contracts.Interfaces;
     using JaltaVan.Mix2WinNext.Services.Contracts.Udcp;
     using JaltaVan.Mix2WinNext.Services.Udcp;
+    using JaltaVan.Mix2WinNext.Services.Udcp.Enums;
     using JaltaVan.Mix2WinNext.ViewModels.Shared;
     using SharpConfig;
     using Xunit;
@@ -56,8 +57,8 @@ namespace Mix2WinNext.Tests.UI
                 var screen = new DispenseScreen(container.Resolve<IViewModelControllerDependencies>(), container.Resolve<IDeliveryService>(), container.Resolve<ICanSizeService>());
                 UiProgram.Dialogs.Shown.Clear();
 
-                // Result 100 (JobResult.E_Unknown): the driver took the job but could not complete it.
-                await screen.Result(new UdcpResultWrapper<IUdcpDispenseJob>(new UdcpResult(Configuration.LoadFromString("[General]\nResult=100"), null), Job(1)));
+                // The driver took the job but could not complete it.
+                await screen.Result(new UdcpResultWrapper<IUdcpDispenseJob>(new UdcpResult(Configuration.LoadFromString($"[General]\nResult={(int)JobResult.E_Unknown}"), null), Job(1)));
 
                 Assert.Single(UiProgram.Dialogs.Shown);
             }
