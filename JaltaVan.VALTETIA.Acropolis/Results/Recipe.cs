@@ -367,7 +367,7 @@ namespace JaltaVan.VALTETIA.Acropolis.Results
                     throw new ArgumentOutOfRangeException("BasePaintAmount_Shots");
                 }
 
-                _basePaintAmount_ml = Convert.ToInt32(value * 0.616125);
+                _basePaintAmount_ml = value * 0.616125;
             }
         }
 

@@ -101,6 +101,8 @@ namespace Mix2WinNext.Tests.Acropolis
             Assert.InRange(recipe.Qualities.ContrastRatio, 0.5, 1);
             Assert.True(recipe.Qualities.RelativePrice > 5);
             Assert.True(recipe.Qualities.Robustness > 0);
+            recipe.BasePaintAmount_Shots = 1000;
+            Assert.Equal(1000, recipe.BasePaintAmount_Shots, 9);
             // PickAndCalculate criteria (the set for the first method): 2 * (dEcmc / 0.5)^2 + 0.001 * price of the pastes.
             double price = (5 * 40 + 8 * 30) * 0.616125 / 1000;
             Assert.Equal(2 * Math.Pow(recipe.Differences.dEcmcD65_10 / 0.5, 2) + 0.001 * (price + 5), recipe.Qualities.OverallQuality, 6);
