@@ -322,8 +322,8 @@ namespace JaltaVan.Valviza.ColorCalculations
             double start = (myLab[1] + distance)/2;
             double diff = start - myLab[1];
             var newLab = new double[] {myLab[0], myLab[1], blevel};
-            newLab[0] = tangent*(newLab[1] - myLab[1]) + myLab[0];
             newLab[1] = start;
+            newLab[0] = tangent*(newLab[1] - myLab[1]) + myLab[0];
             dEReadBack = Calc_dE(usedE2000, myLab, newLab);
             while (Math.Abs(dEReadBack - tolerance) > startFloatTolerance)
             {
