@@ -120,7 +120,7 @@ namespace JaltaVan.Valviza.ColorSpaces
             {
                 if (value != Geometry)
                 {
-                    var o = ReflectionCurveConverter.ConvertTo16(this);
+                    var o = ReflectionCurveConverter._ConvertGeometry(this, value).Ordinals;
                     InitFromArray(o, value.Offset, value.Step);
                 }
             }

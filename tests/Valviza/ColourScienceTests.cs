@@ -136,6 +136,11 @@ namespace Mix2WinNext.Tests.Valviza
             var curve16 = new ReflectionCurveConverter().ConvertGeometry(curve31, fromCurve.ReflectionCurve.Geometry);
             Assert.Equal(fromCurve.ReflectionCurve.Geometry, curve16.Geometry);
             Assert.InRange(new Color(curve16).Lab.CieL, lab[0] - 1, lab[0] + 1);
+
+            // Setting the curve's geometry converts it the same way; no other target is supported.
+            curve31.Geometry = curve16.Geometry;
+            Assert.Equal(curve16.Ordinals, curve31.Ordinals);
+            Assert.Throws<ArgumentException>(() => new ReflectionCurve(new double[31], 400, 10).Geometry = new ReflectionCurve(new double[36], 380, 10).Geometry);
         }
 
         [Fact]
@@ -183,6 +188,16 @@ namespace Mix2WinNext.Tests.Valviza
             calculator.GetdEcmc(centre, edge, ref dEcmc, 1.0);
             Assert.Equal(1.0, dEcmc, 9);
             Assert.Equal(box[2], box[3], 9);
+
+            // The points in the a-L plane lie at the asked dEcmc, each on its own line through the centre.
+            var centreLab = new[] { 50.0, 30, 0 };
+            calculator.GetLChFromLab(centreLab, ref centre);
+            foreach (var point in new FinddEcmc().GetLabsAtdEDistance_aL(centreLab, 30, false, 4, 0))
+            {
+                calculator.GetLChFromLab(point, ref edge);
+                calculator.GetdEcmc(centre, edge, ref dEcmc, 1.0);
+                Assert.Equal(30, dEcmc, 2);
+            }
 
             var mp = new MPCalculator();
             Assert.True(mp.ValidateMP(mp.GetMPFromLab(new[] { 50.0, 20, 10 }), true));
