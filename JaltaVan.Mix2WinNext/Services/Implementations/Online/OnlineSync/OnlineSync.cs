@@ -223,9 +223,6 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations.Online.OnlineSync
                     {
                         this._logger.Info($"  Sync online Deliveries with {nrOfRows} records from{minID}->{batchMaxID}", LogCategory.Event.ToString());
 
-                        // See CALLISTO-330. To prevent that overwriteData overwrites existing deliveries, we use the insert/update option here
-                        crmClient.SyncTableAddUpdate(installId, "Deliveries", ds);
-
                         // Order_Delivery_Colorant
                         queryString = $"SELECT * FROM DeliveredColorants A WHERE (A.DeliveryID > {minID} OR {minID} <= 0) AND (A.DeliveryID <= {batchMaxID} OR {batchMaxID} <= 0)";
                         DataSet ds3 = this.GetUserDbQueryAsDataset(queryString);
@@ -235,7 +232,7 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations.Online.OnlineSync
                         {
                             this._logger.Info($"  Sync online DeliveredColorants with {ds3.Tables[0].Rows.Count} records", LogCategory.Event.ToString());
 
-                            // Idem here
+                            // Insert/update here too, see CALLISTO-330 below
                             crmClient.SyncTableAddUpdate(installId, "DeliveredColorants", ds3);
                         }
 
@@ -249,6 +246,10 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations.Online.OnlineSync
                             this._logger.Info($"  Sync online deliveredSignatures with {ds4.Tables[0].Rows.Count} records", LogCategory.Event.ToString());
                             crmClient.SyncTableAddUpdate(installId, "DeliverySignature", ds4);
                         }
+
+                        // See CALLISTO-330. To prevent that overwriteData overwrites existing deliveries, we use the insert/update option here
+                        // The deliveries go last: the next sync starts above the highest delivery online, so a batch whose colorants or signatures failed is sent again
+                        crmClient.SyncTableAddUpdate(installId, "Deliveries", ds);
                     }
 
                     minID = batchMaxID;
