@@ -9,8 +9,10 @@ namespace Mix2WinNext.Tests.Services
     using JaltaVan.Mix2WinNext.DataAccessLayer.MainDb;
     using JaltaVan.Mix2WinNext.Database.Brand;
     using JaltaVan.Mix2WinNext.Database.Brand.Entities;
+    using JaltaVan.Mix2WinNext.Entities.Dispense;
     using JaltaVan.Mix2WinNext.Entities.General;
     using JaltaVan.Mix2WinNext.Factories.Contracts;
+    using JaltaVan.Mix2WinNext.Models.Shared.Recipes;
     using JaltaVan.Mix2WinNext.Models.Shared.Spectro;
     using JaltaVan.Mix2WinNext.Services.Contracts.Acropolis;
     using JaltaVan.Mix2WinNext.Services.Contracts.Acropolis.QueryParameters;
@@ -138,8 +140,22 @@ namespace Mix2WinNext.Tests.Services
                 Assert.InRange(best.Colorants.Single(c => c.Name == "Red").Shots, 3.4, 4.6);
                 Assert.InRange(best.Colorants.Single(c => c.Name == "Yellow").Shots, 7.2, 8.8);
 
-                // The recipe short of red and yellow, corrected with its amounts as the minimum: back to the sample's.
-                var corrected = (await acropolis.CorrectRecipeAsync(new CorrectRecipeParams(brand, product, ShortRecipe(), sample, null, false, ColorCorrectionTypes.RecipeIsMinimum))).First();
+                // The recipe short of red and yellow, corrected with its amounts as the minimum: back to the sample's,
+                // as the one recipe of a correction, whatever number of calculated recipes the spectro settings give.
+                using (var c = container.Resolve<IContextFactory<MainDbContext>>().Create())
+                {
+                    if (!c.CfgSpectroes.Any())
+                    {
+                        c.CfgSpectroes.Add(new Main.CfgSpectro { SpectroId = 1, SpectroName = "Simulated450Device" });
+                        c.SaveChanges();
+                    }
+
+                    c.CfgSpectroOptions.RemoveRange(c.CfgSpectroOptions.Where(s => s.OptionName == Settings.SPECTROMAXCALCULATEDRECIPES));
+                    c.CfgSpectroOptions.Add(new Main.CfgSpectroOption { SpectroId = c.CfgSpectroes.First().SpectroId, OptionName = Settings.SPECTROMAXCALCULATEDRECIPES, CurrentValue = "3", InputData = "", InputType = "Text", DataType = "String", UserLevel = 5, Valid = true });
+                    c.SaveChanges();
+                }
+
+                var corrected = Assert.Single(await acropolis.CorrectRecipeAsync(new CorrectRecipeParams(brand, product, ShortRecipe(), sample, null, false, ColorCorrectionTypes.RecipeIsMinimum)));
                 Assert.InRange(corrected.Differences.dEcmcD65_10, 0, 0.2);
                 Assert.InRange(corrected.Colorants.Single(c => c.Name == "Red").Shots, 3.4, 4.6);
                 Assert.InRange(corrected.Colorants.Single(c => c.Name == "Yellow").Shots, 7.2, 8.8);
@@ -147,6 +163,30 @@ namespace Mix2WinNext.Tests.Services
                 // The recipe as a virtual brand recipe rebalanced to the measured colour, as the spectro calculator corrects it.
                 var rebalanced = (await acropolis.CorrectRecipeAsync(new CorrectRecipeParams(brand, product, ShortRecipe(), sample, null, false, ColorCorrectionTypes.SelectedColorWithRecipeTargetY))).First();
                 Assert.InRange(rebalanced.Differences.dEcmcD65_10, 0, 0.2);
+            }
+        }
+
+        [Fact]
+        public void TheTheoreticalReflectanceOfADispensedJob_IsTheSamplesForItsRecipe_AndIsGivenForABaseWithoutPercentage()
+        {
+            var (container, brand, product) = Build();
+            using (container)
+            {
+                var acropolis = container.Resolve<IAcropolisService>();
+                acropolis.ClearProductCache();
+                var can = new Cansize { Contents = 1, Unit = new Unit { IsVolume = true, ConversionFactor = 1 } };
+                var job = new DispenseEntity { Brand = brand, Product = product, Cansize = can, ProductBasePaint = new ProductBasepaint { ProductBasepaintId = 100, Density = 1.3, BasepaintPercentage = 95 } };
+                job.Colorants.Add(new DispenseColorant(1, "Red", 4, false, 1.5, can, product.TintingSystem.Shotsize, null));
+                job.Colorants.Add(new DispenseColorant(2, "Yellow", 8, false, 1.5, can, product.TintingSystem.Shotsize, null));
+
+                var reflectance = acropolis.GetTheoreticalReflectance(job);
+                for (var i = 0; i < 16; i++)
+                {
+                    Assert.Equal(Sample[i], reflectance[i], 3);
+                }
+
+                job.ProductBasePaint.BasepaintPercentage = null;
+                Assert.Equal(16, acropolis.GetTheoreticalReflectance(job).Length);
             }
         }
 

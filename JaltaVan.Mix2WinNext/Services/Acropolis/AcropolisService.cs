@@ -106,9 +106,9 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
 
                 AcropolisEngine acropolis = CreateAcropolis(parameters.Brand, parameters.Product, parameters.Sample.LabD65_10);
 
-                acropolis.Parameters.Calculations.MaxResults = 1;
-
                 this.SetParameters(acropolis);
+
+                acropolis.Parameters.Calculations.MaxResults = 1;
 
                 acropolis.Parameters.Database.DisableConstraints = parameters.DisableConstraints;
                 acropolis.Parameters.Optimizer.FcIgnoreBpPConstraints = parameters.DisableConstraints;
@@ -413,7 +413,7 @@ namespace JaltaVan.Mix2WinNext.Services.Acropolis
 
             var dispensedColorants = dispenseEntity.Colorants.Select(dc => dc.Convert(LiterCansize, _defaultTintingSystemShotsize, dispenseEntity.ProductBasePaint.Density));
             var dispensedColorantsAmount = dispensedColorants.Select(cc => cc.Shots * _defaultTintingSystemShotsize.Amount);
-            colorantsAmount.Add((dispenseEntity.ProductBasePaint.BasepaintPercentage.Value / 100) * 1000);
+            colorantsAmount.Add(((dispenseEntity.ProductBasePaint.BasepaintPercentage ?? 0) / 100) * 1000);
             colorantsAmount.AddRange(dispensedColorantsAmount.Select(col => col));
 
             // Database
