@@ -237,5 +237,23 @@ namespace Mix2WinNext.Tests.Services
             queue.Dequeue(job);
             queue.Persist();
         }
+
+        [Fact]
+        public void TrainingMode_ActivatedTwice_StaysOnUntilItIsDeactivated()
+        {
+            var training = this.container.Resolve<ITrainingMode>();
+            try
+            {
+                Assert.True(training.Activate());
+                Assert.False(training.Activate());
+                Assert.True(training.Active);
+                training.Deactivate();
+                Assert.False(training.Active);
+            }
+            finally
+            {
+                AppSettings.TrainingMode = false;
+            }
+        }
     }
 }

@@ -34,9 +34,10 @@ namespace JaltaVan.Mix2WinNext.Services.Implementations
                     InitializeDispenserAndSendMessage();
                     return true;
                 }
+
+                Active = false;
             }
-            
-            Active = false;
+
             return false;
         }
 
