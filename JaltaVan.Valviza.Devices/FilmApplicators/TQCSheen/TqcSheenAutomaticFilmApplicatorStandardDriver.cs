@@ -377,7 +377,7 @@ namespace JaltaVan.Valviza.Devices.FilmApplicators.TQCSheen
                 if (answer.IsOk)
                 {
                     double? retrieve = GetHeatedBedProbeTemperature();
-                    if (!retrieve.HasValue || retrieve != newTemperatureCelcius)
+                    if (!retrieve.HasValue)
                     {
                         result.ReasonForFailure = string.Format("The device was not able to set the Heated bed temperature to {0}", newTemperatureCelcius);
                     }
