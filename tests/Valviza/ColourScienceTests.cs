@@ -189,7 +189,7 @@ namespace Mix2WinNext.Tests.Valviza
             Assert.Equal(1.0, dEcmc, 9);
             Assert.Equal(box[2], box[3], 9);
 
-            // The points in the a-L plane lie at the asked dEcmc, each on its own line through the centre.
+            // The points in the a-L plane lie at the asked dEcmc from the centre.
             var centreLab = new[] { 50.0, 30, 0 };
             calculator.GetLChFromLab(centreLab, ref centre);
             foreach (var point in new FinddEcmc().GetLabsAtdEDistance_aL(centreLab, 30, false, 4, 0))
